@@ -1,0 +1,12 @@
+using Melsatra;
+using UnityEngine;
+using QUARENEX.Managers;
+using QUARENEX.Controllers;
+using QUARENEX.Views;
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class CheatTriggerEvent : BaseView
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class IPhoneXStretch : MonoBehaviour
+{
+    public void Start()
+    {
+    }
+}
