@@ -1,7 +1,6 @@
 using UnityEngine;
 using QUARENEX.Managers;
 using Melsatra;
-using QUARENEX.Controllers;
 using QUARENEX.Views;
 
 /// <summary>

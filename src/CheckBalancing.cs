@@ -1,7 +1,6 @@
 using Melsatra;
 using UnityEngine;
 using QUARENEX.Managers;
-using QUARENEX.Controllers;
 using UnityEngine.UI;
 using QUARENEX.Views;
 

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Xml.Serialization;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using UnityEngine.Sprites;
 
 public class Opening : MonoBehaviour
 {

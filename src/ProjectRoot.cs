@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using SQLite4Unity3d;
+using SQLite;
 using Melsatra;
 using Melsatra.Data;
 using QUARENEX.Services;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime;
-using SQLite4Unity3d;
+using SQLite;
 
 namespace Melsatra.Data
 {

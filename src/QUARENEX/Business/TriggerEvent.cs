@@ -1,4 +1,3 @@
-using QUARENEX.Manager;
 using UnityEngine;
 
 namespace QUARENEX.Business

@@ -8,10 +8,7 @@ using UnityEngine.UI;
 using Melsatra;
 
 using QUARENEX.Business;
-using QUARENEX.Constants;
-using QUARENEX.Json;
 using QUARENEX.Services;
-using QUARENEX.Verifiers;
 using QUARENEX.Views;
 
 namespace QUARENEX.Managers

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Melsatra.Data;
-using Melsatra.Common;
 using Common.Logging;
 using UnityEngine;
 using QUARENEX.Business;

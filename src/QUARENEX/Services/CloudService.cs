@@ -5,7 +5,7 @@ using Melsatra.iCloudService;
 using Melsatra.Data;
 using System.IO;
 using Melsatra.MailService;
-using SQLite4Unity3d;
+using SQLite;
 
 namespace QUARENEX.Services
 {

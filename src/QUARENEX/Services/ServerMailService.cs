@@ -3,7 +3,7 @@ using Melsatra;
 using Melsatra.MailService;
 using System.Collections.Generic;
 using System;
-using SQLite4Unity3d;
+using SQLite;
 
 namespace QUARENEX.Services
 {

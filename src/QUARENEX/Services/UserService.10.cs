@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using QUARENEX.Models;
 using QUARENEX.Business;
-using Stores;
 
 namespace QUARENEX.Services
 {

@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using QUARENEX.Business;
 using QUARENEX.Models;
-using SQLite4Unity3d;
+using SQLite;
 
 namespace QUARENEX.Services
 {

@@ -10,7 +10,7 @@ using QUARENEX.Models;
 using Melsatra;
 using Melsatra.AdsService;
 using Melsatra.Data;
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 
 namespace QUARENEX.Services

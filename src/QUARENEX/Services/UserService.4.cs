@@ -5,11 +5,8 @@ using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using Melsatra;
 using Melsatra.EventService;
-using Pelravo.InAppPromo;
 using QUARENEX.Models;
 using QUARENEX.Business;
-using TapResult = QUARENEX.Business.TapResult;
-using DailyTrialTask = QUARENEX.Business.DailyTrialTask;
 
 namespace QUARENEX.Services
 {

@@ -1,17 +1,13 @@
 using QUARENEX.Business;
-using QUARENEX.Constants;
 using QUARENEX.Models;
 using Melsatra.AdsService;
-using Melsatra.Text.ExtensionMethods;
-using Melsatra.Utils;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Melsatra.Data;
 using QUARENEX.Managers;
-using QUARENEX.Helpers;
-using SQLite4Unity3d;
+using SQLite;
 using System;
 
 namespace QUARENEX.Services

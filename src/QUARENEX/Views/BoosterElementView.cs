@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using QUARENEX.Business;
-using QUARENEX.Controllers;
 using Melsatra;
 using UnityEngine;
 using UnityEngine.UI;

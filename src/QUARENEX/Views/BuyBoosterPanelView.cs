@@ -1,6 +1,5 @@
 using System.Linq;
 using QUARENEX.Business;
-using QUARENEX.Controllers;
 using UnityEngine.UI;
 
 namespace QUARENEX.Views

@@ -1,5 +1,4 @@
 using QUARENEX.Business;
-using QUARENEX.Controllers;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System.Collections;
 using DG.Tweening;
 using Melsatra;
 using Melsatra.Data;
-using PropertyChanged;
 using System.Linq;
 using System.Linq.Expressions;
 using UnityEngine;

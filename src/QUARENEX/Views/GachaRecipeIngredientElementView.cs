@@ -5,7 +5,6 @@ using Melsatra;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace QUARENEX.Views
 {

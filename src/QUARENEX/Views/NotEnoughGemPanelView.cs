@@ -1,5 +1,4 @@
 using QUARENEX.Business;
-using QUARENEX.Controllers;
 using QUARENEX.Models;
 using QUARENEX.Services;
 

@@ -4,10 +4,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using QUARENEX.EventModule;
 using QUARENEX.Business;
 using QUARENEX.Models;
-using QUARENEX.Controllers;
 using System.Linq;
 
 /// <summary>

@@ -3,10 +3,8 @@ namespace QUARENEX.Views
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using QUARENEX.EventModule;
 using QUARENEX.Business;
 using QUARENEX.Models;
-using QUARENEX.Controllers;
 
 public class RewardElementView : BaseElementView
 {

@@ -3,10 +3,8 @@ namespace QUARENEX.Views
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using QUARENEX.EventModule;
 using QUARENEX.Business;
 using QUARENEX.Models;
-using QUARENEX.Controllers;
 using System.Linq;
 
 public class SearchPanelView : BasePanelView

@@ -2,10 +2,8 @@ namespace QUARENEX.Views
 {
 using UnityEngine;
 using UnityEngine.UI;
-using QUARENEX.EventModule;
 using QUARENEX.Business;
 using QUARENEX.Models;
-using QUARENEX.Controllers;
 using Melsatra;
 using System.Linq;
 

@@ -3,9 +3,7 @@ namespace QUARENEX.Views
 using UnityEngine;
 using UnityEngine.UI;
 using Melsatra;
-using QUARENEX.Controllers;
 using QUARENEX.Models;
-using QUARENEX.EventModule;
 using QUARENEX.Business;
 
 public class ServerMailElementView : BaseElementView 

@@ -1,7 +1,6 @@
 using System;
 using DG.Tweening;
 using QUARENEX.Business;
-using QUARENEX.Configs;
 using QUARENEX.Services;
 using UnityEngine;
 using UnityEngine.UI;

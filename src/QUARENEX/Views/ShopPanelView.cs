@@ -2,20 +2,14 @@ using System;
 using System.Linq;
 using UnityEngine;
 using QUARENEX.Services;
-using QUARENEX.UI;
-using QUARENEX.Common;
 using QUARENEX.Business;
-using QUARENEX.Configs;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using QUARENEX.Tutorials;
 using System.Collections;
 using DG.Tweening;
 using Facebook.Unity;
 using System.Collections.Generic;
 using Melsatra;
-using My2dTemplate;
-using Melsatra.Game;
 
 namespace QUARENEX.Views
 {

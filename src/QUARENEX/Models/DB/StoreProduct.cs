@@ -1,5 +1,5 @@
 using UnityEngine;
-using SQLite4Unity3d;
+using SQLite;
 using Melsatra.Data;
 
 namespace QUARENEX.Models.DB

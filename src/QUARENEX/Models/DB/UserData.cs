@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using SQLite4Unity3d;
+using SQLite;
 
 namespace QUARENEX.Models.DB
 {

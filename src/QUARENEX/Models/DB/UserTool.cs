@@ -1,7 +1,5 @@
 using UnityEngine;
-using QUARENEX.Common;
-using SQLite4Unity3d;
-using Melsatra.Common;
+using SQLite;
 using Melsatra.Data;
 
 namespace QUARENEX.Models.DB

@@ -1,0 +1,15 @@
+namespace QUARENEX.Business
+{
+	[System.Serializable]
+	public class DinerLevel
+	{
+		public DinerLevel()
+		{
+		}
+		public int Level { get; set; }
+		public int RewardGroup { get; set; }
+		public int NormalGachaEnergy { get; set; }
+		public int ChefChallengeBubbleNpcId { get; set; }
+		public int ChefChallengeNpcId { get; set; }
+	}
+}

@@ -1,0 +1,16 @@
+namespace QUARENEX.Business
+{
+	[System.Serializable]
+	public class EventChallengeRecipe
+	{
+		public EventChallengeRecipe()
+		{
+		}
+		public int EventChallengeRecipeId { get; set; }
+		public int EventQuestId { get; set; }
+		public int Slot { get; set; }
+		public string ChefChallengeType { get; set; }
+		public string ToolType { get; set; }
+		public int Rating { get; set; }
+	}
+}

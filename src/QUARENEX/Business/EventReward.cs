@@ -1,0 +1,15 @@
+namespace QUARENEX.Business
+{
+	[System.Serializable]
+	public class EventReward
+	{
+		public EventReward()
+		{
+		}
+		public int EventRewardId { get; set; }
+		public int EventId { get; set; }
+		public int Level { get; set; }
+		public int RequireEventPoint { get; set; }
+		public int RewardGroup { get; set; }
+	}
+}

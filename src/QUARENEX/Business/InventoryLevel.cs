@@ -1,0 +1,14 @@
+namespace QUARENEX.Business
+{
+	[System.Serializable]
+	public class InventoryLevel
+	{
+		public InventoryLevel()
+		{
+		}
+		public int Level { get; set; }
+		public int Count { get; set; }
+		public string UpgradeCurrencyType { get; set; }
+		public int UpgradeCurrencyAmount { get; set; }
+	}
+}

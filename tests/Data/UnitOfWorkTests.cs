@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using Melsatra.Data;
+using QUARENEX.Business;
+using QUARENEX.Models;
+using SQLite;
+using Xunit;
+
+namespace Tests.Data
+{
+	// The Daos and the UnitOfWork joined as ProjectRoot joins them: one connection on
+	// IDataAccessObjectExtensionMethods and on the UnitOfWork.
+	[Collection("Game")]
+	public class UnitOfWorkTests : IDisposable
+	{
+		readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".gamedata");
+		readonly SQLiteConnection _connection;
+		readonly UnitOfWork _unitOfWork = new UnitOfWork();
+
+		public UnitOfWorkTests()
+		{
+			_connection = new SQLiteConnection(_file);
+			_connection.CreateTable<QUARENEX.Models.DB.UserTool>();
+			_unitOfWork.Connection = _connection;
+			IDataAccessObjectExtensionMethods.Connection = _connection;
+			IDataAccessObjectExtensionMethods.UnitOfWork = _unitOfWork;
+			UserToolDao.GetAll().ToList();
+		}
+
+		public void Dispose()
+		{
+			IDataAccessObjectExtensionMethods.Connection = null;
+			IDataAccessObjectExtensionMethods.UnitOfWork = null;
+			_connection.Close();
+			File.Delete(_file);
+		}
+
+		int RowsOnFile()
+		{
+			using (var reader = new SQLiteConnection(_file))
+				return reader.Table<QUARENEX.Models.DB.UserTool>().Count();
+		}
+
+		[Fact]
+		public void CreatedAndSavedObjectsReachTheFileOnCommit()
+		{
+			var tool = new UserTool { ToolId = 7, Level = 1, IsUnlocked = true };
+			tool.Create();
+			Assert.Equal(0, RowsOnFile());
+			_unitOfWork.Commit();
+			Assert.Equal(1, RowsOnFile());
+
+			tool.Level = 3;
+			tool.Save();
+			_unitOfWork.Commit();
+			var back = UserToolDao.GetAll().Single();
+			Assert.Equal(7, back.ToolId);
+			Assert.Equal(3, back.Level);
+			Assert.True(back.IsUnlocked);
+		}
+
+		[Fact]
+		public void DeleteOfANewObjectDropsIt()
+		{
+			var row = new QUARENEX.Models.DB.UserTool { ToolId = 1 };
+			row.Create();
+			row.Remove();
+			_unitOfWork.Commit();
+			Assert.Equal(0, RowsOnFile());
+		}
+
+		[Fact]
+		public void CreateOrUpdateAfterDeleteThrows()
+		{
+			var row = new QUARENEX.Models.DB.UserTool { ToolId = 1 };
+			row.Remove();
+			Assert.Throws<InvalidOperationException>(() => row.Save());
+			Assert.Throws<InvalidOperationException>(() => row.Create());
+		}
+
+		[Fact]
+		public void NothingIsWrittenWithoutAConnectionAndTheQueueWaits()
+		{
+			_unitOfWork.Connection = null;
+			new QUARENEX.Models.DB.UserTool { ToolId = 2 }.Create();
+			_unitOfWork.Commit();
+			Assert.Equal(0, RowsOnFile());
+
+			_unitOfWork.Connection = _connection;
+			_unitOfWork.Commit();
+			Assert.Equal(1, RowsOnFile());
+		}
+	}
+}
