@@ -91,7 +91,7 @@ public static class Converters {
         }
     }
 
-    public static string ShortenNumberText(int value) {
+    public static string ShortenNumberText(this int value) {
         // Truncates rather than rounds. For example, 123456 gives "123K" and 150000000 gives
         // "150M". Values below 100000 are shown in full.
         if (value >= 100000000) {

@@ -198,7 +198,7 @@ namespace QUARENEX.Managers
             HUDView.SoundManager.PlayMusic("BG_kitchen");
         }
 
-        public void ShowAnimatedBackground(string colorCode, int depth)
+        public void ShowAnimatedBackground(string colorCode, int depth = 0)
         {
             AnimatedBackgroundView.ShowAnimatedBackground(colorCode, depth);
         }

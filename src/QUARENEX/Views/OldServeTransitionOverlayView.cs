@@ -189,7 +189,7 @@ namespace QUARENEX.Views
       // The level-up panel is checked only after CompleteChefChallenge, which may set this flag.
       if (UserService.UserData.ShowDinerLevelUp)
       {
-        ViewManager.DinerLevelUpPanelView.Show(addToHistory: true);
+        ViewManager.DinerLevelUpPanelView.Show(true);
         ViewManager.DinerLevelUpPanelView.Init();
       }
     }

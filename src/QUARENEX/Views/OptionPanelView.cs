@@ -370,7 +370,7 @@ namespace QUARENEX.Views
             // skipped.
             foreach(var userEventChallengeRecipe in UserService.UserEventChallengeRecipeList.Where((x) => x.EventChallengeRecipe != null && !x.Completed))
             {
-                UserService.AssignEventChallengeRecipe(userEventChallengeRecipe, userRecipe);
+                UserService.AssignEventChallengeRecipe(userEventChallengeRecipe, userRecipe, false);
             }
 
             UserService.UpdateHasCompletedEventQuest();

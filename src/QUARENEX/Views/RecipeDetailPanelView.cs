@@ -136,7 +136,7 @@ namespace QUARENEX.Views
             // Hides any open tag info overlay, which would otherwise point at stale icons.
             ViewManager.GameOverlayView.HideOverlay ();
             RecipePriceText.gameObject.SetActive (_userRecipe.IsUnlocked);
-            RecipePriceText.text = Converters.ShortenNumberText (UserService.GetRecipeServeCoin (_userRecipe.RecipeId));
+            RecipePriceText.text = Converters.ShortenNumberText (UserService.GetRecipeServeCoin (_userRecipe.RecipeId, false));
 
             ViewManager.UpdateStarList (_userRecipe.Rating, RatingStarList);
             if (!_userRecipe.IsUnlocked) {

@@ -3,6 +3,7 @@ namespace QUARENEX.Views
 using UnityEngine;
 using UnityEngine.UI;
 using Melsatra;
+using MailService = Melsatra.MailService;
 using QUARENEX.Models;
 using QUARENEX.Business;
 

@@ -1055,7 +1055,7 @@ namespace QUARENEX.Views
 			if (UserService.IsTutorialFinished("FinishDialog"))
 			{
 				SoundManager.PlayButtonGeneral();
-				ViewManager.GameOverlayView.ShowSwitchSceneOverlay(Close, SceneType.Kitchen);
+				ViewManager.GameOverlayView.ShowSwitchSceneOverlay(Close, MapType.Kitchen);
 			}
 		}
 		public void OnRestartButtonClick()
