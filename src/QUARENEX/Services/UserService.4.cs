@@ -20,14 +20,14 @@ namespace QUARENEX.Services
             {
                 switch (userCustomization.Customization.UnlockType)
                 {
-                    case UnlockType.Coin:
-                        SpendCurrency(UnlockType.Coin, userCustomization.Customization.UnlockCurrencyAmount);
+                    case RewardType.Coin:
+                        SpendCurrency(RewardType.Coin, userCustomization.Customization.UnlockCurrencyAmount);
                         break;
-                    case UnlockType.Gem:
-                        SpendCurrency(UnlockType.Gem, userCustomization.Customization.UnlockCurrencyAmount);
+                    case RewardType.Gem:
+                        SpendCurrency(RewardType.Gem, userCustomization.Customization.UnlockCurrencyAmount);
                         break;
-                    case UnlockType.Cash:
-                        SpendCurrency(UnlockType.Cash, userCustomization.Customization.UnlockCurrencyAmount);
+                    case RewardType.Cash:
+                        SpendCurrency(RewardType.Cash, userCustomization.Customization.UnlockCurrencyAmount);
                         break;
                 }
             }
@@ -367,7 +367,7 @@ namespace QUARENEX.Services
 
         public bool HasServerEvent()
         {
-            return UserData.ServerEvent != null && UserData.DinerLevel >= (int)GetGeneralConfig(GeneralConfigKey.EventUnlockDinerLevel);
+            return UserData.ServerEvent != null && UserData.DinerLevel >= (int)GetGeneralConfig(GeneralConfigText.EventUnlockDinerLevel);
         }
 
         public bool CanShowEventPack()
@@ -561,7 +561,7 @@ namespace QUARENEX.Services
                         EventId = 0,
                         EventQuestId = 0,
                         GuestId = 0,
-                        ActionType = UserEventSeatActionType.Cooldown,
+                        ActionType = StarterPackActionType.Cooldown,
                         RemainTime = 0,
                         Sequence = 0
                     };

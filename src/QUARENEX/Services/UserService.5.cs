@@ -671,7 +671,7 @@ namespace QUARENEX.Services
 					orderby SecureRandom.value
 					select x)
 					{
-						bool flag2 = UserService.MatchTagList(userRecipe.Recipe, foodQuizQuestionData.TagList) && !this._correctAnswerList.Contains(userRecipe);
+						bool flag2 = this.MatchTagList(userRecipe.Recipe, foodQuizQuestionData.TagList) && !this._correctAnswerList.Contains(userRecipe);
 						if (flag2)
 						{
 							this._correctAnswerList.Add(userRecipe);
@@ -685,7 +685,7 @@ namespace QUARENEX.Services
 					orderby SecureRandom.value
 					select x)
 					{
-						bool flag3 = !UserService.MatchTagList(userRecipe2.Recipe, foodQuizQuestionData.TagList) && !this._wrongAnswerList.Contains(userRecipe2);
+						bool flag3 = !this.MatchTagList(userRecipe2.Recipe, foodQuizQuestionData.TagList) && !this._wrongAnswerList.Contains(userRecipe2);
 						if (flag3)
 						{
 							this._wrongAnswerList.Add(userRecipe2);

@@ -113,7 +113,7 @@ namespace QUARENEX.Services {
 			// table time unchanged.
 			switch (shopGacha.EventId) {
 			case 0:
-				float reduceBonus = GetCustomizationBonus (CustomizationText.ReduceEnergyRecoverTime);
+				float reduceBonus = GetCustomizationBonus (BonusType.ReduceEnergyRecoverTime);
 				return (int)Math.Round (shopGacha.RefillEnergyTime* (1 - reduceBonus));
 			default:
 				return shopGacha.RefillEnergyTime;
@@ -452,9 +452,9 @@ namespace QUARENEX.Services {
 				// Only Coin, Gem and Cash unlock types spend currency here. Any other type grants
 				// the ingredient with no charge in this method.
 				switch (userShopSlot.ShopBuyConfig.UnlockType) {
-				case CurrencyType.Coin:
-				case CurrencyType.Gem:
-				case CurrencyType.Cash:
+				case RewardType.Coin:
+				case RewardType.Gem:
+				case RewardType.Cash:
 					SpendCurrency (userShopSlot.ShopBuyConfig.UnlockType, userShopSlot.ShopBuyConfig.UnlockRequireAmount);
 					break;
 				}
@@ -520,12 +520,12 @@ namespace QUARENEX.Services {
 			switch (userShopGacha.ShopGacha.EventId) {
 			case 0:
 				maxEnergy = UserData.CurrentDinerLevel.NormalGachaEnergy;
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.BonusEnergy);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.NormalGachaBonusEnergy);
 				// Normal max energy = diner level energy + BonusEnergy skill amount +
 				// customization bonus. The float amounts are truncated to int. For example, 10 +
 				// 2.9 → 12, then + 1.5 → 13.
 				maxEnergy += (userPlayerSkill != null && userPlayerSkill.CurrentPlayerSkillLevel != null) ? (int)userPlayerSkill.CurrentPlayerSkillLevel.Amount : 0;
-				maxEnergy += (int)GetCustomizationBonus (CustomizationText.BonusEnergy);		// 裝飾品
+				maxEnergy += (int)GetCustomizationBonus (BonusType.BonusEnergy);		// 裝飾品
 
 
 				break;
@@ -550,22 +550,22 @@ namespace QUARENEX.Services {
 			UserPlayerSkill userPlayerSkill = null;
 			switch (toolType) {
 			case ToolType.Pan:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.ReducePanGachaTime);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.PanReduceTime);
 				break;
 			case ToolType.Pot:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.ReducePotGachaTime);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.PotReduceTime);
 				break;
 			case ToolType.Oven:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.ReduceOvenGachaTime);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.OvenReduceTime);
 				break;
 			case ToolType.Fryer:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.ReduceFryerGachaTime);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.FryerReduceTime);
 				break;
 			case ToolType.Fridge:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.ReduceFridgeGachaTime);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.FridgeReduceTime);
 				break;
 			case ToolType.Grill:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.ReduceGrillGachaTime);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.GrillReduceTime);
 				break;
 			}
 
@@ -582,22 +582,22 @@ namespace QUARENEX.Services {
 			UserPlayerSkill userPlayerSkill = null;
 			switch (toolType) {
 			case ToolType.Pan:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.BonusPanFVPoint);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.PanFVBuff);
 				break;
 			case ToolType.Pot:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.BonusPotFVPoint);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.PotFVBuff);
 				break;
 			case ToolType.Oven:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.BonusOvenFVPoint);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.OvenFVBuff);
 				break;
 			case ToolType.Fryer:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.BonusFryerFVPoint);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.FryerFVBuff);
 				break;
 			case ToolType.Fridge:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.BonusFridgeFVPoint);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.FridgeFVBuff);
 				break;
 			case ToolType.Grill:
-				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.BonusGrillFVPoint);
+				userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.GrillFVBuff);
 				break;
 			}
 
@@ -610,7 +610,7 @@ namespace QUARENEX.Services {
 
 		public float GetPlayerSkillEventFVBuff() {
 			UserPlayerSkill userPlayerSkill = null;
-			userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.BonusEventFVPoint);
+			userPlayerSkill = GetUserPlayerSkill (PlayerSkillId.EventFVBuff);
 
 			if (userPlayerSkill == null || userPlayerSkill.CurrentPlayerSkillLevel == null) {
 				return 0;
@@ -650,17 +650,17 @@ namespace QUARENEX.Services {
 		public UserPlayerSkill GetUserPlayerSkill(string toolType) {
 			switch (toolType) {
 			case ToolType.Pan:
-				return GetUserPlayerSkill(PlayerSkillId.ReducePanGachaTime);
+				return GetUserPlayerSkill(PlayerSkillId.PanReduceTime);
 			case ToolType.Pot:
-				return GetUserPlayerSkill(PlayerSkillId.ReducePotGachaTime);
+				return GetUserPlayerSkill(PlayerSkillId.PotReduceTime);
 			case ToolType.Oven:
-				return GetUserPlayerSkill(PlayerSkillId.ReduceOvenGachaTime);
+				return GetUserPlayerSkill(PlayerSkillId.OvenReduceTime);
 			case ToolType.Grill:
-				return GetUserPlayerSkill(PlayerSkillId.ReduceGrillGachaTime);
+				return GetUserPlayerSkill(PlayerSkillId.GrillReduceTime);
 			case ToolType.Fryer:
-				return GetUserPlayerSkill(PlayerSkillId.ReduceFryerGachaTime);
+				return GetUserPlayerSkill(PlayerSkillId.FryerReduceTime);
 			case ToolType.Fridge:
-				return GetUserPlayerSkill(PlayerSkillId.ReduceFridgeGachaTime);
+				return GetUserPlayerSkill(PlayerSkillId.FridgeReduceTime);
 			default:
 				return null;
 			}
@@ -718,10 +718,10 @@ namespace QUARENEX.Services {
 				// Without a current level they fall back to 0.
 				BonusShopGachaStep = (userPlayerSkill.CurrentPlayerSkillLevel != null) ? (int)userPlayerSkill.CurrentPlayerSkillLevel.Amount : 0;
 				break;
-			case PlayerSkillId.ReduceRefreshSystemTime:
+			case PlayerSkillId.ShopBuyRefreshTimeBuff:
 				RefreshTimeBuff = (userPlayerSkill.CurrentPlayerSkillLevel != null) ? userPlayerSkill.CurrentPlayerSkillLevel.Amount : 0;
 				break;
-			case PlayerSkillId.BonusEnergy:
+			case PlayerSkillId.NormalGachaBonusEnergy:
 			{
 				// Recomputes max energy for every gacha because this skill changes the normal cap.
 				// Stored Energy is not adjusted.

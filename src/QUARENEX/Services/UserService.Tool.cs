@@ -275,7 +275,7 @@ namespace QUARENEX.Services
         public int GetUserToolGachaTime(UserTool userTool)
         {
             int gachaTime = (int) System.Math.Round(userTool.Tool.GachaTime * GetPlayerSkillGachaTimeMultiplier(userTool.Tool.ToolType));
-            UserBuff userBuff = GetUserBuff((int)UserBuffType.SpeedUpCook);
+            UserBuff userBuff = GetUserBuff(BuffType.SpeedUpCook);
             if (userBuff != null && userBuff.RemainTime > 0)
             {
                 gachaTime /= 2;

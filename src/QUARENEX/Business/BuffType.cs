@@ -1,0 +1,11 @@
+namespace QUARENEX.Business
+{
+	/// <summary>
+	/// Buff ids; each must match Buff.BuffId in the data.
+	/// </summary>
+	public static class BuffType
+	{
+        public const int SpeedUpCook = 2;
+        public const int DoubleIngredient = 3;
+    }
+}

@@ -1,0 +1,13 @@
+namespace QUARENEX.Business
+{
+	/// <summary>
+	/// Customization kinds as strings; each must match Customization.CustomizationType in the data.
+	/// </summary>
+	public static class CustomizationType
+	{
+        public const string KitchenPet = "KitchenPet";
+        public const string PlayerHead = "PlayerHead";
+        public const string PlayerBody = "PlayerBody";
+        public const string PlayerHat = "PlayerHat";
+    }
+}

@@ -1,0 +1,11 @@
+namespace QUARENEX.Business
+{
+	/// <summary>
+	/// Keys of GeneralConfig rows.
+	/// </summary>
+	public static class GeneralConfigText
+	{
+        public const string EventUnlockDinerLevel = "EventUnlockDinerLevel";
+        public const string ShopBuyRefreshTime = "ShopBuyRefreshTime";
+    }
+}
