@@ -1,13 +1,25 @@
-// Stand-in for the Unity engine's UnityEngine.Debug: logs to the console.
+// Stand-in for the Unity engine: Debug, whose lines go to Player.Logged and the console.
 using System;
+using System.Reflection;
 
 namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
+		public static bool isDebugBuild { get { return false; } }
+
+		public static void Log(object message) { Player.Log(Convert.ToString(message)); }
+
+		public static void LogWarning(object message) { Player.Log("Warning: " + message); }
+
+		public static void LogWarning(object message, Object context) { Player.Log("Warning: " + message); }
+
+		public static void LogError(object message) { Player.Log("Error: " + message); }
+
+		public static void LogException(Exception exception)
+		{
+			while (exception is TargetInvocationException && exception.InnerException != null) exception = exception.InnerException;
+			Player.Log(exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
+		}
 	}
 }
