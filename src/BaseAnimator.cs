@@ -141,7 +141,7 @@ public abstract class BaseAnimator : MonoBehaviour
 
     #region play/stop
 
-    public virtual void PlayAnimation(string animation, bool loop, Action completeCallback = null, Action startCallback = null)
+    public virtual void PlayAnimation(string animation, bool loop = true, Action completeCallback = null, Action startCallback = null)
     {
         _startCallback = startCallback;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using QUARENEX.Managers;
-using QUARENEX.Services;
 using DG.Tweening;
 using Melsatra;
 using Spine;
@@ -72,7 +71,7 @@ public class NpcAnimator : BaseAnimator
     /// The animation's sound plays before the animation starts, keyed by the animation name and the
     /// current npc id.
     /// </summary>
-    public override void PlayAnimation(string animation, bool loop, Action completeCallback = null, Action startCallback = null)
+    public override void PlayAnimation(string animation, bool loop = true, Action completeCallback = null, Action startCallback = null)
     {
         SoundManager.PlayAnimationSound(animation, _currentNpcId);
         base.PlayAnimation(animation, loop, completeCallback, startCallback);

@@ -95,7 +95,7 @@ public class PlayerAnimator : BaseAnimator
         }
     }
 
-    public override void PlayAnimation(string animation, bool loop, Action completeCallback = null, Action startCallback = null)
+    public override void PlayAnimation(string animation, bool loop = true, Action completeCallback = null, Action startCallback = null)
     {
         // Try to play animation sound
         this.SoundManager.PlayAnimationSound(animation, 0);

@@ -7,7 +7,7 @@ using System;
 [Serializable]
 public abstract class UIAnimation : MonoBehaviour
 {
-    virtual public void Play(Action callback)
+    virtual public void Play(Action callback = null)
     {
         callback();
     }

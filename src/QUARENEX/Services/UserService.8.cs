@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using QUARENEX.Models;
 using QUARENEX.Business;
 using System;
-using Facebook.Unity;
 using Melsatra;
 
 namespace QUARENEX.Services {

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using System.Collections;
 using DG.Tweening;
-using Facebook.Unity;
 using System.Collections.Generic;
 using Melsatra;
 
