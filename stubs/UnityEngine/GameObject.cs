@@ -56,13 +56,10 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>()
 		{
-			foreach (GameObject go in Player.Subtree(this))
-			{
-				if (!go.activeInHierarchy) continue;
-				Component c = go.components.FirstOrDefault(x => x is T);
-				if (c != null) return (T)(object)c;
-			}
-			return (T)(object)Player.AddIfPlaceholder(this, typeof(T));
+			List<Component> found = Player.Subtree(this).SelectMany(go => go.components).Where(x => x is T).ToList();
+			// An inactive one is taken only where Unity would find none: a placeholder holds it rather than get a second.
+			Component c = found.FirstOrDefault(x => x.go.activeInHierarchy) ?? (placeholder ? found.FirstOrDefault() : null);
+			return (T)(object)(c ?? Player.AddIfPlaceholder(this, typeof(T)));
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -72,13 +69,10 @@ namespace UnityEngine
 
 		public T GetComponentInParent<T>()
 		{
-			for (Transform t = _transform; t != null; t = t.parent)
-			{
-				if (!t.gameObject.activeInHierarchy) continue;
-				Component c = t.gameObject.components.FirstOrDefault(x => x is T);
-				if (c != null) return (T)(object)c;
-			}
-			return (T)(object)Player.AddIfPlaceholder(this, typeof(T));
+			List<Component> found = new List<Component>();
+			for (Transform t = _transform; t != null; t = t.parent) found.AddRange(t.gameObject.components.Where(x => x is T));
+			Component c = found.FirstOrDefault(x => x.go.activeInHierarchy) ?? (placeholder ? found.FirstOrDefault() : null);
+			return (T)(object)(c ?? Player.AddIfPlaceholder(this, typeof(T)));
 		}
 
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
