@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Debug, whose lines go to Player.Logged and the console.
 using System;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -19,7 +20,10 @@ namespace UnityEngine
 		public static void LogException(Exception exception)
 		{
 			while (exception is TargetInvocationException && exception.InnerException != null) exception = exception.InnerException;
-			Player.Log(exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
+			// The stack as Unity shows it: the script's frames, not the engine's reflection calls.
+			string[] frames = (exception.StackTrace ?? "").Split(Environment.NewLine);
+			string stack = string.Join(Environment.NewLine, frames.TakeWhile(f => !f.Contains(" System.Reflection.") && !f.Contains(" UnityEngine.Player.")));
+			Player.Log(exception.GetType().Name + ": " + exception.Message + (stack == "" ? "" : Environment.NewLine + stack));
 		}
 	}
 }

@@ -84,6 +84,7 @@ namespace UnityEngine
 			foreach (GameObject go in _objects.ToList())
 				if (!go.destroyed && !go.asset && go.transform.parent == null) DestroyNow(go);
 			_objects.RemoveAll(go => go.destroyed);
+			SceneManager.RaiseUnloaded(old);
 			SceneManager.active = new Scene { handle = ++_sceneHandle, sceneName = name, index = _scenes.Keys.ToList().IndexOf(name) };
 			_suppress++;
 			try

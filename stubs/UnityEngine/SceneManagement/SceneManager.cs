@@ -37,9 +37,13 @@ namespace UnityEngine.SceneManagement
 		// Loads at the end of the frame, as Unity does.
 		public static void LoadScene(string sceneName) { Player.pendingScene = sceneName; }
 
-		internal static void RaiseLoaded(Scene old, Scene scene)
+		internal static void RaiseUnloaded(Scene old)
 		{
 			if (old.IsValid()) Player.Call(() => sceneUnloaded?.Invoke(old));
+		}
+
+		internal static void RaiseLoaded(Scene old, Scene scene)
+		{
 			Player.Call(() => sceneLoaded?.Invoke(scene, LoadSceneMode.Single));
 			Player.Call(() => activeSceneChanged?.Invoke(old, scene));
 		}
