@@ -5,7 +5,7 @@ namespace QUARENEX.Business
 	/// </summary>
 	public static class BuffType
 	{
-        public const int SpeedUpCook = 2;
-        public const int DoubleIngredient = 3;
+        public const int SpeedUpCook = 3;
+        public const int DoubleIngredient = 2;
     }
 }
