@@ -1,5 +1,6 @@
 -- Game data (cfg tables) for app.gamedata; build: sqlite3 app.gamedata < app.gamedata.sql
 BEGIN;
+DROP TABLE IF EXISTS "achievement";
 CREATE TABLE "achievement"("achievement_id" integer primary key autoincrement not null,"order" integer,"achievement_type" varchar,"level" integer,"amount" integer,"ios_achievement_id" varchar,"google_play_achievement_id" varchar,"reward_currency_type" varchar,"reward_currency_amount" integer,"icon" varchar);
 INSERT INTO "achievement"("achievement_id","order","achievement_type","level","amount","ios_achievement_id","google_play_achievement_id","reward_currency_type","reward_currency_amount","icon") VALUES
 (1,1,'CookDish',1,1,'','ach_cookdish_1','Coin',100,'icon_achievement_cookdish'),
@@ -64,17 +65,21 @@ INSERT INTO "achievement"("achievement_id","order","achievement_type","level","a
 (60,30,'EventDishShinyAutumn',2,5,'','ach_eventdishshinyautumn_2','Gem',5,'icon_achievement_eventdishshinyautumn'),
 (61,31,'EventDishShinyFrosty',1,1,'','ach_eventdishshinyfrosty_1','Coin',100,'icon_achievement_eventdishshinyfrosty'),
 (62,31,'EventDishShinyFrosty',2,5,'','ach_eventdishshinyfrosty_2','Gem',5,'icon_achievement_eventdishshinyfrosty');
+DROP TABLE IF EXISTS "booster";
 CREATE TABLE "booster"("booster_id" integer primary key not null,"unlock_diner_level" integer,"icon" varchar,"order" integer,"reward_group" integer,"buy_currency_type" varchar,"buy_currency_amount" integer);
 INSERT INTO "booster"("booster_id","unlock_diner_level","icon","order","reward_group","buy_currency_type","buy_currency_amount") VALUES
 (1,1,'icon_booster_1',1,501,'Gem',20),
 (2,1,'icon_booster_2',2,502,'Gem',30),
 (3,2,'icon_booster_3',3,503,'Gem',30),
 (4,3,'icon_booster_4',4,504,'Coin',2000);
+-- ids: 1 AutoMagicPowder (code uses GetUserBuff(1)), 2 DoubleIngredient, 3 SpeedUpCook
+DROP TABLE IF EXISTS "buff";
 CREATE TABLE "buff"("buff_id" integer primary key not null,"buff_type" varchar,"icon" varchar,"big_icon" varchar);
 INSERT INTO "buff"("buff_id","buff_type","icon","big_icon") VALUES
 (1,'AutoMagicPowder','icon_buff_1','icon_buff_big_1'),
 (2,'DoubleIngredient','icon_buff_2','icon_buff_big_2'),
 (3,'SpeedUpCook','icon_buff_3','icon_buff_big_3');
+DROP TABLE IF EXISTS "chef_challenge_recipe";
 CREATE TABLE "chef_challenge_recipe"("chef_challenge_recipe_id" integer primary key autoincrement not null,"diner_level" integer,"slot" integer,"chef_challenge_type" varchar,"tool_type" varchar,"reference_id" integer,"rating" integer,"cutscene_order" integer);
 CREATE INDEX "chef_challenge_recipe_diner_level" on "chef_challenge_recipe"("diner_level");
 CREATE INDEX "chef_challenge_recipe_slot" on "chef_challenge_recipe"("slot");
@@ -92,12 +97,14 @@ INSERT INTO "chef_challenge_recipe"("chef_challenge_recipe_id","diner_level","sl
 (11,5,1,'ShinyDish','',0,0,1),
 (12,5,2,'NewDish','',0,0,2),
 (13,5,3,'Dish','',0,2,3);
+DROP TABLE IF EXISTS "cook_spot";
 CREATE TABLE "cook_spot"("spot" integer primary key not null,"unlock_diner_level" integer,"unlock_type" varchar,"unlock_require_amount" integer);
 INSERT INTO "cook_spot"("spot","unlock_diner_level","unlock_type","unlock_require_amount") VALUES
 (1,1,'',0),
 (2,1,'',0),
 (3,2,'',0),
 (4,3,'',0);
+DROP TABLE IF EXISTS "customization";
 CREATE TABLE "customization"("customization_id" integer primary key not null,"order" integer,"customization_type" varchar,"theme" varchar,"icon" varchar,"default" integer,"location" varchar,"unlock_diner_level" integer,"unlock_type" varchar,"unlock_reference_id" integer,"unlock_currency_amount" integer,"bonus_type" varchar,"bonus_reference_id" integer,"bonus_amount" float,"pet_wait_time" integer,"update_achievement" integer);
 CREATE INDEX "customization_order" on "customization"("order");
 INSERT INTO "customization"("customization_id","order","customization_type","theme","icon","default","location","unlock_diner_level","unlock_type","unlock_reference_id","unlock_currency_amount","bonus_type","bonus_reference_id","bonus_amount","pet_wait_time","update_achievement") VALUES
@@ -125,6 +132,7 @@ INSERT INTO "customization"("customization_id","order","customization_type","the
 (1002,2,'KitchenTable','Chinese','deco_1002',0,'Kitchen',1,'Cash',0,10,'DoubleVideoEventReward',0,1,0,1),
 (1003,3,'KitchenTable','','deco_1003',0,'Kitchen',3,'Coin',0,2000,'DoubleShopGachaBonus',0,1,0,0),
 (1701,1,'KitchenPet','','deco_1701',0,'Kitchen',5,'',0,0,'',0,0,300,0);
+DROP TABLE IF EXISTS "diner_level";
 CREATE TABLE "diner_level"("level" integer primary key not null,"reward_group" integer,"normal_gacha_energy" integer,"chef_challenge_bubble_npc_id" integer,"chef_challenge_npc_id" integer);
 INSERT INTO "diner_level"("level","reward_group","normal_gacha_energy","chef_challenge_bubble_npc_id","chef_challenge_npc_id") VALUES
 (1,101,3,1,1),
@@ -132,6 +140,7 @@ INSERT INTO "diner_level"("level","reward_group","normal_gacha_energy","chef_cha
 (3,103,4,1,1),
 (4,104,5,1,1),
 (5,105,5,1,1);
+DROP TABLE IF EXISTS "event_challenge_recipe";
 CREATE TABLE "event_challenge_recipe"("event_challenge_recipe_id" integer primary key autoincrement not null,"event_quest_id" integer,"slot" integer,"chef_challenge_type" varchar,"tool_type" varchar,"rating" integer);
 CREATE INDEX "event_challenge_recipe_event_quest_id" on "event_challenge_recipe"("event_quest_id");
 CREATE INDEX "event_challenge_recipe_slot" on "event_challenge_recipe"("slot");
@@ -152,6 +161,7 @@ INSERT INTO "event_challenge_recipe"("event_challenge_recipe_id","event_quest_id
 (14,41,2,'MagicPowderDish','',1),
 (15,42,1,'EventDish','Pan',1),
 (16,42,2,'EventPoolDish','Pan',1);
+DROP TABLE IF EXISTS "event_pack_config";
 CREATE TABLE "event_pack_config"("event_pack_config_id" integer primary key autoincrement not null,"event_id" integer,"store_product_id" integer,"current_starter_pack_config_id" integer);
 CREATE INDEX "event_pack_config_event_id" on "event_pack_config"("event_id");
 INSERT INTO "event_pack_config"("event_pack_config_id","event_id","store_product_id","current_starter_pack_config_id") VALUES
@@ -159,6 +169,7 @@ INSERT INTO "event_pack_config"("event_pack_config_id","event_id","store_product
 (2,1,102,1),
 (3,1,103,2),
 (4,1,104,2);
+DROP TABLE IF EXISTS "event_quest";
 CREATE TABLE "event_quest"("event_quest_id" integer primary key not null,"festival_type" integer,"seat" integer,"difficulty" integer,"unlock_diner_level" integer,"weight" float,"earn_event_point" integer,"earn_coin" integer);
 CREATE INDEX "event_quest_festival_type" on "event_quest"("festival_type");
 CREATE INDEX "event_quest_seat" on "event_quest"("seat");
@@ -171,6 +182,7 @@ INSERT INTO "event_quest"("event_quest_id","festival_type","seat","difficulty","
 (32,1,3,2,3,1,20,200),
 (41,1,4,1,4,1,10,100),
 (42,1,4,2,4,1,20,200);
+DROP TABLE IF EXISTS "event_recipe_pool";
 CREATE TABLE "event_recipe_pool"("event_recipe_pool_id" integer primary key autoincrement not null,"event_id" integer,"recipe_id" integer,"unlock_diner_level" integer);
 CREATE INDEX "event_recipe_pool_event_id" on "event_recipe_pool"("event_id");
 INSERT INTO "event_recipe_pool"("event_recipe_pool_id","event_id","recipe_id","unlock_diner_level") VALUES
@@ -178,18 +190,21 @@ INSERT INTO "event_recipe_pool"("event_recipe_pool_id","event_id","recipe_id","u
 (2,1,1003,2),
 (3,1,2001,2),
 (4,1,2002,2);
+DROP TABLE IF EXISTS "event_reward";
 CREATE TABLE "event_reward"("event_reward_id" integer primary key autoincrement not null,"event_id" integer,"level" integer,"require_event_point" integer,"reward_group" integer);
 CREATE INDEX "event_reward_event_id" on "event_reward"("event_id");
 INSERT INTO "event_reward"("event_reward_id","event_id","level","require_event_point","reward_group") VALUES
 (1,1,1,20,201),
 (2,1,2,40,202),
 (3,1,3,60,203);
+DROP TABLE IF EXISTS "event_seat";
 CREATE TABLE "event_seat"("seat" integer primary key not null,"unlock_diner_level" integer);
 INSERT INTO "event_seat"("seat","unlock_diner_level") VALUES
 (1,2),
 (2,2),
 (3,3),
 (4,4);
+DROP TABLE IF EXISTS "event_sequence";
 CREATE TABLE "event_sequence"("event_sequence_id" integer primary key autoincrement not null,"seat" integer,"festival_type" integer,"sequence" integer,"difficulty" integer);
 CREATE INDEX "event_sequence_seat" on "event_sequence"("seat");
 CREATE INDEX "event_sequence_festival_type" on "event_sequence"("festival_type");
@@ -203,20 +218,24 @@ INSERT INTO "event_sequence"("event_sequence_id","seat","festival_type","sequenc
 (6,3,1,2,2),
 (7,4,1,1,1),
 (8,4,1,2,2);
+DROP TABLE IF EXISTS "event_tag_pool";
 CREATE TABLE "event_tag_pool"("event_tag_pool_id" integer primary key autoincrement not null,"event_id" integer,"tag_id" integer,"unlock_diner_level" integer);
 CREATE INDEX "event_tag_pool_event_id" on "event_tag_pool"("event_id");
 INSERT INTO "event_tag_pool"("event_tag_pool_id","event_id","tag_id","unlock_diner_level") VALUES
 (1,1,103,2),
 (2,1,201,2),
 (3,1,107,2);
+DROP TABLE IF EXISTS "fb_invite_reward";
 CREATE TABLE "fb_invite_reward"("invite_count" integer primary key not null,"reward_group" integer,"special_frame" integer);
 INSERT INTO "fb_invite_reward"("invite_count","reward_group","special_frame") VALUES
 (1,601,0),
 (2,602,1),
 (3,603,0);
+DROP TABLE IF EXISTS "food_quiz_config";
 CREATE TABLE "food_quiz_config"("food_quiz_config_id" integer primary key autoincrement not null,"npc_id" integer,"start_diner_level" integer,"end_diner_level" integer,"recipe_count" integer,"reward_currency_type" varchar,"match_tag_reward" integer,"bonus_reward" integer);
 INSERT INTO "food_quiz_config"("food_quiz_config_id","npc_id","start_diner_level","end_diner_level","recipe_count","reward_currency_type","match_tag_reward","bonus_reward") VALUES
 (1,1,2,99,1,'Coin',50,100);
+DROP TABLE IF EXISTS "general_config";
 CREATE TABLE "general_config"("general_config_id" integer primary key autoincrement not null,"key" varchar,"value" float);
 INSERT INTO "general_config"("general_config_id","key","value") VALUES
 (1,'InitialCoin',500),
@@ -237,6 +256,7 @@ INSERT INTO "general_config"("general_config_id","key","value") VALUES
 (16,'ShinyCoinMultiplier',2),
 (17,'NpcFoodQuizChance',0.3),
 (18,'ShowHintGem',10);
+DROP TABLE IF EXISTS "ingredient";
 CREATE TABLE "ingredient"("ingredient_id" integer primary key not null,"unlock_diner_level" integer,"sort_order" integer,"ingredient_type" varchar,"rarity" integer,"icon" varchar,"require_discover_pattern" integer,"pattern" varchar,"pattern_height" integer,"pattern_width" integer,"gacha_fv_gain" integer,"init_quantity" integer,"event_id" integer);
 INSERT INTO "ingredient"("ingredient_id","unlock_diner_level","sort_order","ingredient_type","rarity","icon","require_discover_pattern","pattern","pattern_height","pattern_width","gacha_fv_gain","init_quantity","event_id") VALUES
 (101,1,1,'Meat',1,'icon_ingredient_101',0,'111',1,3,10,3,0),
@@ -245,6 +265,7 @@ INSERT INTO "ingredient"("ingredient_id","unlock_diner_level","sort_order","ingr
 (202,2,4,'Vege',2,'icon_ingredient_202',1,'111',3,1,20,0,0),
 (301,1,5,'FlourGrain',1,'icon_ingredient_301',0,'100010001',3,3,10,2,0),
 (302,3,6,'FlourGrain',2,'icon_ingredient_302',1,'100010001',3,3,20,0,0);
+DROP TABLE IF EXISTS "ingredient_group_config";
 CREATE TABLE "ingredient_group_config"("ingredient_group_config_id" integer primary key autoincrement not null,"ingredient_group" integer,"ingredient_type" varchar);
 CREATE INDEX "ingredient_group_config_ingredient_group" on "ingredient_group_config"("ingredient_group");
 INSERT INTO "ingredient_group_config"("ingredient_group_config_id","ingredient_group","ingredient_type") VALUES
@@ -254,22 +275,26 @@ INSERT INTO "ingredient_group_config"("ingredient_group_config_id","ingredient_g
 (4,2,'FlourGrain'),
 (5,3,'Vege'),
 (6,3,'FlourGrain');
+DROP TABLE IF EXISTS "inventory_level";
 CREATE TABLE "inventory_level"("level" integer primary key not null,"count" integer,"upgrade_currency_type" varchar,"upgrade_currency_amount" integer);
 INSERT INTO "inventory_level"("level","count","upgrade_currency_type","upgrade_currency_amount") VALUES
 (1,50,'Coin',0),
 (2,80,'Coin',1000),
 (3,120,'Gem',50);
+DROP TABLE IF EXISTS "magic_powder_effect";
 CREATE TABLE "magic_powder_effect"("magic_powder_effect_id" integer primary key autoincrement not null,"effect_type" varchar,"amount" float,"icon" varchar,"weight" float);
 INSERT INTO "magic_powder_effect"("magic_powder_effect_id","effect_type","amount","icon","weight") VALUES
 (1,'FVBuff',0.5,'icon_powder_fv',1),
 (2,'ShinyDish',0,'icon_powder_shiny',1),
 (3,'RefundIngredient',1,'icon_powder_refund',1);
+DROP TABLE IF EXISTS "npc";
 CREATE TABLE "npc"("npc_id" integer primary key not null,"unlock_diner_level" integer);
 INSERT INTO "npc"("npc_id","unlock_diner_level") VALUES
 (1,2),
 (2,2),
 (3,2),
 (4,3);
+DROP TABLE IF EXISTS "other_text";
 CREATE TABLE "other_text"("other_text_id" integer primary key autoincrement not null,"other_text_type" varchar,"reference_id" integer,"text_en" varchar,"text_zhtw" varchar,"text_zhcn" varchar,"text_jp" varchar,"text_kr" varchar,"text_fr" varchar,"text_th" varchar);
 CREATE INDEX "other_text_other_text_type" on "other_text"("other_text_type");
 CREATE INDEX "other_text_reference_id" on "other_text"("reference_id");
@@ -562,6 +587,8 @@ INSERT INTO "other_text"("other_text_id","other_text_type","reference_id","text_
 (286,'AchievementDescription',61,'EventDishShinyFrosty: reach 1.'),
 (287,'AchievementDescription',62,'EventDishShinyFrosty: reach 5.');
 UPDATE "other_text" SET "text_zhtw"="text_en","text_zhcn"="text_en","text_jp"="text_en","text_kr"="text_en","text_fr"="text_en","text_th"="text_en";
+-- ids as in Business/PlayerSkillId
+DROP TABLE IF EXISTS "player_skill";
 CREATE TABLE "player_skill"("player_skill_id" integer primary key not null,"icon" varchar,"unlock_diner_level" integer,"order" integer);
 INSERT INTO "player_skill"("player_skill_id","icon","unlock_diner_level","order") VALUES
 (1,'icon_skill_1',2,1),
@@ -572,6 +599,7 @@ INSERT INTO "player_skill"("player_skill_id","icon","unlock_diner_level","order"
 (11,'icon_skill_11',2,6),
 (16,'icon_skill_16',3,7),
 (17,'icon_skill_17',2,8);
+DROP TABLE IF EXISTS "player_skill_level";
 CREATE TABLE "player_skill_level"("player_skill_level_id" integer primary key autoincrement not null,"player_skill_id" integer,"level" integer,"amount" float,"upgrade_currency_type" varchar,"upgrade_currency_amount" integer);
 CREATE INDEX "player_skill_level_player_skill_id" on "player_skill_level"("player_skill_id");
 CREATE INDEX "player_skill_level_level" on "player_skill_level"("level");
@@ -600,6 +628,7 @@ INSERT INTO "player_skill_level"("player_skill_level_id","player_skill_id","leve
 (22,17,1,0.1,'Coin',300),
 (23,17,2,0.2,'Coin',1000),
 (24,17,3,0.3,'Gem',20);
+DROP TABLE IF EXISTS "recipe";
 CREATE TABLE "recipe"("recipe_id" integer primary key autoincrement not null,"icon" varchar,"ingredient_group" integer,"tag_group" integer,"tool_type" varchar,"unlock_diner_level" integer,"serve_coin" integer,"show_hint_time" integer,"require_gem_step" integer,"event_id" integer);
 INSERT INTO "recipe"("recipe_id","icon","ingredient_group","tag_group","tool_type","unlock_diner_level","serve_coin","show_hint_time","require_gem_step","event_id") VALUES
 (1001,'recipe_1001',1,1,'Pan',1,20,300,5,0),
@@ -621,6 +650,7 @@ INSERT INTO "recipe"("recipe_id","icon","ingredient_group","tag_group","tool_typ
 (3001,'recipe_3001',1,17,'Pan',2,50,300,5,1),
 (3002,'recipe_3002',2,18,'Pot',2,50,300,5,1),
 (3003,'recipe_3003',3,19,'Pan',2,50,300,5,1);
+DROP TABLE IF EXISTS "recipe_rating";
 CREATE TABLE "recipe_rating"("recipe_rating_id" integer primary key autoincrement not null,"rating" integer,"require_fv" integer,"serve_coin_multiplier" float);
 CREATE INDEX "recipe_rating_rating" on "recipe_rating"("rating");
 INSERT INTO "recipe_rating"("recipe_rating_id","rating","require_fv","serve_coin_multiplier") VALUES
@@ -629,6 +659,7 @@ INSERT INTO "recipe_rating"("recipe_rating_id","rating","require_fv","serve_coin
 (3,3,80,1.5),
 (4,4,150,2.0),
 (5,5,250,2.5);
+DROP TABLE IF EXISTS "recipe_text";
 CREATE TABLE "recipe_text"("recipe_text_id" integer primary key autoincrement not null,"recipe_id" integer,"recipe_text_type" varchar,"text_en" varchar,"text_zhtw" varchar,"text_zhcn" varchar,"text_jp" varchar,"text_kr" varchar,"text_fr" varchar,"text_th" varchar);
 CREATE INDEX "recipe_text_recipe_id" on "recipe_text"("recipe_id");
 CREATE INDEX "recipe_text_recipe_text_type" on "recipe_text"("recipe_text_type");
@@ -653,6 +684,7 @@ INSERT INTO "recipe_text"("recipe_text_id","recipe_id","recipe_text_type","text_
 (18,3002,'Name','Festival Pie'),
 (19,3003,'Name','Festival Bun');
 UPDATE "recipe_text" SET "text_zhtw"="text_en","text_zhcn"="text_en","text_jp"="text_en","text_kr"="text_en","text_fr"="text_en","text_th"="text_en";
+DROP TABLE IF EXISTS "reward";
 CREATE TABLE "reward"("reward_id" integer primary key autoincrement not null,"reward_group" integer,"reward_type" varchar,"reward_reference_id" integer,"reward_amount" integer,"reward_duration" integer);
 CREATE INDEX "reward_reward_group" on "reward"("reward_group");
 INSERT INTO "reward"("reward_id","reward_group","reward_type","reward_reference_id","reward_amount","reward_duration") VALUES
@@ -696,11 +728,13 @@ INSERT INTO "reward"("reward_id","reward_group","reward_type","reward_reference_
 (38,601,'Gem',0,20,0),
 (39,602,'Customization',902,1,0),
 (40,603,'Gem',0,100,0);
+DROP TABLE IF EXISTS "rush_gem";
 CREATE TABLE "rush_gem"("rush_gem_id" integer primary key autoincrement not null,"remain_time" integer,"second_per_gem" integer);
 INSERT INTO "rush_gem"("rush_gem_id","remain_time","second_per_gem") VALUES
 (1,60,20),
 (2,600,60),
 (3,86400,300);
+DROP TABLE IF EXISTS "schedule_notification_text";
 CREATE TABLE "schedule_notification_text"("schedule_notification_text_id" integer primary key autoincrement not null,"schedule_notification_type" varchar,"end_diner_level" integer,"text_en" varchar,"text_zhtw" varchar,"text_zhcn" varchar,"text_jp" varchar,"text_kr" varchar,"text_fr" varchar,"text_th" varchar);
 CREATE INDEX "schedule_notification_text_schedule_notification_type" on "schedule_notification_text"("schedule_notification_type");
 CREATE INDEX "schedule_notification_text_end_diner_level" on "schedule_notification_text"("end_diner_level");
@@ -711,9 +745,11 @@ INSERT INTO "schedule_notification_text"("schedule_notification_text_id","schedu
 (4,'EmptyCookSpot',99,'A cook spot is free.'),
 (5,'AllCookSpotFinish',99,'All dishes are ready!');
 UPDATE "schedule_notification_text" SET "text_zhtw"="text_en","text_zhcn"="text_en","text_jp"="text_en","text_kr"="text_en","text_fr"="text_en","text_th"="text_en";
+DROP TABLE IF EXISTS "server_event";
 CREATE TABLE "server_event"("event_id" integer primary key not null,"festival_type" integer);
 INSERT INTO "server_event"("event_id","festival_type") VALUES
 (1,1);
+DROP TABLE IF EXISTS "shop_buy_config";
 CREATE TABLE "shop_buy_config"("shop_buy_config_id" integer primary key autoincrement not null,"slot" integer,"start_diner_level" integer,"end_diner_level" integer,"ingredient_id" integer,"quantity" integer,"unlock_type" varchar,"unlock_require_amount" integer,"weight" float,"event_id" integer);
 CREATE INDEX "shop_buy_config_slot" on "shop_buy_config"("slot");
 INSERT INTO "shop_buy_config"("shop_buy_config_id","slot","start_diner_level","end_diner_level","ingredient_id","quantity","unlock_type","unlock_require_amount","weight","event_id") VALUES
@@ -726,10 +762,12 @@ INSERT INTO "shop_buy_config"("shop_buy_config_id","slot","start_diner_level","e
 (7,4,3,99,301,5,'Coin',400,1,0),
 (8,4,3,99,202,2,'Gem',8,1,0),
 (9,1,2,99,101,5,'Coin',200,1,1);
+DROP TABLE IF EXISTS "shop_gacha";
 CREATE TABLE "shop_gacha"("shop_gacha_id" integer primary key autoincrement not null,"step" integer,"retry_currency_type" varchar,"retry_currency_amount" integer,"retry_step" integer,"refill_energy_time" integer,"refill_gem" integer,"event_id" integer,"event_gacha_energy" integer,"unlock_by_tool_type" varchar);
 INSERT INTO "shop_gacha"("shop_gacha_id","step","retry_currency_type","retry_currency_amount","retry_step","refill_energy_time","refill_gem","event_id","event_gacha_energy","unlock_by_tool_type") VALUES
 (1,8,'Gem',5,3,600,10,0,0,''),
 (2,8,'Gem',5,3,600,10,1,3,'Pot');
+DROP TABLE IF EXISTS "shop_gacha_bonus";
 CREATE TABLE "shop_gacha_bonus"("shop_gacha_bonus_id" integer primary key autoincrement not null,"shop_gacha_id" integer,"start_diner_level" integer,"end_diner_level" integer,"currency_type_1" varchar,"currency_amount_1" integer,"currency_type_2" varchar,"currency_amount_2" integer,"bonus_coin_count" integer,"bonus_coin_amount" integer,"weight" float);
 CREATE INDEX "shop_gacha_bonus_shop_gacha_id" on "shop_gacha_bonus"("shop_gacha_id");
 CREATE INDEX "shop_gacha_bonus_start_diner_level" on "shop_gacha_bonus"("start_diner_level");
@@ -738,6 +776,7 @@ INSERT INTO "shop_gacha_bonus"("shop_gacha_bonus_id","shop_gacha_id","start_dine
 (1,1,1,99,'Gem',2,'Coin',50,3,10,1),
 (2,1,1,99,'Coin',100,'MagicPowder',1,2,20,1),
 (3,2,1,99,'Gem',3,'Coin',100,3,10,1);
+DROP TABLE IF EXISTS "shop_gacha_config";
 CREATE TABLE "shop_gacha_config"("shop_gacha_config_id" integer primary key autoincrement not null,"shop_gacha_id" integer,"start_diner_level" integer,"end_diner_level" integer,"ingredient_type_1" varchar,"ingredient_rarity_1" integer,"ingredient_quantity_1" integer,"ingredient_type_2" varchar,"ingredient_rarity_2" integer,"ingredient_quantity_2" integer,"weight" float);
 CREATE INDEX "shop_gacha_config_shop_gacha_id" on "shop_gacha_config"("shop_gacha_id");
 CREATE INDEX "shop_gacha_config_start_diner_level" on "shop_gacha_config"("start_diner_level");
@@ -748,6 +787,7 @@ INSERT INTO "shop_gacha_config"("shop_gacha_config_id","shop_gacha_id","start_di
 (3,1,1,99,'Vege',1,2,'FlourGrain',1,1,1),
 (4,1,2,99,'Meat',2,1,'Vege',1,2,1),
 (5,2,2,99,'Meat',1,3,'Vege',1,3,1);
+DROP TABLE IF EXISTS "shop_slot";
 CREATE TABLE "shop_slot"("shop_slot_id" integer primary key autoincrement not null,"slot" integer,"unlock_diner_level" integer);
 CREATE INDEX "shop_slot_slot" on "shop_slot"("slot");
 INSERT INTO "shop_slot"("shop_slot_id","slot","unlock_diner_level") VALUES
@@ -755,10 +795,13 @@ INSERT INTO "shop_slot"("shop_slot_id","slot","unlock_diner_level") VALUES
 (2,2,1),
 (3,3,2),
 (4,4,3);
+DROP TABLE IF EXISTS "starter_pack_config";
 CREATE TABLE "starter_pack_config"("starter_pack_config_id" integer primary key not null,"store_product_id" integer,"yes_next_starter_pack_config_id" integer,"no_next_starter_pack_config_id" integer,"auto_popup" integer);
 INSERT INTO "starter_pack_config"("starter_pack_config_id","store_product_id","yes_next_starter_pack_config_id","no_next_starter_pack_config_id","auto_popup") VALUES
 (1,11,2,2,1),
 (2,12,0,0,1);
+-- 101-160: the event pack SKUs PassIAPPanelView lists
+DROP TABLE IF EXISTS "store_product";
 CREATE TABLE "store_product"("store_product_id" integer primary key autoincrement not null,"icon" varchar,"store_type" varchar,"is_consumable" integer,"ipad_show" integer,"iphone_show" integer,"order" integer,"reward_group" integer,"product_duration" integer,"purchase_type" varchar,"purchase_cost" float,"sku" varchar,"bundle_duration" integer,"bundle_value_sku" varchar,"discount_text" varchar);
 INSERT INTO "store_product"("store_product_id","icon","store_type","is_consumable","ipad_show","iphone_show","order","reward_group","product_duration","purchase_type","purchase_cost","sku","bundle_duration","bundle_value_sku","discount_text") VALUES
 (1,'store_product_1','Store',1,1,1,1,301,0,'IAP',0.99,'quarenex_gem_1',0,'',''),
@@ -828,6 +871,7 @@ INSERT INTO "store_product"("store_product_id","icon","store_type","is_consumabl
 (158,'store_product_event_pack','EventPack',0,1,1,2,401,0,'IAP',4.99,'quarenex_event_pack_2056',259200,'quarenex_gem_2','50%'),
 (159,'store_product_event_pack','EventPack',0,1,1,3,401,0,'IAP',4.99,'quarenex_event_pack_2057',259200,'quarenex_gem_2','50%'),
 (160,'store_product_event_pack','EventPack',0,1,1,4,401,0,'IAP',4.99,'quarenex_event_pack_2058',259200,'quarenex_gem_2','50%');
+DROP TABLE IF EXISTS "tag";
 CREATE TABLE "tag"("tag_id" integer primary key not null,"tag_type" varchar,"icon" varchar);
 INSERT INTO "tag"("tag_id","tag_type","icon") VALUES
 (101,'Region','icon_tag_101'),
@@ -844,6 +888,8 @@ INSERT INTO "tag"("tag_id","tag_type","icon") VALUES
 (205,'Ingredient','icon_tag_205'),
 (206,'Ingredient','icon_tag_206'),
 (207,'Ingredient','icon_tag_207');
+-- one group per recipe; no two groups share a tag pair (a food quiz question has one right dish)
+DROP TABLE IF EXISTS "tag_group_config";
 CREATE TABLE "tag_group_config"("tag_group" integer primary key not null,"tag_id_1" integer,"tag_id_2" integer,"tag_id_3" integer);
 INSERT INTO "tag_group_config"("tag_group","tag_id_1","tag_id_2","tag_id_3") VALUES
 (1,103,201,203),
@@ -865,6 +911,7 @@ INSERT INTO "tag_group_config"("tag_group","tag_id_1","tag_id_2","tag_id_3") VAL
 (17,103,202,204),
 (18,110,202,205),
 (19,102,205,206);
+DROP TABLE IF EXISTS "tool";
 CREATE TABLE "tool"("tool_id" integer primary key not null,"tool_type" varchar,"rarity" integer,"order" integer,"unlock_diner_level" integer,"unlock_type" varchar,"unlock_require_amount" integer,"unlock_reference_id" integer,"gacha_time" integer,"tool_skill_type" varchar,"tool_skill_amount" float,"animator_name" varchar,"icon" varchar,"sfx_cook" varchar,"sfx_rush" varchar,"sfx_ready" varchar,"sfx_collect" varchar);
 INSERT INTO "tool"("tool_id","tool_type","rarity","order","unlock_diner_level","unlock_type","unlock_require_amount","unlock_reference_id","gacha_time","tool_skill_type","tool_skill_amount","animator_name","icon","sfx_cook","sfx_rush","sfx_ready","sfx_collect") VALUES
 (101,'Pan',1,1,1,'',0,0,30,'',0,'tool_pan_1','icon_tool_101','SFX_cook_pan','SFX_rush','SFX_ready','SFX_collect'),
@@ -872,6 +919,7 @@ INSERT INTO "tool"("tool_id","tool_type","rarity","order","unlock_diner_level","
 (103,'Pan',3,3,2,'Event',0,1,25,'BonusDishCount',1,'tool_pan_3','icon_tool_103','SFX_cook_pan','SFX_rush','SFX_ready','SFX_collect'),
 (201,'Pot',1,1,2,'',0,0,60,'',0,'tool_pot_1','icon_tool_201','SFX_cook_pot','SFX_rush','SFX_ready','SFX_collect'),
 (202,'Pot',2,2,4,'Coin',1500,0,50,'BonusDishCount',1,'tool_pot_2','icon_tool_202','SFX_cook_pot','SFX_rush','SFX_ready','SFX_collect');
+DROP TABLE IF EXISTS "tool_config";
 CREATE TABLE "tool_config"("tool_config_id" integer primary key autoincrement not null,"tool_type" varchar,"ingredient_rarity" integer,"dish_count" integer);
 INSERT INTO "tool_config"("tool_config_id","tool_type","ingredient_rarity","dish_count") VALUES
 (1,'Pan',1,1),
@@ -880,6 +928,8 @@ INSERT INTO "tool_config"("tool_config_id","tool_type","ingredient_rarity","dish
 (4,'Pot',1,1),
 (5,'Pot',2,2),
 (6,'Pot',3,3);
+-- every event has Yes1, Yes2 and No options and an Intro scene; NPC 4 is the charity NPC
+DROP TABLE IF EXISTS "trigger_event";
 CREATE TABLE "trigger_event"("trigger_event_id" integer primary key not null,"start_diner_level" integer,"end_diner_level" integer,"trigger_event_type" varchar,"npc_id" integer,"input_type" varchar,"input_amount" integer,"reward_trigger_count" integer);
 INSERT INTO "trigger_event"("trigger_event_id","start_diner_level","end_diner_level","trigger_event_type","npc_id","input_type","input_amount","reward_trigger_count") VALUES
 (1,2,99,'Npc',1,'Coin',100,0),
@@ -888,6 +938,7 @@ INSERT INTO "trigger_event"("trigger_event_id","start_diner_level","end_diner_le
 (4,3,99,'Npc',4,'Gem',5,3),
 (5,5,99,'Pet',0,'None',0,0),
 (6,2,99,'Npc',3,'None',0,0);
+DROP TABLE IF EXISTS "trigger_event_character";
 CREATE TABLE "trigger_event_character"("trigger_event_character_id" integer primary key autoincrement not null,"trigger_event_id" integer,"scene_type" varchar,"chracter_type" varchar,"npc_id" integer,"animation_name" varchar,"spot" varchar,"facing" varchar,"move_in" integer);
 CREATE INDEX "trigger_event_character_trigger_event_id" on "trigger_event_character"("trigger_event_id");
 CREATE INDEX "trigger_event_character_scene_type" on "trigger_event_character"("scene_type");
@@ -966,6 +1017,7 @@ INSERT INTO "trigger_event_character"("trigger_event_character_id","trigger_even
 (72,6,'ResultYes2','Npc',3,'Idle','RightSpot','Left',0),
 (73,6,'ResultNo','Player',0,'Idle','LeftSpot','Right',0),
 (74,6,'ResultNo','Npc',3,'Idle','RightSpot','Left',0);
+DROP TABLE IF EXISTS "trigger_event_option";
 CREATE TABLE "trigger_event_option"("trigger_event_option_id" integer primary key autoincrement not null,"trigger_event_id" integer,"weight" float,"option_type" varchar,"output_type" varchar,"output_reference_id" integer,"output_rating" integer,"output_amount" float,"icon" varchar);
 CREATE INDEX "trigger_event_option_trigger_event_id" on "trigger_event_option"("trigger_event_id");
 INSERT INTO "trigger_event_option"("trigger_event_option_id","trigger_event_id","weight","option_type","output_type","output_reference_id","output_rating","output_amount","icon") VALUES
@@ -988,6 +1040,7 @@ INSERT INTO "trigger_event_option"("trigger_event_option_id","trigger_event_id",
 (17,6,0.5,'Yes1','IncreaseCookPeriod',0,0,30,'icon_increasecookperiod'),
 (18,6,1,'Yes2','DecreaseShopPrice',0,0,0.2,'icon_decreaseshopprice'),
 (19,6,1,'No','IncreaseShopRefreshTime',0,0,300,'icon_increaseshoprefreshtime');
+DROP TABLE IF EXISTS "trigger_event_scene";
 CREATE TABLE "trigger_event_scene"("trigger_event_scene_id" integer primary key autoincrement not null,"trigger_event_id" integer,"scene_type" varchar,"map_type" varchar,"scene_item" varchar);
 CREATE INDEX "trigger_event_scene_trigger_event_id" on "trigger_event_scene"("trigger_event_id");
 CREATE INDEX "trigger_event_scene_scene_type" on "trigger_event_scene"("scene_type");
@@ -1029,6 +1082,7 @@ INSERT INTO "trigger_event_scene"("trigger_event_scene_id","trigger_event_id","s
 (35,6,'ResultYes1','Restaurant',''),
 (36,6,'ResultYes2','Restaurant',''),
 (37,6,'ResultNo','Restaurant','');
+DROP TABLE IF EXISTS "trigger_event_text";
 CREATE TABLE "trigger_event_text"("trigger_event_text_id" integer primary key autoincrement not null,"trigger_event_id" integer,"trigger_event_text_type" varchar,"text_en" varchar,"text_zhtw" varchar,"text_zhcn" varchar,"text_jp" varchar,"text_kr" varchar,"text_fr" varchar,"text_th" varchar);
 INSERT INTO "trigger_event_text"("trigger_event_text_id","trigger_event_id","trigger_event_text_type","text_en") VALUES
 (1,1,'TitleText','Tom wants a taste'),
@@ -1124,6 +1178,7 @@ INSERT INTO "trigger_event_text"("trigger_event_text_id","trigger_event_id","tri
 (91,6,'ResultNoBubbleText','Bye!'),
 (92,6,'ResultNoDescriptionText','Nothing happened.');
 UPDATE "trigger_event_text" SET "text_zhtw"="text_en","text_zhcn"="text_en","text_jp"="text_en","text_kr"="text_en","text_fr"="text_en","text_th"="text_en";
+DROP TABLE IF EXISTS "tutorial_text";
 CREATE TABLE "tutorial_text"("tutorial_text_id" integer primary key autoincrement not null,"tutorial_name" varchar,"npc_id" integer,"text_en" varchar,"text_zhtw" varchar,"text_zhcn" varchar,"text_jp" varchar,"text_kr" varchar,"text_fr" varchar,"text_th" varchar);
 CREATE INDEX "tutorial_text_tutorial_name" on "tutorial_text"("tutorial_name");
 INSERT INTO "tutorial_text"("tutorial_text_id","tutorial_name","npc_id","text_en") VALUES
@@ -1159,6 +1214,7 @@ INSERT INTO "tutorial_text"("tutorial_text_id","tutorial_name","npc_id","text_en
 (30,'GachaRecipeInfoButtonArrow',1,'Tap for recipe info.'),
 (31,'EventGuidePanel',1,'Serve festival guests to earn event points.');
 UPDATE "tutorial_text" SET "text_zhtw"="text_en","text_zhcn"="text_en","text_jp"="text_en","text_kr"="text_en","text_fr"="text_en","text_th"="text_en";
+DROP TABLE IF EXISTS "ui_text";
 CREATE TABLE "ui_text"("ui_text_id" integer primary key autoincrement not null,"ui_text_name" varchar,"text_en" varchar,"text_zhtw" varchar,"text_zhcn" varchar,"text_jp" varchar,"text_kr" varchar,"text_fr" varchar,"text_th" varchar);
 CREATE INDEX "ui_text_ui_text_name" on "ui_text"("ui_text_name");
 INSERT INTO "ui_text"("ui_text_id","ui_text_name","text_en") VALUES
