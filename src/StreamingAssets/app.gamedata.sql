@@ -1351,6 +1351,7 @@ INSERT INTO "ui_text"("ui_text_id","ui_text_name","text_en") VALUES
 (131,'WhatsNewPanelLogText','Bug fixes and new dishes.'),
 (132,'WhatsNewPanelVersionText','Version {0}'),
 (133,'YouReceivedText2','You received {0}'),
-(134,'BuffText','Buff');
+(134,'BuffText','Buff'),
+(135,'ReachLevelText','Reach level {0}');
 UPDATE "ui_text" SET "text_zhtw"="text_en","text_zhcn"="text_en","text_jp"="text_en","text_kr"="text_en","text_fr"="text_en","text_th"="text_en";
 COMMIT;
