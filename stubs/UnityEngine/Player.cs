@@ -24,6 +24,7 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly Dictionary<Type, Type> _concrete = new Dictionary<Type, Type>();
 		static readonly HashSet<Type> _filling = new HashSet<Type>();
+		static readonly List<Component> _fillStack = new List<Component>();
 		static int _suppress, _fillDepth, _frame, _sceneHandle;
 		static double _fixedAccumulated;
 		internal static string pendingScene;
@@ -51,6 +52,7 @@ namespace UnityEngine
 			_pendingAwake.Clear();
 			_scenes.Clear();
 			_filling.Clear();
+			_fillStack.Clear();
 			_suppress = _fillDepth = _frame = 0;
 			_fixedAccumulated = 0;
 			pendingScene = null;
@@ -523,6 +525,7 @@ namespace UnityEngine
 			if (_fillDepth >= 12 || !_filling.Add(ct)) return;
 			_fillDepth++;
 			_suppress++;
+			_fillStack.Add(c);
 			try
 			{
 				for (Type t = ct; t != null && !IsEngineType(t); t = t.BaseType)
@@ -536,8 +539,14 @@ namespace UnityEngine
 						else if (typeof(Transform).IsAssignableFrom(ft)) value = Child(c.go, f.Name).transform;
 						else if (typeof(Component).IsAssignableFrom(ft))
 						{
+							// A reference back to an object that holds this one is that object, as in the scene.
+							value = _fillStack.LastOrDefault(a => a != c && ft.IsInstanceOfType(a));
 							Type concrete = Concrete(ft);
-							if (concrete == null) continue;
+							if (value != null || concrete == null)
+							{
+								if (value != null) f.SetValue(c, value);
+								continue;
+							}
 							GameObject child = Child(c.go, f.Name);
 							if (StartsInactive != null && StartsInactive(concrete)) child.activeFlag = false;
 							value = AddComponent(child, concrete, true);
@@ -548,6 +557,7 @@ namespace UnityEngine
 			}
 			finally
 			{
+				_fillStack.Remove(c);
 				_suppress--;
 				_fillDepth--;
 				_filling.Remove(ct);
