@@ -11,14 +11,12 @@ namespace UnityEngine
 		internal bool placeholder;
 		internal bool asset;
 		internal bool activeFlag = true;
-		internal SceneManagement.Scene scene;
 		readonly RectTransform _transform;
 
 		public GameObject(string name)
 		{
 			this.name = name;
 			tag = "Untagged";
-			scene = SceneManagement.SceneManager.GetActiveScene();
 			_transform = new RectTransform();
 			_transform.gameObject = this;
 			components.Add(_transform);

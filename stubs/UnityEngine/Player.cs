@@ -64,6 +64,7 @@ namespace UnityEngine
 			SceneManager.active = default;
 			SceneManager.ClearEvents();
 			EventSystems.EventSystem.current = null;
+			PlayerPrefs.Load();
 		}
 
 		public static void SetDataPaths(string persistentDataPath, string streamingAssetsPath)
@@ -106,8 +107,8 @@ namespace UnityEngine
 			_frame++;
 			Time.unscaledDelta = Time.Step;
 			Time.delta = Time.Step * Time.timeScale;
-			Time.unscaledNow += Time.Step;
-			Time.scaledNow += Time.delta;
+			Time.unscaledNow += 0.02;
+			Time.scaledNow += 0.02 * Time.timeScale;
 
 			foreach (MonoBehaviour mb in Behaviours())
 			{
@@ -115,10 +116,10 @@ namespace UnityEngine
 				mb.started = true;
 				Send(mb, "Start");
 			}
-			_fixedAccumulated += Time.delta;
-			while (_fixedAccumulated >= Time.Step - 1e-6)
+			_fixedAccumulated += 0.02 * Time.timeScale;
+			while (_fixedAccumulated >= 0.02 - 1e-6)
 			{
-				_fixedAccumulated -= Time.Step;
+				_fixedAccumulated -= 0.02;
 				foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Runs(mb)) Send(mb, "FixedUpdate");
 			}
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Runs(mb)) Send(mb, "Update");
@@ -551,7 +552,7 @@ namespace UnityEngine
 							if (StartsInactive != null && StartsInactive(concrete)) child.activeFlag = false;
 							value = AddComponent(child, concrete, true);
 						}
-						else if (typeof(Object).IsAssignableFrom(ft)) value = Asset(ft);
+						else if (typeof(Object).IsAssignableFrom(ft) && (value = Asset(ft)) != null) ((Object)value).name = f.Name;
 						if (value != null) f.SetValue(c, value);
 					}
 			}

@@ -16,7 +16,7 @@ namespace UnityEngine
 		internal static void Load()
 		{
 			_values.Clear();
-			if (!File.Exists(FilePath)) return;
+			if (Application.persistentDataPath == "" || !File.Exists(FilePath)) return;
 			foreach (string line in File.ReadAllLines(FilePath))
 			{
 				string[] parts = line.Split('\t');

@@ -44,7 +44,7 @@ namespace UnityEngine
 
 		public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
 
-		public virtual Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
+		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
 
 		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 
