@@ -627,12 +627,13 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Unity copies what it serializes: every field of an engine type, the serialized fields of a script.
+		// Unity copies what it serializes: every field of an engine type, the serialized fields of a script (or of
+		// another library's stand-in).
 		static void CopyFields(object src, object dst, Type type, Dictionary<Object, Object> map, bool all)
 		{
 			for (Type t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				bool engine = all || t.Assembly == EngineAssembly;
+				bool engine = all || IsEngineType(t);
 				foreach (FieldInfo f in t.GetFields(Declared))
 				{
 					if (f.IsInitOnly || !engine && !IsSerialized(f) || t == typeof(Transform) && f.Name == "parentT") continue;
