@@ -53,6 +53,7 @@ namespace DG.Tweening
 		{
 			if (_component == null)
 			{
+				// Made on first use, and again when a scene load has taken the last one away.
 				_component = new GameObject("[DOTween]").AddComponent<DOTweenComponent>();
 			}
 			_tweens.Add(tween);

@@ -24,57 +24,67 @@ namespace Spine.Unity
 	public class SkeletonAnimation : MonoBehaviour
 	{
 		public SkeletonDataAsset skeletonDataAsset;
-		public Skeleton skeleton;
-		public AnimationState state;
+		// Held apart from the serialized fields, so a copy made by Instantiate builds its own.
+		readonly SkeletonRuntime _runtime = new SkeletonRuntime();
 
-		public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
+		public Skeleton skeleton { get { return Skeleton; } }
 
-		public AnimationState AnimationState { get { Initialize(false); return state; } }
+		public AnimationState state { get { return AnimationState; } }
+
+		public Skeleton Skeleton { get { Initialize(false); return _runtime.skeleton; } }
+
+		public AnimationState AnimationState { get { Initialize(false); return _runtime.state; } }
 
 		// Builds the skeleton and a new animation state from the data asset.
 		public void Initialize(bool overwrite)
 		{
-			if (state != null && !overwrite) return;
-			SkeletonData data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : null;
-			skeleton = new Skeleton(data);
-			state = new AnimationState(new AnimationStateData(data));
-		}
-
-		void Awake()
-		{
-			Initialize(false);
+			_runtime.Initialize(skeletonDataAsset, overwrite);
 		}
 
 		void Update()
 		{
-			state.Update(Time.deltaTime);
-			state.Apply(skeleton);
+			_runtime.Update();
 		}
 	}
 
 	public class SkeletonGraphic : MaskableGraphic
 	{
 		public SkeletonDataAsset skeletonDataAsset;
-		Skeleton _skeleton;
-		AnimationState _state;
+		readonly SkeletonRuntime _runtime = new SkeletonRuntime();
 
-		public Skeleton Skeleton { get { Initialize(false); return _skeleton; } }
+		public Skeleton Skeleton { get { Initialize(false); return _runtime.skeleton; } }
 
-		public AnimationState AnimationState { get { Initialize(false); return _state; } }
+		public AnimationState AnimationState { get { Initialize(false); return _runtime.state; } }
 
 		public void Initialize(bool overwrite)
 		{
-			if (_state != null && !overwrite) return;
-			SkeletonData data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : null;
-			_skeleton = new Skeleton(data);
-			_state = new AnimationState(new AnimationStateData(data));
+			_runtime.Initialize(skeletonDataAsset, overwrite);
 		}
 
 		void Update()
 		{
-			Initialize(false);
-			_state.Update(Time.deltaTime);
-			_state.Apply(_skeleton);
+			_runtime.Update();
+		}
+	}
+
+	internal class SkeletonRuntime
+	{
+		internal Skeleton skeleton;
+		internal AnimationState state;
+
+		internal void Initialize(SkeletonDataAsset asset, bool overwrite)
+		{
+			if (state != null && !overwrite) return;
+			SkeletonData data = asset != null ? asset.GetSkeletonData(false) : null;
+			skeleton = new Skeleton(data);
+			state = new AnimationState(new AnimationStateData(data));
+		}
+
+		internal void Update()
+		{
+			if (state == null) return;
+			state.Update(Time.deltaTime);
+			state.Apply(skeleton);
 		}
 	}
 }
