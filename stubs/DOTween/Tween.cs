@@ -58,7 +58,7 @@ namespace DG.Tweening
 			float t = newTime - delay;
 			int loop;
 			float position;
-			bool done = loops >= 0 && (d <= 0f || t >= d * loops);
+			bool done = loops >= 0 && (d <= 0f || t >= d * loops - 0.0001f);
 			if (done)
 			{
 				loop = Math.Max(loops, 1) - 1;
