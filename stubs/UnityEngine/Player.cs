@@ -531,30 +531,7 @@ namespace UnityEngine
 			{
 				for (Type t = ct; t != null && !IsEngineType(t); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(Declared))
-					{
-						if (!IsSerialized(f) || f.GetValue(c) != null) continue;
-						Type ft = f.FieldType;
-						object value = null;
-						if (ObjectListItem(ft) != null) value = Activator.CreateInstance(ft);
-						else if (ft == typeof(GameObject)) value = Child(c.go, f.Name);
-						else if (typeof(Transform).IsAssignableFrom(ft)) value = Child(c.go, f.Name).transform;
-						else if (typeof(Component).IsAssignableFrom(ft))
-						{
-							// A reference back to an object that holds this one is that object, as in the scene.
-							value = _fillStack.LastOrDefault(a => a != c && ft.IsInstanceOfType(a));
-							Type concrete = Concrete(ft);
-							if (value != null || concrete == null)
-							{
-								if (value != null) f.SetValue(c, value);
-								continue;
-							}
-							GameObject child = Child(c.go, f.Name);
-							if (StartsInactive != null && StartsInactive(concrete)) child.activeFlag = false;
-							value = AddComponent(child, concrete, true);
-						}
-						else if (typeof(Object).IsAssignableFrom(ft) && (value = Asset(ft)) != null) ((Object)value).name = f.Name;
-						if (value != null) f.SetValue(c, value);
-					}
+						if (IsSerialized(f) && f.GetValue(c) == null) Call(() => FillField(c, f));
 			}
 			finally
 			{
@@ -563,6 +540,31 @@ namespace UnityEngine
 				_fillDepth--;
 				_filling.Remove(ct);
 			}
+		}
+
+		static void FillField(Component c, FieldInfo f)
+		{
+			Type ft = f.FieldType;
+			object value = null;
+			if (ObjectListItem(ft) != null) value = Activator.CreateInstance(ft);
+			else if (ft == typeof(GameObject)) value = Child(c.go, f.Name);
+			else if (typeof(Transform).IsAssignableFrom(ft)) value = Child(c.go, f.Name).transform;
+			else if (typeof(Component).IsAssignableFrom(ft))
+			{
+				// A reference back to an object that holds this one is that object, as in the scene.
+				value = _fillStack.LastOrDefault(a => a != c && ft.IsInstanceOfType(a));
+				Type concrete = Concrete(ft);
+				if (value != null || concrete == null)
+				{
+					if (value != null) f.SetValue(c, value);
+					return;
+				}
+				GameObject child = Child(c.go, f.Name);
+				if (StartsInactive != null && StartsInactive(concrete)) child.activeFlag = false;
+				value = AddComponent(child, concrete, true);
+			}
+			else if (typeof(Object).IsAssignableFrom(ft) && (value = Asset(ft)) != null) ((Object)value).name = f.Name;
+			if (value != null) f.SetValue(c, value);
 		}
 
 		// ---- Instantiate ----
