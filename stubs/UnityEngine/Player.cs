@@ -24,6 +24,7 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly Dictionary<Type, Type> _concrete = new Dictionary<Type, Type>();
 		static readonly HashSet<Type> _filling = new HashSet<Type>();
+		static readonly List<Component> _fillStack = new List<Component>();
 		static int _suppress, _fillDepth, _frame, _sceneHandle;
 		static double _fixedAccumulated;
 		internal static string pendingScene;
@@ -51,6 +52,7 @@ namespace UnityEngine
 			_pendingAwake.Clear();
 			_scenes.Clear();
 			_filling.Clear();
+			_fillStack.Clear();
 			_suppress = _fillDepth = _frame = 0;
 			_fixedAccumulated = 0;
 			pendingScene = null;
@@ -62,6 +64,7 @@ namespace UnityEngine
 			SceneManager.active = default;
 			SceneManager.ClearEvents();
 			EventSystems.EventSystem.current = null;
+			PlayerPrefs.Load();
 		}
 
 		public static void SetDataPaths(string persistentDataPath, string streamingAssetsPath)
@@ -84,6 +87,7 @@ namespace UnityEngine
 			foreach (GameObject go in _objects.ToList())
 				if (!go.destroyed && !go.asset && go.transform.parent == null) DestroyNow(go);
 			_objects.RemoveAll(go => go.destroyed);
+			SceneManager.RaiseUnloaded(old);
 			SceneManager.active = new Scene { handle = ++_sceneHandle, sceneName = name, index = _scenes.Keys.ToList().IndexOf(name) };
 			_suppress++;
 			try
@@ -103,8 +107,8 @@ namespace UnityEngine
 			_frame++;
 			Time.unscaledDelta = Time.Step;
 			Time.delta = Time.Step * Time.timeScale;
-			Time.unscaledNow += Time.Step;
-			Time.scaledNow += Time.delta;
+			Time.unscaledNow += 0.02;
+			Time.scaledNow += 0.02 * Time.timeScale;
 
 			foreach (MonoBehaviour mb in Behaviours())
 			{
@@ -112,10 +116,10 @@ namespace UnityEngine
 				mb.started = true;
 				Send(mb, "Start");
 			}
-			_fixedAccumulated += Time.delta;
-			while (_fixedAccumulated >= Time.Step - 1e-6)
+			_fixedAccumulated += 0.02 * Time.timeScale;
+			while (_fixedAccumulated >= 0.02 - 1e-6)
 			{
-				_fixedAccumulated -= Time.Step;
+				_fixedAccumulated -= 0.02;
 				foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Runs(mb)) Send(mb, "FixedUpdate");
 			}
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started && Runs(mb)) Send(mb, "Update");
@@ -522,35 +526,45 @@ namespace UnityEngine
 			if (_fillDepth >= 12 || !_filling.Add(ct)) return;
 			_fillDepth++;
 			_suppress++;
+			_fillStack.Add(c);
 			try
 			{
 				for (Type t = ct; t != null && !IsEngineType(t); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(Declared))
-					{
-						if (!IsSerialized(f) || f.GetValue(c) != null) continue;
-						Type ft = f.FieldType;
-						object value = null;
-						if (ObjectListItem(ft) != null) value = Activator.CreateInstance(ft);
-						else if (ft == typeof(GameObject)) value = Child(c.go, f.Name);
-						else if (typeof(Transform).IsAssignableFrom(ft)) value = Child(c.go, f.Name).transform;
-						else if (typeof(Component).IsAssignableFrom(ft))
-						{
-							Type concrete = Concrete(ft);
-							if (concrete == null) continue;
-							GameObject child = Child(c.go, f.Name);
-							if (StartsInactive != null && StartsInactive(concrete)) child.activeFlag = false;
-							value = AddComponent(child, concrete, true);
-						}
-						else if (typeof(Object).IsAssignableFrom(ft)) value = Asset(ft);
-						if (value != null) f.SetValue(c, value);
-					}
+						if (IsSerialized(f) && f.GetValue(c) == null) Call(() => FillField(c, f));
 			}
 			finally
 			{
+				_fillStack.Remove(c);
 				_suppress--;
 				_fillDepth--;
 				_filling.Remove(ct);
 			}
+		}
+
+		static void FillField(Component c, FieldInfo f)
+		{
+			Type ft = f.FieldType;
+			object value = null;
+			if (ObjectListItem(ft) != null) value = Activator.CreateInstance(ft);
+			else if (ft == typeof(GameObject)) value = Child(c.go, f.Name);
+			else if (typeof(Transform).IsAssignableFrom(ft)) value = Child(c.go, f.Name).transform;
+			else if (typeof(Component).IsAssignableFrom(ft))
+			{
+				// A reference back to an object that holds this one is that object, as in the scene.
+				value = _fillStack.LastOrDefault(a => a != c && ft.IsInstanceOfType(a));
+				Type concrete = Concrete(ft);
+				if (value != null || concrete == null)
+				{
+					if (value != null) f.SetValue(c, value);
+					return;
+				}
+				GameObject child = Child(c.go, f.Name);
+				if (StartsInactive != null && StartsInactive(concrete)) child.activeFlag = false;
+				value = AddComponent(child, concrete, true);
+			}
+			else if (typeof(Object).IsAssignableFrom(ft) && (value = Asset(ft)) != null) ((Object)value).name = f.Name;
+			if (value != null) f.SetValue(c, value);
 		}
 
 		// ---- Instantiate ----
@@ -615,12 +629,13 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Unity copies what it serializes: every field of an engine type, the serialized fields of a script.
+		// Unity copies what it serializes: every field of an engine type, the serialized fields of a script (or of
+		// another library's stand-in).
 		static void CopyFields(object src, object dst, Type type, Dictionary<Object, Object> map, bool all)
 		{
 			for (Type t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				bool engine = all || t.Assembly == EngineAssembly;
+				bool engine = all || IsEngineType(t);
 				foreach (FieldInfo f in t.GetFields(Declared))
 				{
 					if (f.IsInitOnly || !engine && !IsSerialized(f) || t == typeof(Transform) && f.Name == "parentT") continue;
