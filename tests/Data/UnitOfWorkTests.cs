@@ -43,12 +43,10 @@ namespace Tests.Data
 		}
 
 		[Fact]
-		public void CreatedAndSavedObjectsReachTheFileOnCommit()
+		public void CreatedObjectsReachTheFileAtOnceAndSavedOnesOnCommit()
 		{
 			var tool = new UserTool { ToolId = 7, Level = 1, IsUnlocked = true };
 			tool.Create();
-			Assert.Equal(0, RowsOnFile());
-			_unitOfWork.Commit();
 			Assert.Equal(1, RowsOnFile());
 
 			tool.Level = 3;
@@ -71,25 +69,26 @@ namespace Tests.Data
 		}
 
 		[Fact]
-		public void CreateOrUpdateAfterDeleteThrows()
+		public void UpdateAfterDeleteThrows()
 		{
 			var row = new QUARENEX.Models.DB.UserTool { ToolId = 1 };
 			row.Remove();
 			Assert.Throws<InvalidOperationException>(() => row.Save());
-			Assert.Throws<InvalidOperationException>(() => row.Create());
 		}
 
 		[Fact]
 		public void NothingIsWrittenWithoutAConnectionAndTheQueueWaits()
 		{
+			var row = new QUARENEX.Models.DB.UserTool { ToolId = 2 };
+			row.Create();
 			_unitOfWork.Connection = null;
-			new QUARENEX.Models.DB.UserTool { ToolId = 2 }.Create();
+			row.Remove();
 			_unitOfWork.Commit();
-			Assert.Equal(0, RowsOnFile());
+			Assert.Equal(1, RowsOnFile());
 
 			_unitOfWork.Connection = _connection;
 			_unitOfWork.Commit();
-			Assert.Equal(1, RowsOnFile());
+			Assert.Equal(0, RowsOnFile());
 		}
 	}
 }

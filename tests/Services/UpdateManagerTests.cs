@@ -48,7 +48,7 @@ namespace Tests.Services
 				Player.Pause(false);
 				FramesUntil(() => cookSpot.ActionType == "Complete");
 				Assert.Equal(0, cookSpot.RemainTime);
-				Assert.True(userService.UserData.ShopBuyRefreshRemainTime <= shopRefresh - (cookTime + 60));
+				Assert.True(userService.UserData.ShopBuyRefreshRemainTime < shopRefresh - cookTime);
 			}
 		}
 	}

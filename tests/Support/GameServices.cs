@@ -56,6 +56,9 @@ namespace Tests.Support
 
 			UserService = new UserService();
 			SC.RegisterSingleton(UserService);
+			var tenjinService = new TenjinService();
+			tenjinService.Init();
+			SC.RegisterSingleton(tenjinService);
 			var preload = UserService.PreloadAsync();
 			while (preload.MoveNext()) { }
 
@@ -94,6 +97,7 @@ namespace Tests.Support
 			var serverEventService = new ServerEventService();
 			SC.RegisterSingleton(serverEventService);
 			serverEventService.Init();
+			SC.RegisterSingleton(new SocialService());
 		}
 
 		// Saves and closes as ProjectRoot.OnApplicationQuit does (less the update manager).

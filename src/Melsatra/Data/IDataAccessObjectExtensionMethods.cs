@@ -4,7 +4,8 @@ namespace Melsatra.Data
 {
 	/// <summary>
 	/// The connection that every Dao reads through, and the UnitOfWork on which data objects are
-	/// queued as new, dirty or deleted.
+	/// queued as dirty or deleted. A new object is inserted at once: the Daos cache it by the key
+	/// that the insert gives it.
 	/// </summary>
 	public static class IDataAccessObjectExtensionMethods
 	{
@@ -13,7 +14,7 @@ namespace Melsatra.Data
 
 		public static void Create (this IDataAccessObject dao)
 		{
-			UnitOfWork.MarkNew (dao);
+			Connection.Insert (dao);
 		}
 
 		public static void Save (this IDataAccessObject dao)
