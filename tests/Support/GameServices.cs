@@ -98,6 +98,9 @@ namespace Tests.Support
 			SC.RegisterSingleton(serverEventService);
 			serverEventService.Init();
 			SC.RegisterSingleton(new SocialService());
+			UserService.UpdateHasUserRefund();
+			UserService.UpdateHasServerMail(false, true);
+			UserService.UpdateServerEvent();
 		}
 
 		// Saves and closes as ProjectRoot.OnApplicationQuit does (less the update manager).

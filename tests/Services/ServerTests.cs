@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using Melsatra.MailService;
+using QUARENEX.Services;
+using Tests.Support;
+using Xunit;
+
+namespace Tests.Services
+{
+	[Collection("Game")]
+	public class ServerTests
+	{
+		[Fact]
+		public void ACollectedMailDoesNotComeBack()
+		{
+			string folder = Directory.CreateTempSubdirectory().FullName;
+			Directory.CreateDirectory(Path.Combine(folder, "server"));
+			File.WriteAllText(Path.Combine(folder, "server", "mail.json"), "[{\"MailId\":7,\"Title\":\"Gift\",\"Message\":\"\",\"RewardList\":[{\"RewardType\":\"coin\",\"RewardValue\":50}]}]");
+			using (var game = new GameServices(folder))
+			{
+				Assert.True(game.UserService.UserData.HasServerMail);
+				MailInfo collected = null;
+				game.UserService.ServerMailService.RemoveMail(7, mail => collected = mail);
+				Assert.Equal(50, collected.RewardList[0].RewardValue);
+				game.Quit();
+			}
+			using (var game = new GameServices(folder))
+				Assert.False(game.UserService.UserData.HasServerMail);
+			Directory.Delete(folder, true);
+		}
+
+		[Fact]
+		public void AnEventOnTheServerScheduleBecomesTheUsersEvent()
+		{
+			using (var game = new GameServices())
+			{
+				long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				Directory.CreateDirectory(Path.Combine(game.Folder, "server"));
+				File.WriteAllText(Path.Combine(game.Folder, "server", "events.json"), "[{\"EventId\":1,\"AvailVersion\":\"\",\"StartBuyTime\":" + (now - 60) + ",\"EndTime\":" + (now + 3600) + "}]");
+
+				game.UserService.UpdateServerEvent();
+				for (int i = 0; i < 10; i++)
+					game.UserService.UpdateGameProgress(0.2f);
+
+				Assert.Equal(1, game.UserService.UserData.ServerEventId);
+				Assert.InRange(game.UserService.UserData.EventRemainTime, 3590, 3600);
+			}
+		}
+	}
+}
