@@ -45,6 +45,7 @@ namespace UnityEngine
 				foreach (Component c in go.components) c.destroyed = true;
 			}
 			_objects.Clear();
+			_behaviours = null;
 			_destroyQueue.Clear();
 			_coroutines.Clear();
 			_invokes.Clear();
@@ -180,7 +181,11 @@ namespace UnityEngine
 
 		internal static void Later(Action action) { _later.Add(action); }
 
-		internal static void Register(GameObject go) { _objects.Add(go); }
+		internal static void Register(GameObject go)
+		{
+			_objects.Add(go);
+			_behaviours = null;
+		}
 
 		internal static void QueueDestroy(Object o) { _destroyQueue.Add(o); }
 
@@ -198,9 +203,12 @@ namespace UnityEngine
 			return gos.SelectMany(go => go.components).Where(c => type.IsInstanceOfType(c)).ToList();
 		}
 
+		static List<MonoBehaviour> _behaviours;
+
 		static List<MonoBehaviour> Behaviours()
 		{
-			return _objects.Where(go => !go.destroyed).SelectMany(go => go.components).OfType<MonoBehaviour>().ToList();
+			if (_behaviours == null) _behaviours = _objects.Where(go => !go.destroyed).SelectMany(go => go.components).OfType<MonoBehaviour>().ToList();
+			return _behaviours.ToList();
 		}
 
 		static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.enabledFlag && mb.go.activeInHierarchy; }
@@ -237,6 +245,7 @@ namespace UnityEngine
 				c = (Component)Activator.CreateInstance(type, true);
 				c.go = go;
 				go.components.Add(c);
+				_behaviours = null;
 				_pendingAwake.Add(c);
 				foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
 					if (!go.components.Any(x => req.m_Type0.IsInstanceOfType(x))) AddComponent(go, req.m_Type0, fill);
@@ -330,6 +339,7 @@ namespace UnityEngine
 		static void DestroyNow(Object o)
 		{
 			if (o.destroyed) return;
+			_behaviours = null;
 			if (o is GameObject go)
 			{
 				List<GameObject> all = Subtree(go).ToList();
@@ -617,6 +627,7 @@ namespace UnityEngine
 				Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
 				copy.go = go;
 				go.components.Add(copy);
+				_behaviours = null;
 				_pendingAwake.Add(copy);
 				map[c] = copy;
 			}
