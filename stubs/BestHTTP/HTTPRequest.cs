@@ -23,9 +23,9 @@ namespace BestHTTP
 			Data = data;
 		}
 
-		public int StatusCode { get; private set; }
+		internal int StatusCode { get; private set; }
 
-		public byte[] Data { get; private set; }
+		internal byte[] Data { get; private set; }
 
 		public string DataAsText { get { return System.Text.Encoding.UTF8.GetString(Data); } }
 	}
@@ -43,9 +43,9 @@ namespace BestHTTP
 			Timeout = TimeSpan.FromSeconds(60);
 		}
 
-		public Uri Uri { get; private set; }
+		internal Uri Uri { get; private set; }
 
-		public HTTPMethods MethodType { get; private set; }
+		internal HTTPMethods MethodType { get; private set; }
 
 		public HTTPRequestStates State { get; private set; }
 

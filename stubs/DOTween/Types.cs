@@ -11,5 +11,5 @@ namespace DG.Tweening
 
 	public enum ScrambleMode { None }
 
-	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+	public enum LogBehaviour { ErrorsOnly }
 }

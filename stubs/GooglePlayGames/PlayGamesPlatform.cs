@@ -32,8 +32,8 @@ namespace GooglePlayGames
 		}
 	}
 
-	public class PlayGamesLocalUser : ILocalUser
+	internal class PlayGamesLocalUser : ILocalUser
 	{
-		public bool authenticated { get; internal set; }
+		public bool authenticated { get; set; }
 	}
 }

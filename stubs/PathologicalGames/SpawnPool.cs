@@ -9,7 +9,7 @@ namespace PathologicalGames
 {
 	public class SpawnPool : MonoBehaviour
 	{
-		public string poolName = "";
+		internal string poolName = "";
 
 		readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
 		readonly Dictionary<GameObject, List<Transform>> _despawned = new Dictionary<GameObject, List<Transform>>();

@@ -10,7 +10,7 @@ namespace Spine
 		// Skeleton data is not loaded here, so every named animation lasts this long.
 		internal const float DefaultDuration = 0.5f;
 
-		public Animation(string name, float duration)
+		internal Animation(string name, float duration)
 		{
 			Name = name;
 			Duration = duration;
@@ -18,12 +18,12 @@ namespace Spine
 
 		public string Name { get; private set; }
 
-		public float Duration { get; set; }
+		internal float Duration { get; private set; }
 	}
 
 	public class EventData
 	{
-		public EventData(string name)
+		internal EventData(string name)
 		{
 			Name = name;
 		}
@@ -33,7 +33,7 @@ namespace Spine
 
 	public class Event
 	{
-		public Event(EventData data)
+		internal Event(EventData data)
 		{
 			Data = data;
 		}
@@ -48,7 +48,7 @@ namespace Spine
 			SkeletonData = skeletonData;
 		}
 
-		public SkeletonData SkeletonData { get; private set; }
+		internal SkeletonData SkeletonData { get; private set; }
 
 		public float DefaultMix { get; set; }
 	}
@@ -60,13 +60,11 @@ namespace Spine
 		internal bool applied;
 		internal int completedLoops;
 
-		public Animation Animation { get { return animation; } }
+		internal bool Loop { get; set; }
 
-		public bool Loop { get; set; }
+		internal float Delay { get; set; }
 
-		public float Delay { get; set; }
-
-		public float TrackTime { get; set; }
+		internal float TrackTime { get; set; }
 
 		public float TrackEnd { get; set; }
 	}

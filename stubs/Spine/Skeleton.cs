@@ -7,22 +7,22 @@ namespace Spine
 {
 	public class Attachment
 	{
-		public Attachment(string name)
+		internal Attachment(string name)
 		{
 			Name = name;
 		}
 
-		public string Name { get; private set; }
+		internal string Name { get; private set; }
 	}
 
 	public class Skin
 	{
 		public struct AttachmentKeyTuple
 		{
-			public readonly int slotIndex;
-			public readonly string name;
+			internal readonly int slotIndex;
+			internal readonly string name;
 
-			public AttachmentKeyTuple(int slotIndex, string name)
+			internal AttachmentKeyTuple(int slotIndex, string name)
 			{
 				this.slotIndex = slotIndex;
 				this.name = name;
@@ -36,7 +36,7 @@ namespace Spine
 			Name = name;
 		}
 
-		public string Name { get; private set; }
+		internal string Name { get; private set; }
 
 		public Dictionary<AttachmentKeyTuple, Attachment> Attachments { get { return _attachments; } }
 	}
@@ -64,9 +64,9 @@ namespace Spine
 			Data = data;
 		}
 
-		public SkeletonData Data { get; private set; }
+		internal SkeletonData Data { get; private set; }
 
-		public Skin Skin { get; private set; }
+		internal Skin Skin { get; private set; }
 
 		public bool FlipX { get; set; }
 

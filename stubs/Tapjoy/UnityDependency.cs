@@ -8,11 +8,11 @@ namespace TapjoyUnity.Internal.UnityCompat
 {
 	public class SceneCompat
 	{
-		public readonly Scene scene;
-		public readonly bool isValid;
-		public readonly int buildIndex;
-		public readonly string name;
-		public readonly string path;
+		internal readonly Scene scene;
+		internal readonly bool isValid;
+		internal readonly int buildIndex;
+		internal readonly string name;
+		internal readonly string path;
 
 		public SceneCompat(Scene scene, bool isValid, int buildIndex, string name, string path)
 		{
