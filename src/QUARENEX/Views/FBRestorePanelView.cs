@@ -1,6 +1,5 @@
 using QUARENEX.Services;
 using Melsatra;
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace QUARENEX.Views
@@ -73,7 +72,7 @@ namespace QUARENEX.Views
             Close();
 
             UpdateManager.QuitGame();
-            GameObject.Find("ProjectRoot").GetComponent<ProjectRoot>().Database.Disconnect();
+            SC.Resolve<ProjectSQLiteDatabaseService>().Disconnect();
 
             CloudService.RestoreDatabaseFromCloud(_fbSaveDataInfo.Data, "user.gamedata");
             FacebookService.HasSaveToRestore = false;

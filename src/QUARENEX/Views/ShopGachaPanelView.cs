@@ -237,7 +237,7 @@ namespace QUARENEX.Views
 			// The two ingredients are always counted. UpdateShopGachaBonus adds one to this count
 			// for each bonus item it configures.
 			_remainItemCount = 2;
-			_ingredientList = UserService.GetGachaIngredientList(_userShopGacha.ShopGachaId, out _shopGachaConfigId);
+			_ingredientList = UserService.GetGachaIngredientList(_userShopGacha.ShopGachaId, ref _shopGachaConfigId);
 
 			// Walks the ingredient's row-major Pattern string across the board, dropping to the
 			// next board row after every PatternWidth cells. For example, a width-2 pattern placed
