@@ -13,6 +13,9 @@ namespace UnityEngine
 		// A path with no known type is a prefab: a placeholder GameObject, kept out of the scene.
 		public static Object Load(string path)
 		{
+			// Spine's exported skeleton data is an asset of its own type.
+			if (path.EndsWith("_SkeletonData"))
+				return new Spine.Unity.SkeletonDataAsset { name = System.IO.Path.GetFileName(path) };
 			GameObject prefab = new GameObject(System.IO.Path.GetFileName(path));
 			prefab.placeholder = true;
 			prefab.asset = true;
