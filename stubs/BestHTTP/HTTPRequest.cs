@@ -1,7 +1,9 @@
 // Stand-in for BestHTTP: a request is handed on to System.Net.Http.HttpClient; its callback runs on
-// the engine's main thread, from a hidden component's Update, in the frame after it completes.
+// the engine's main thread, from a hidden component's Update, in the frame after it was sent: that
+// frame waits for it, so a run does not depend on how fast the network answers.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -59,7 +61,7 @@ namespace BestHTTP
 		{
 			HTTPUpdateDelegator.CheckInstance();
 			State = HTTPRequestStates.Processing;
-			Task.Run(Run);
+			HTTPUpdateDelegator.InFlight.Add(Task.Run(Run));
 			return this;
 		}
 
@@ -97,6 +99,7 @@ namespace BestHTTP
 	internal class HTTPUpdateDelegator : MonoBehaviour
 	{
 		internal static readonly ConcurrentQueue<Action> Finished = new ConcurrentQueue<Action>();
+		internal static readonly List<Task> InFlight = new List<Task>();
 		static HTTPUpdateDelegator _instance;
 
 		internal static void CheckInstance()
@@ -109,6 +112,8 @@ namespace BestHTTP
 
 		void Update()
 		{
+			Task.WaitAll(InFlight.ToArray());
+			InFlight.Clear();
 			Action callback;
 			while (Finished.TryDequeue(out callback)) callback();
 		}

@@ -32,6 +32,9 @@ namespace UnityEngine
 		// Asked when fill makes a component of this type: true = its placeholder GameObject starts inactive.
 		public static Func<Type, bool> StartsInactive;
 
+		// Asked when fill makes a list field: the names of the items that the scene holds in it, one child each; default none.
+		public static Func<FieldInfo, IEnumerable<string>> ListItems;
+
 		// Every Debug line; each is also written to Console.Out.
 		public static event Action<string> Logged;
 
@@ -555,26 +558,41 @@ namespace UnityEngine
 		static void FillField(Component c, FieldInfo f)
 		{
 			Type ft = f.FieldType;
+			Type item = ObjectListItem(ft);
+			if (item == null)
+			{
+				Make(c, f, ft, f.Name);
+				return;
+			}
+			IList list = (IList)Activator.CreateInstance(ft);
+			f.SetValue(c, list);
+			foreach (string name in ListItems?.Invoke(f) ?? Enumerable.Empty<string>())
+				list.Add(Make(c, null, item, name));
+		}
+
+		// What the scene holds for a reference of type ft named name, set on f where there is one.
+		static object Make(Component c, FieldInfo f, Type ft, string name)
+		{
 			object value = null;
-			if (ObjectListItem(ft) != null) value = Activator.CreateInstance(ft);
-			else if (ft == typeof(GameObject)) value = Child(c.go, f.Name);
-			else if (typeof(Transform).IsAssignableFrom(ft)) value = Child(c.go, f.Name).transform;
+			if (ft == typeof(GameObject)) value = Child(c.go, name);
+			else if (typeof(Transform).IsAssignableFrom(ft)) value = Child(c.go, name).transform;
 			else if (typeof(Component).IsAssignableFrom(ft))
 			{
 				// A reference back to an object that holds this one is that object, as in the scene.
-				value = _fillStack.LastOrDefault(a => a != c && ft.IsInstanceOfType(a));
+				value = f == null ? null : _fillStack.LastOrDefault(a => a != c && ft.IsInstanceOfType(a));
 				Type concrete = Concrete(ft);
 				if (value != null || concrete == null)
 				{
 					if (value != null) f.SetValue(c, value);
-					return;
+					return value;
 				}
-				GameObject child = Child(c.go, f.Name);
+				GameObject child = Child(c.go, name);
 				if (StartsInactive != null && StartsInactive(concrete)) child.activeFlag = false;
 				value = AddComponent(child, concrete, true);
 			}
-			else if (typeof(Object).IsAssignableFrom(ft) && (value = Asset(ft)) != null) ((Object)value).name = f.Name;
-			if (value != null) f.SetValue(c, value);
+			else if (typeof(Object).IsAssignableFrom(ft) && (value = Asset(ft)) != null) ((Object)value).name = name;
+			if (value != null && f != null) f.SetValue(c, value);
+			return value;
 		}
 
 		// ---- Instantiate ----

@@ -14,7 +14,7 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			// Spine's exported skeleton data is an asset of its own type.
-			if (path.EndsWith("_SkeletonData"))
+			if (path.StartsWith("Animations/SkeletonData/") || path.EndsWith("_SkeletonData"))
 				return new Spine.Unity.SkeletonDataAsset { name = System.IO.Path.GetFileName(path) };
 			GameObject prefab = new GameObject(System.IO.Path.GetFileName(path));
 			prefab.placeholder = true;

@@ -1,9 +1,7 @@
 using System.IO;
 using Melsatra;
-using Melsatra.SocialPlatformService;
 using QUARENEX.Services;
 using Tests.Support;
-using UnityEngine;
 using Xunit;
 
 namespace Tests.Services
@@ -14,14 +12,13 @@ namespace Tests.Services
 		[Fact]
 		public void ASaveKeptOnFacebookIsReadBack()
 		{
-			using (var game = new GameServices())
+			using (var game = new HostRun())
 			{
-				FacebookService.SaveFolder = Path.Combine(game.Folder, "facebook");
-				SC.RegisterSingleton(new CloudService());
-				var fbService = new QUARENEXFacebookService();
-				fbService.Init(new GameObject("FacebookService").AddComponent<FacebookService>(), null);
+				game.StartAsNewPlayer();
+				var fbService = SC.Resolve<QUARENEXFacebookService>();
+				var userService = SC.Resolve<UserService>();
 				fbService.Login(null);
-				game.UserService.EarnCoin(77);
+				userService.EarnCoin(77);
 				bool? saved = null;
 				fbService.SaveData(result => saved = result);
 				byte[] file = File.ReadAllBytes(Path.Combine(game.Folder, "user.gamedata"));
@@ -30,8 +27,9 @@ namespace Tests.Services
 				fbService.GetData((success, data) => info = data);
 
 				Assert.True(saved);
-				Assert.Equal(game.UserService.UserData.UserCoin, info.Coin);
+				Assert.Equal(userService.UserData.UserCoin, info.Coin);
 				Assert.Equal(file, info.Data.GetFileByKey("cloud_db"));
+				game.AssertNoException();
 			}
 		}
 	}

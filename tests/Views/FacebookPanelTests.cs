@@ -1,10 +1,9 @@
 using System;
 using System.IO;
 using Melsatra;
-using Melsatra.SocialPlatformService;
+using QUARENEX.Managers;
 using QUARENEX.Services;
 using Tests.Support;
-using UnityEngine;
 using Xunit;
 
 namespace Tests.Views
@@ -14,23 +13,23 @@ namespace Tests.Views
 	[Collection("Game")]
 	public class FacebookPanelTests : IDisposable
 	{
-		readonly GameServices _game = new GameServices();
-		readonly MainSceneViews _scene = new MainSceneViews();
-		readonly QUARENEXFacebookService _facebook = new QUARENEXFacebookService();
+		readonly HostRun _game = new HostRun();
+		readonly QUARENEXFacebookService _facebook;
+		readonly UserService _userService;
+		readonly ViewManager _viewManager;
 
 		public FacebookPanelTests()
 		{
-			FacebookService.SaveFolder = Path.Combine(_game.Folder, "facebook");
-			SC.RegisterSingleton(new CloudService());
-			SC.RegisterSingleton(_facebook);
-			_facebook.Init(new GameObject("FacebookService").AddComponent<FacebookService>(), null);
+			_game.StartAsNewPlayer();
+			_facebook = SC.Resolve<QUARENEXFacebookService>();
+			_userService = SC.Resolve<UserService>();
+			_viewManager = SC.Resolve<ViewManager>();
 			_facebook.Login(null);
 			_facebook.SaveData(null);
 		}
 
 		public void Dispose()
 		{
-			_scene.Dispose();
 			_game.Dispose();
 		}
 
@@ -44,13 +43,13 @@ namespace Tests.Views
 		[Fact]
 		public void SavingUploadsThisGameOverThePendingFacebookSave()
 		{
-			var userData = _game.UserService.UserData;
-			_game.UserService.EarnCoin(500);
+			var userData = _userService.UserData;
+			_userService.EarnCoin(500);
 			var info = FacebookSave();
 			// FBConnectPanelView marks a found save as pending, which SaveData alone refuses.
 			_facebook.HasSaveToRestore = true;
 
-			var panel = _scene.ViewManager.FBSavePanelView;
+			var panel = _viewManager.FBSavePanelView;
 			panel.Show(true);
 			panel.Init(info);
 			Assert.Equal(info.Coin.ShortenNumberText(), panel.FBCoinText.text);
@@ -64,26 +63,23 @@ namespace Tests.Views
 		[Fact]
 		public void RestoringBringsBackTheFacebookSave()
 		{
-			int savedCoin = _game.UserService.UserData.UserCoin;
-			_game.UserService.EarnCoin(500);
+			int savedCoin = _userService.UserData.UserCoin;
+			_userService.EarnCoin(500);
 
-			var savePanel = _scene.ViewManager.FBSavePanelView;
+			var savePanel = _viewManager.FBSavePanelView;
 			savePanel.Show(true);
 			savePanel.Init(FacebookSave());
 			savePanel.OnRestoreButtonClick();
-			var restorePanel = _scene.ViewManager.FBRestorePanelView;
+			var restorePanel = _viewManager.FBRestorePanelView;
 			Assert.False(savePanel.IsShowing());
 			Assert.True(restorePanel.IsShowing());
 			Assert.Equal(savedCoin.ShortenNumberText(), restorePanel.CoinText.text);
 
 			restorePanel.OnRestoreButtonClick();
 			// MainScene reloads: the old scene's objects are gone.
-			Player.Frame();
+			_game.Run("wait 3");
 			Assert.True(restorePanel == null);
-			Assert.DoesNotContain(_scene.Log, line => line.Contains("Exception"));
-
-			using (var restarted = new GameServices(_game.Folder))
-				Assert.Equal(savedCoin, restarted.UserService.UserData.UserCoin);
+			Assert.Equal(savedCoin, SC.Resolve<UserService>().UserData.UserCoin);
 		}
 	}
 }

@@ -29,9 +29,7 @@ namespace Tests.Views
 			return spot;
 		}
 
-		// The cook spots' tool animators load "Animations/SkeletonData/Tool/<animator_name>", which the engine
-		// stand-in gives a SkeletonDataAsset only for a name ending in _SkeletonData; the data's tool names do not.
-		[Fact(Skip = "engine stand-in: Resources.Load of the tools' skeleton data")]
+		[Fact]
 		public void TheChefWalksToABusyStationAndBack()
 		{
 			var userService = _game.UserService;

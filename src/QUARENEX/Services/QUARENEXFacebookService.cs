@@ -191,7 +191,7 @@ namespace QUARENEX.Services
                 cacheDataInfo.DinerLevel = UserService.UserData.DinerLevel;
                 cacheDataInfo.Version = ProjectApplicationDetails.CurrentDetails.ApplicationVersion;
 
-                var database = SC.Resolve<ProjectSQLiteDatabaseService>();
+                var database = GameObject.Find("ProjectRoot").GetComponent<ProjectRoot>().Database;
 
                 // The database is closed while its file is read for the bundle, then reopened and
                 // handed back to MailService, which held the old connection.

@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using QUARENEX.Views;
+
+namespace Host
+{
+	/// <summary>
+	/// Plays Unity's part: gives the scenes their roots, runs frames and turns a player's commands
+	/// into taps, typing and waits.
+	/// </summary>
+	public class GameHost
+	{
+		public const string Version = "1.0.0";
+
+		readonly TextWriter _output;
+		static TextWriter s_log;
+
+		static GameHost()
+		{
+			Player.Logged += line => s_log?.WriteLine(line);
+		}
+
+		/// <summary>
+		/// Commands are echoed to output; what the game logs goes there too unless it is the console,
+		/// where the engine writes it already.
+		/// </summary>
+		public GameHost(TextWriter output)
+		{
+			_output = output;
+			s_log = output == Console.Out ? null : output;
+		}
+
+		static string[] Numbered(string name, int count)
+		{
+			return Enumerable.Range(1, count).Select(i => name + i).ToArray();
+		}
+
+		/// <summary>
+		/// The items that MainScene's lists hold, by class and field: spots by the names that the
+		/// code looks up, and as many stars, slots and tiles as the code fills.
+		/// </summary>
+		static readonly Dictionary<string, string[]> SceneLists = new Dictionary<string, string[]>
+		{
+			{ "MapView.CookSpotTransformList", Numbered("CookSpot", 4) },
+			{ "MapView.PlayerSpotList", new[] { "KitchenStandSpot" }.Concat(Numbered("CheckSpot", 4)).ToArray() },
+			{ "TriggerEventPanelView.SceneSpotList", new[] { "LeftSpot", "MiddleSpot", "RightSpot" } },
+			{ "ChefChallengeTransitionOverlayView.SceneSpotList", new[] { "KitchenLeftSpot", "KitchenRightSpot", "KitchenPlayerWaveSpot", "KitchenWaiterSpot", "RestaurantSitSpot", "RestaurantWaiterSpot" } },
+			{ "ShopGachaPanelView.TileList", Numbered("Tile", 25) },
+			{ "RecipeDetailPanelView.RatingStarList", Numbered("Star", 5) },
+			{ "RecipeElementView.RatingStarList", Numbered("Star", 5) },
+			{ "ChefChallengeElementView.RatingStarList", Numbered("Star", 5) },
+			{ "EventChallengeElementView.RatingStarList", Numbered("Star", 5) },
+			{ "GachaRecipeResultPanelView.RatingStarList", Numbered("Star", 5) },
+			{ "AchievementElementView.LevelStarList", Numbered("Star", 5) },
+			{ "EarnPanelView.RewardObjectList", Numbered("Reward", 3) },
+			{ "EarnPanelView.RewardIconList", Numbered("RewardIcon", 3) },
+			{ "EarnPanelView.RewardTypeTextList", Numbered("RewardType", 3) },
+			{ "EarnPanelView.RewardAmountTextList", Numbered("RewardAmount", 3) },
+			{ "StarterPackPanelView.CurrencyContainerList", Numbered("Currency", 3) },
+			{ "StarterPackPanelView.CurrencyTypeTextList", Numbered("CurrencyType", 3) },
+			{ "StarterPackPanelView.CurrencyIconList", Numbered("CurrencyIcon", 3) },
+			{ "StarterPackPanelView.CurrencyAmountTextList", Numbered("CurrencyAmount", 3) },
+			{ "StoreProductBundleElementView.RewardIconList", Numbered("RewardIcon", 3) },
+			{ "StoreProductBundleElementView.RewardAmountTextList", Numbered("RewardAmount", 3) },
+			{ "EventPackElementView.RewardIconList", Numbered("RewardIcon", 3) },
+			{ "EventPackElementView.RewardAmountTextList", Numbered("RewardAmount", 3) },
+			{ "WhatsNewPanelView.EventRecipeIconList", Numbered("EventRecipe", 3) },
+			{ "EventPanelView.EventGuideRecipeIconList", Numbered("EventRecipe", 3) },
+			{ "TutorialView.TutorialHandList", Numbered("Hand", 1) },
+		};
+
+		/// <summary>
+		/// Starts the game on a data folder: Opening, which loads MainScene, whose root holds
+		/// ProjectRoot.
+		/// </summary>
+		public void Start(string dataFolder, bool enableCheat = false)
+		{
+			Directory.CreateDirectory(dataFolder);
+			Player.Reset();
+			Player.SetDataPaths(Path.GetFullPath(dataFolder), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
+			// The views that ViewManager shows itself start hidden, as the scene holds them.
+			Player.StartsInactive = type => typeof(BaseUIView).IsAssignableFrom(type) && !typeof(BaseElementView).IsAssignableFrom(type);
+			Player.ListItems = field => SceneLists.TryGetValue(field.DeclaringType.Name + "." + field.Name, out var items) ? items : null;
+			Player.RegisterScene("Opening", () => new GameObject("Opening").AddComponent<Opening>());
+			Player.RegisterScene("MainScene", () =>
+			{
+				var root = new GameObject("ProjectRoot").AddComponent<ProjectRoot>();
+				root.ApplicationSkin = ApplicationSkin.Default;
+				root.ApplicationDetailsSettings = new[]
+				{
+					new ProjectApplicationDetails
+					{
+						SkinName = "Default",
+						ApplicationVersion = Version,
+						EnableCheat = enableCheat,
+						AndroidInfo = new Melsatra.AndroidPlatformInfo { ProductName = "Diner", ApplicationName = "Diner" },
+						IosInfo = new Melsatra.IosPlatformInfo { ProductName = "Diner", ApplicationName = "Diner" },
+						AndroidPluginInfo = new PluginInfo
+						{
+							IronSourceInfo = new IronSourceInfo
+							{
+								AppId = "local",
+								ZoneInfo = new[] { new IronSourceZoneInfo { Name = "DefaultZone", ZoneID = "DefaultZone" } },
+							},
+						},
+					},
+				};
+			});
+			Player.LoadScene("Opening");
+			Player.RunSeconds(5f);
+		}
+
+		/// <summary>
+		/// Runs one command; false once the game has quit.
+		/// </summary>
+		public bool Run(string line)
+		{
+			_output.WriteLine("> " + line);
+			var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				return !Player.HasQuit;
+			switch (words[0])
+			{
+				case "quit":
+					Application.Quit();
+					break;
+				case "wait":
+					Player.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+					break;
+				case "show":
+					foreach (var text in ActiveTexts(FindView(words[1])))
+						_output.WriteLine(text);
+					break;
+				case "set":
+					{
+						var (view, field) = Target(words[1]);
+						var input = (InputField)view.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+						input.text = words.Length > 2 ? words[2] : "";
+						Player.RunSeconds(0.1f);
+						break;
+					}
+				default:
+					{
+						var (view, handler) = Target(words[0]);
+						// A handler's button, where the view has one by that name, must be shown to be tapped.
+						var button = handler.StartsWith("On") && handler.EndsWith("Click")
+							? view.GetType().GetField(handler.Substring(2, handler.Length - 7), BindingFlags.Public | BindingFlags.Instance)?.GetValue(view) as Button
+							: null;
+						if (button != null && !button.gameObject.activeInHierarchy)
+							throw new InvalidOperationException(handler + ": its button is not shown");
+						view.GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes).Invoke(view, null);
+						Player.RunSeconds(0.5f);
+						break;
+					}
+			}
+			return !Player.HasQuit;
+		}
+
+		/// <summary>
+		/// "View.Member" or "View[i].Member": the i-th active view of that class.
+		/// </summary>
+		static (MonoBehaviour, string) Target(string path)
+		{
+			int dot = path.LastIndexOf('.');
+			return (FindView(path.Substring(0, dot)), path.Substring(dot + 1));
+		}
+
+		public static MonoBehaviour FindView(string name)
+		{
+			int index = 0;
+			int bracket = name.IndexOf('[');
+			if (bracket >= 0)
+			{
+				index = int.Parse(name.Substring(bracket + 1, name.IndexOf(']') - bracket - 1));
+				name = name.Substring(0, bracket);
+			}
+			var views = Player.FindAll<MonoBehaviour>().Where(v => v.GetType().Name == name && v.gameObject.activeInHierarchy).ToList();
+			if (index >= views.Count)
+				throw new InvalidOperationException("no active " + name + (index > 0 ? "[" + index + "]" : ""));
+			return views[index];
+		}
+
+		/// <summary>
+		/// What a view shows: its active texts, each under the name of its object.
+		/// </summary>
+		public static IEnumerable<string> ActiveTexts(MonoBehaviour view)
+		{
+			return view.gameObject.GetComponentsInChildren<Text>()
+				.Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text))
+				.Select(t => t.gameObject.name + ": " + t.text);
+		}
+	}
+}

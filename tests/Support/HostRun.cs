@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Host;
+using Xunit;
+
+namespace Tests.Support
+{
+	// The game started through the host's own code, on a data folder of its own; each command's
+	// echo and what the game logged are kept, and an exception that the game logged fails the test.
+	public sealed class HostRun : IDisposable
+	{
+		public readonly string Folder = Directory.CreateTempSubdirectory().FullName;
+		readonly StringWriter _output = new StringWriter();
+		GameHost _host;
+
+		public void Start(bool enableCheat = false)
+		{
+			_host = new GameHost(_output);
+			_host.Start(Folder, enableCheat);
+			AssertNoException();
+		}
+
+		public string Output { get { return _output.ToString(); } }
+
+		// Runs the commands, one a line; what they printed.
+		public string Run(params string[] commands)
+		{
+			int from = _output.GetStringBuilder().Length;
+			foreach (var command in commands)
+				_host.Run(command);
+			AssertNoException();
+			return _output.ToString().Substring(from);
+		}
+
+		// A first start through the create-player panel, to the kitchen with the intro tutorial.
+		public void StartAsNewPlayer(string name = "Alice", bool enableCheat = false)
+		{
+			Start(enableCheat);
+			Run("CreatePlayerPanelView.OnMaleButtonClick", "CreatePlayerPanelView.OnNextButtonClick",
+				"set CreatePlayerPanelView.PlayerNameText " + name, "CreatePlayerPanelView.OnInputFieldUpdated",
+				"CreatePlayerPanelView.OnConfirmNameButtonClick", "CreatePlayerPanelView.OnConfirmPlayerButtonClick", "wait 2");
+		}
+
+		public void AssertNoException()
+		{
+			var thrown = Output.Split('\n').Where(l => Regex.IsMatch(l, @"^\w+Exception: ")).ToList();
+			Assert.True(thrown.Count == 0, string.Join("\n", thrown));
+		}
+
+		public void Dispose()
+		{
+			UnityEngine.Player.Reset();
+			UnityEngine.Player.StartsInactive = null;
+			UnityEngine.Player.ListItems = null;
+			try { Directory.Delete(Folder, true); } catch (IOException) { }
+		}
+	}
+}
