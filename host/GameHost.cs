@@ -76,10 +76,11 @@ namespace Host
 
 		/// <summary>
 		/// Starts the game on a data folder: Opening, which loads MainScene, whose root holds
-		/// ProjectRoot.
+		/// ProjectRoot. A development build with cheats enabled is for tests only.
 		/// </summary>
 		public void Start(string dataFolder, bool enableCheat = false)
 		{
+			Player.DebugBuild = enableCheat;
 			Directory.CreateDirectory(dataFolder);
 			Player.Reset();
 			Player.SetDataPaths(Path.GetFullPath(dataFolder), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return false; } }
+		public static bool isDebugBuild { get { return Player.DebugBuild; } }
 
 		public static void Log(object message) { Player.Log(Convert.ToString(message)); }
 

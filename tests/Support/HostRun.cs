@@ -43,6 +43,14 @@ namespace Tests.Support
 				"CreatePlayerPanelView.OnConfirmNameButtonClick", "CreatePlayerPanelView.OnConfirmPlayerButtonClick", "wait 2");
 		}
 
+		// A first start of a development build with cheats, whose create-player panel skips every
+		// tutorial: the kitchen with all that the tutorials lock open.
+		public void StartPastTutorials()
+		{
+			Start(enableCheat: true);
+			Run("CreatePlayerPanelView.OnSkipAllTutorialButtonClick", "wait 1");
+		}
+
 		public void AssertNoException()
 		{
 			var thrown = Output.Split('\n').Where(l => Regex.IsMatch(l, @"^\w+Exception: ")).ToList();
