@@ -72,6 +72,7 @@ namespace Host
 			{ "WhatsNewPanelView.EventRecipeIconList", Numbered("EventRecipe", 3) },
 			{ "EventPanelView.EventGuideRecipeIconList", Numbered("EventRecipe", 3) },
 			{ "TutorialView.TutorialHandList", Numbered("Hand", 1) },
+			{ "Atlas.AtlasTextureList", new[] { "recipe" } },
 		};
 
 		/// <summary>
@@ -86,6 +87,8 @@ namespace Host
 			Player.SetDataPaths(Path.GetFullPath(dataFolder), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
 			// The views that ViewManager shows itself start hidden, as the scene holds them.
 			Player.StartsInactive = type => typeof(BaseUIView).IsAssignableFrom(type) && !typeof(BaseElementView).IsAssignableFrom(type);
+			// No art here: the recipe atlas holds only the dummy picture that the game shows for a recipe whose picture is missing.
+			Player.ResourceItems = path => path == "Atlases/recipe" ? new[] { "recipe_dummy" } : null;
 			Player.ListItems = field => SceneLists.TryGetValue(field.DeclaringType.Name + "." + field.Name, out var items) ? items : null;
 			Player.RegisterScene("Opening", () => new GameObject("Opening").AddComponent<Opening>());
 			Player.RegisterScene("MainScene", () =>
