@@ -133,10 +133,9 @@ namespace Tests.Jobs
 			{
 				game.StartPastTutorials();
 				var userService = SC.Resolve<UserService>();
-				// A level-3 diner: its chef challenge asks for pot and magic-powder dishes, so a plain
-				// pan dish is served rather than kept for a goal.
-				userService.DinerLevelUp();
-				userService.DinerLevelUp();
+				// A diner at the top level, where no chef challenge is left to keep the dish for a goal.
+				while (userService.UserData.NextDinerLevel != null)
+					userService.DinerLevelUp();
 				var spot = Cook(userService, 1);
 				game.Run("wait 31");
 				Assert.Equal("Complete", spot.ActionType);
