@@ -72,6 +72,7 @@ namespace Host
 			{ "WhatsNewPanelView.EventRecipeIconList", Numbered("EventRecipe", 3) },
 			{ "EventPanelView.EventGuideRecipeIconList", Numbered("EventRecipe", 3) },
 			{ "TutorialView.TutorialHandList", Numbered("Hand", 1) },
+			{ "Atlas.AtlasTextureList", new[] { "RecipeAtlas" } },
 		};
 
 		/// <summary>
@@ -86,6 +87,8 @@ namespace Host
 			Player.SetDataPaths(Path.GetFullPath(dataFolder), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
 			// The views that ViewManager shows itself start hidden, as the scene holds them.
 			Player.StartsInactive = type => typeof(BaseUIView).IsAssignableFrom(type) && !typeof(BaseElementView).IsAssignableFrom(type);
+			// The recipe atlas holds the dummy that stands for a recipe without a picture of its own.
+			Player.FolderItems = path => path == "Atlases/RecipeAtlas" ? new[] { "recipe_dummy" } : null;
 			Player.ListItems = field => SceneLists.TryGetValue(field.DeclaringType.Name + "." + field.Name, out var items) ? items : null;
 			Player.RegisterScene("Opening", () => new GameObject("Opening").AddComponent<Opening>());
 			Player.RegisterScene("MainScene", () =>
@@ -148,12 +151,14 @@ namespace Host
 				default:
 					{
 						var (view, handler) = Target(words[0]);
-						// A handler's button, where the view has one by that name, must be shown to be tapped.
+						// A handler's button, where the view has one by that name, must be shown and enabled to be tapped.
 						var button = handler.StartsWith("On") && handler.EndsWith("Click")
 							? view.GetType().GetField(handler.Substring(2, handler.Length - 7), BindingFlags.Public | BindingFlags.Instance)?.GetValue(view) as Button
 							: null;
 						if (button != null && !button.gameObject.activeInHierarchy)
 							throw new InvalidOperationException(handler + ": its button is not shown");
+						if (button != null && !button.enabled)
+							throw new InvalidOperationException(handler + ": its button is disabled");
 						view.GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes).Invoke(view, null);
 						Player.RunSeconds(0.5f);
 						break;

@@ -84,10 +84,10 @@ CREATE TABLE "chef_challenge_recipe"("chef_challenge_recipe_id" integer primary 
 CREATE INDEX "chef_challenge_recipe_diner_level" on "chef_challenge_recipe"("diner_level");
 CREATE INDEX "chef_challenge_recipe_slot" on "chef_challenge_recipe"("slot");
 INSERT INTO "chef_challenge_recipe"("chef_challenge_recipe_id","diner_level","slot","chef_challenge_type","tool_type","reference_id","rating","cutscene_order") VALUES
-(1,2,1,'NewDish','',0,0,1),
-(2,2,2,'NewDish','',0,0,2),
+(1,2,1,'NewDish','Pan',0,0,1),
+(2,2,2,'NewDish','Pan',0,0,2),
 (3,2,3,'Dish','Pan',0,1,3),
-(4,3,1,'NewDish','',0,0,1),
+(4,3,1,'NewDish','Pan',0,0,1),
 (5,3,2,'SpecificDish','',1001,2,2),
 (6,3,3,'RandomOwnedDish','',0,1,3),
 (7,3,4,'Dish','',201,1,4),
@@ -95,8 +95,8 @@ INSERT INTO "chef_challenge_recipe"("chef_challenge_recipe_id","diner_level","sl
 (9,4,2,'MagicPowderDish','',0,1,2),
 (10,4,3,'Dish','Pot',0,1,3),
 (11,5,1,'ShinyDish','',0,0,1),
-(12,5,2,'NewDish','',0,0,2),
-(13,5,3,'Dish','',0,2,3);
+(12,5,2,'NewDish','Pot',0,0,2),
+(13,5,3,'Dish','Pot',0,2,3);
 DROP TABLE IF EXISTS "cook_spot";
 CREATE TABLE "cook_spot"("spot" integer primary key not null,"unlock_diner_level" integer,"unlock_type" varchar,"unlock_require_amount" integer);
 INSERT INTO "cook_spot"("spot","unlock_diner_level","unlock_type","unlock_require_amount") VALUES

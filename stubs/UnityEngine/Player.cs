@@ -35,6 +35,9 @@ namespace UnityEngine
 		// Asked when fill makes a list field: the names of the items that the scene holds in it, one child each; default none.
 		public static Func<FieldInfo, IEnumerable<string>> ListItems;
 
+		// The names of the assets that a Resources folder holds, by its path; the host sets it.
+		public static Func<string, IEnumerable<string>> FolderItems;
+
 		// Whether this is a development build (Debug.isDebugBuild); the host's own setting, off by default.
 		public static bool DebugBuild;
 

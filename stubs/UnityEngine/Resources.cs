@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Resources (no assets here: blank placeholders), JsonUtility, WWW.EscapeURL and AsyncOperation.
 using System;
+using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -30,8 +31,16 @@ namespace UnityEngine
 			return asset;
 		}
 
-		// The names of what a folder holds are not known here: it holds nothing.
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+		// A folder holds the assets that the host names for it, else nothing.
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			return (Player.FolderItems?.Invoke(path) ?? new string[0]).Select(name =>
+			{
+				T asset = (T)Player.Asset(typeof(T));
+				asset.name = name;
+				return asset;
+			}).ToArray();
+		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}

@@ -1,0 +1,139 @@
+using System;
+using System.Linq;
+using Host;
+using Melsatra;
+using QUARENEX.Services;
+using QUARENEX.Views;
+using Tests.Support;
+using Xunit;
+
+namespace Tests.Jobs
+{
+	[Collection("Game")]
+	public class VisitorTests
+	{
+		// The index of the first active view of that class that matches.
+		internal static int IndexOf<T>(Func<T, bool> match) where T : UnityEngine.MonoBehaviour
+		{
+			for (int i = 0; ; i++)
+				if (match((T)GameHost.FindView(typeof(T).Name + "[" + i + "]")))
+					return i;
+		}
+
+		// Setup for the jobs that a diner of level 2 offers: the player's first dishes, one for each
+		// pair of ingredients, and the level, through UserService (cooking and the chef challenge
+		// are run through the taps in ChefChallenge).
+		internal static UserService CookAndReachLevel2(params int[][] pairs)
+		{
+			var userService = SC.Resolve<UserService>();
+			foreach (var pair in pairs)
+			{
+				var cookSpot = userService.UserCookSpotList.First(x => x.ActionType == "Idle" && x.CookSpot.UnlockDinerLevel <= userService.UserData.DinerLevel);
+				var toolSpot = userService.GetUserToolSpot("Pan");
+				userService.UpdateUserToolSpot(toolSpot);
+				userService.StartUserCookSpot(cookSpot, toolSpot, userService.GetUserIngredient(pair[0]).Ingredient, userService.GetUserIngredient(pair[1]).Ingredient, false, false);
+				userService.RushUserCookSpot(cookSpot);
+				userService.CollectUserCookSpot(cookSpot);
+			}
+			userService.DinerLevelUp();
+			userService.CollectDinerLevelReward();
+			return userService;
+		}
+
+		// J20: an NPC arrives after its timer; the event's Yes is paid and its option rewards.
+		[Fact]
+		public void TriggerEvent()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = CookAndReachLevel2(new[] { 101, 201 }, new[] { 101, 301 });
+				var userData = userService.UserData;
+				game.Run("wait 100");
+				Assert.Null(userData.CurrentNpc);
+				game.Run("wait 25");
+				Assert.NotNull(userData.CurrentNpc);
+
+				// The visitor is made NPC 1, whose event asks for 100 coins, and the player is left
+				// 50: its Yes cannot be tapped, No sends the visitor away.
+				userService.ForceUpdateCurrentNpc(1);
+				userService.SpendCurrency("Coin", userData.UserCoin - 50);
+				game.Run("HUDView.OnNpcButtonClick", "wait 5");
+				Assert.Contains("its button is disabled", Assert.Throws<InvalidOperationException>(() => game.Run("TriggerEventPanelView.OnYesButtonClick")).Message);
+				game.Run("TriggerEventPanelView.OnNoButtonClick", "wait 10", "TriggerEventPanelView.OnConfirmButtonClick", "wait 2");
+				Assert.Null(userData.CurrentNpc);
+				Assert.Equal(50, userData.UserCoin);
+
+				userService.EarnCoin(950);
+				userService.ForceUpdateCurrentNpc(1);
+				game.Run("HUDView.OnNpcButtonClick", "wait 5", "TriggerEventPanelView.OnYesButtonClick");
+				Assert.Equal(900, userData.UserCoin);
+				Assert.Equal(1, userService.GetUserTriggerEvent(1).TriggerCount);
+				int fv = userService.UserRecipeDict.Values.Sum(x => x.FV);
+				game.Run("wait 10", "TriggerEventPanelView.OnConfirmButtonClick", "wait 2");
+				// Yes1 raises a cooked recipe's flavour by 10, Yes2 pays 300 coins.
+				if (userService.UserRecipeDict.Values.Sum(x => x.FV) > fv)
+				{
+					Assert.Equal(fv + 10, userService.UserRecipeDict.Values.Sum(x => x.FV));
+					game.Run("wait 3", "GachaRecipeResultPanelView.OnSkipAnimationButtonClick", "GachaRecipeResultPanelView.OnServeButtonClick", "wait 2");
+				}
+				else
+				{
+					Assert.Contains("EarnAmountText: 300", game.Run("show TriggerEventResultPanelView"));
+					game.Run("TriggerEventResultPanelView.OnCollectButtonClick", "wait 2");
+					Assert.Equal(1200, userData.UserCoin);
+				}
+				Assert.Null(userData.CurrentNpc);
+				Assert.True(GameHost.FindView("HUDView").gameObject.activeSelf);
+			}
+		}
+
+		// Cooks a pair of ingredients at a free cook spot with the Pan, through the taps, and
+		// confirms the dish.
+		static void Cook(HostRun game, int ingredient1, int ingredient2)
+		{
+			var userService = SC.Resolve<UserService>();
+			int spot = IndexOf<CookSpotView>(x => x.UserCookSpot.ActionType == "Idle" && x.UserCookSpot.CookSpot.UnlockDinerLevel <= userService.UserData.DinerLevel);
+			game.Run("CookSpotView[" + spot + "].OnCookSpotClicked", "wait 1");
+			game.Run("GachaRecipeIngredientElementView[" + IndexOf<GachaRecipeIngredientElementView>(x => x.UserIngredient.IngredientId == ingredient1) + "].OnSelectIngredientButtonClick",
+				"GachaRecipeIngredientElementView[" + IndexOf<GachaRecipeIngredientElementView>(x => x.UserIngredient.IngredientId == ingredient2) + "].OnSelectIngredientButtonClick",
+				"GachaRecipePanelView.OnOpenToolContainerButtonClick");
+			game.Run("GachaRecipeToolElementView[" + IndexOf<GachaRecipeToolElementView>(x => x.UserToolSpot != null && x.UserToolSpot.ToolType == "Pan") + "].OnSelectButtonClick",
+				"GachaRecipePanelView.OnCookButtonClick", "wait 35", "CookSpotView[" + spot + "].OnCookSpotClicked", "wait 3",
+				"GachaRecipeResultPanelView.OnSkipAnimationButtonClick", "GachaRecipeResultPanelView.OnConfirmButtonClick", "wait 3");
+		}
+
+		// J22 and J23: new dishes fill the level 2 challenge's slots; completing it raises the diner
+		// level, shows the level-up panel with the new content, and its confirm pays the reward.
+		[Fact]
+		public void ChefChallenge()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				Cook(game, 101, 201);
+				Assert.Contains("ChefChallengeProgressText: 1/3", game.Run("show HUDView"));
+				game.Run("ChefChallengePanelView.OnCloseButtonClick", "wait 1");
+				Cook(game, 101, 301);
+				game.Run("ChefChallengePanelView.OnCloseButtonClick", "wait 1");
+				Cook(game, 201, 301);
+				Assert.True(userService.CanCompleteChefChallenge());
+				// A completed challenge cannot be put aside.
+				Assert.Throws<InvalidOperationException>(() => game.Run("ChefChallengePanelView.OnCloseButtonClick"));
+
+				game.Run("wait 3", "ChefChallengePanelView.OnCompleteButtonClick", "wait 2", "ChefChallengeTransitionOverlayView.OnSkipButtonClick", "wait 12");
+				Assert.Equal(2, userService.UserData.DinerLevel);
+				var levelUp = game.Run("show DinerLevelUpPanelView");
+				Assert.Contains("RewardAmountText: 1000", levelUp);
+				Assert.Contains("UnlockText: Pot", levelUp);
+				int coins = userService.UserData.UserCoin, gems = userService.UserData.UserGem;
+				game.Run("DinerLevelUpPanelView.OnConfirmButtonClick", "wait 3");
+				Assert.Equal(coins + 1000, userService.UserData.UserCoin);
+				Assert.Equal(gems + 10, userService.UserData.UserGem);
+				Assert.True(userService.GetUserTool(201).IsUnlocked);
+				Assert.Contains("ChefChallengeProgressText: 0/4", game.Run("show HUDView"));
+			}
+		}
+	}
+}
