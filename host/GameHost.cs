@@ -73,6 +73,19 @@ namespace Host
 			{ "EventPanelView.EventGuideRecipeIconList", Numbered("EventRecipe", 3) },
 			{ "TutorialView.TutorialHandList", Numbered("Hand", 1) },
 			{ "Atlas.AtlasTextureList", new[] { "RecipeAtlas" } },
+			{ "FoodQuizPanelView.TagContainerList", Numbered("Tag", 2) },
+			{ "FoodQuizPanelView.TagIconList", Numbered("TagIcon", 2) },
+			{ "FoodQuizPanelView.ChoiceBackgroundList", Numbered("Choice", 3) },
+			{ "FoodQuizPanelView.ChoiceRecipeDishList", Numbered("ChoiceDish", 3) },
+			{ "FoodQuizPanelView.ChoiceRecipeIconList", Numbered("ChoiceRecipe", 3) },
+			{ "FoodQuizPanelView.ChoiceCrossIconList", Numbered("ChoiceCross", 3) },
+			{ "FoodQuizPanelView.ChoiceMaskList", Numbered("ChoiceMask", 3) },
+			{ "FoodQuizPanelView.ChoiceInfoButtonList", Numbered("ChoiceInfo", 3) },
+			{ "FoodQuizResultPanelView.TagIconList", Numbered("TagIcon", 2) },
+			{ "FoodQuizResultPanelView.RecipeContainerList", Numbered("Recipe", 3) },
+			{ "FoodQuizResultPanelView.RecipeDishList", Numbered("RecipeDish", 3) },
+			{ "FoodQuizResultPanelView.RecipeIconList", Numbered("RecipeIcon", 3) },
+			{ "FoodQuizResultPanelView.AnswerIconList", Numbered("Answer", 3) },
 		};
 
 		/// <summary>

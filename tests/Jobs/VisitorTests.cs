@@ -88,6 +88,61 @@ namespace Tests.Jobs
 			}
 		}
 
+		static bool Shown(string view)
+		{
+			try { return GameHost.FindView(view) != null; }
+			catch (InvalidOperationException) { return false; }
+		}
+
+		// What the game overlay shows under that object name.
+		static string Overlay(HostRun game, string name)
+		{
+			return game.Run("show GameOverlayView").Split('\n').First(x => x.StartsWith(name + ": ")).Substring(name.Length + 2).Trim();
+		}
+
+		// J21: NPC 1 asks a quiz of one question (its two tags); the right dish earns the match and
+		// the bonus reward.
+		[Fact]
+		public void FoodQuiz()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = CookAndReachLevel2(new[] { 101, 201 }, new[] { 101, 301 }, new[] { 201, 301 });
+				var userData = userService.UserData;
+				// The visitor is NPC 1, the one with a quiz; a roll picks the quiz or the NPC's
+				// trigger event, which the player turns down until the quiz comes.
+				for (int i = 0; i < 30; i++)
+				{
+					userService.ForceUpdateCurrentNpc(1);
+					game.Run("HUDView.OnNpcButtonClick", "wait 5");
+					if (Shown("FoodQuizPanelView"))
+						break;
+					game.Run("TriggerEventPanelView.OnNoButtonClick", "wait 10", "TriggerEventPanelView.OnConfirmButtonClick", "wait 2");
+				}
+				Assert.Null(userData.CurrentNpc);
+				game.Run("FoodQuizPanelView.OnTag1ButtonClick");
+				string tag1 = Overlay(game, "TagNameText");
+				game.Run("FoodQuizPanelView.OnTag1ButtonClick", "FoodQuizPanelView.OnTag2ButtonClick");
+				string tag2 = Overlay(game, "TagNameText");
+				game.Run("FoodQuizPanelView.OnTag2ButtonClick");
+				var tags = userService.TagDict.Keys.Where(x => userService.GetOtherText("TagName", x) == tag1 || userService.GetOtherText("TagName", x) == tag2).ToList();
+				int right = Enumerable.Range(1, 3).First(choice =>
+				{
+					game.Run("FoodQuizPanelView.OnChoice" + choice + "InfoButtonClick");
+					string name = Overlay(game, "RecipeNameText");
+					game.Run("FoodQuizPanelView.OnChoice" + choice + "InfoButtonClick");
+					var recipe = userService.UserRecipeDict.Values.First(x => userService.GetRecipeText("Name", x.RecipeId) == name);
+					return tags.All(t => recipe.TagList.Any(x => x.TagId == t));
+				});
+
+				int coins = userData.UserCoin;
+				game.Run("FoodQuizPanelView.OnChoice" + right + "ButtonClick", "wait 20", "FoodQuizResultPanelView.OnConfirmButtonClick", "wait 1");
+				Assert.Equal(coins + 50 + 100, userData.UserCoin);
+				Assert.Equal(1, userService.UserStats.WinFoodQuizCount);
+			}
+		}
+
 		// Cooks a pair of ingredients at a free cook spot with the Pan, through the taps, and
 		// confirms the dish.
 		static void Cook(HostRun game, int ingredient1, int ingredient2)
