@@ -158,6 +158,37 @@ namespace Tests.Jobs
 				"GachaRecipeResultPanelView.OnSkipAnimationButtonClick", "GachaRecipeResultPanelView.OnConfirmButtonClick", "wait 3");
 		}
 
+		// J24: cooking a dish counts for the CookDish achievement; its collect pays the reward and
+		// sets the next level's target, counted from 0 again; an achievement not reached has no
+		// collect.
+		[Fact]
+		public void Achievements()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				var cookDish = userService.UserAchievementList.First(x => x.AchievementType == "CookDish");
+				Assert.Equal(0, cookDish.Amount);
+				Cook(game, 101, 201);
+				Assert.Equal(1, cookDish.Amount);
+
+				game.Run("ChefChallengePanelView.OnCloseButtonClick", "wait 1", "HUDView.OnAchievementButtonClick", "wait 1");
+				int element = IndexOf<AchievementElementView>(x => x.UserAchievement == cookDish);
+				Assert.Contains("ProgressText: 1/1", game.Run("show AchievementElementView[" + element + "]"));
+				int shiny = IndexOf<AchievementElementView>(x => x.UserAchievement.AchievementType == "ShinyDish");
+				Assert.Throws<InvalidOperationException>(() => game.Run("AchievementElementView[" + shiny + "].OnCollectButtonClick"));
+
+				int coins = userService.UserData.UserCoin;
+				game.Run("AchievementElementView[" + element + "].OnCollectButtonClick");
+				Assert.Equal(coins + 100, userService.UserData.UserCoin);
+				Assert.Equal(1, cookDish.Level);
+				Assert.Equal(5, cookDish.Achievement.Amount);
+				Assert.Contains("ProgressText: 0/5", game.Run("show AchievementElementView[" + element + "]"));
+				Assert.Throws<InvalidOperationException>(() => game.Run("AchievementElementView[" + element + "].OnCollectButtonClick"));
+			}
+		}
+
 		// J22 and J23: new dishes fill the level 2 challenge's slots; completing it raises the diner
 		// level, shows the level-up panel with the new content, and its confirm pays the reward.
 		[Fact]
