@@ -88,6 +88,7 @@ namespace Tests.Jobs
 			}
 		}
 
+		// Whether a view of that class is active.
 		static bool Shown(string view)
 		{
 			try { return GameHost.FindView(view) != null; }
@@ -120,6 +121,7 @@ namespace Tests.Jobs
 						break;
 					game.Run("TriggerEventPanelView.OnNoButtonClick", "wait 10", "TriggerEventPanelView.OnConfirmButtonClick", "wait 2");
 				}
+				Assert.True(Shown("FoodQuizPanelView"));
 				Assert.Null(userData.CurrentNpc);
 				game.Run("FoodQuizPanelView.OnTag1ButtonClick");
 				string tag1 = Overlay(game, "TagNameText");
@@ -190,7 +192,8 @@ namespace Tests.Jobs
 		}
 
 		// J22 and J23: new dishes fill the level 2 challenge's slots; completing it raises the diner
-		// level, shows the level-up panel with the new content, and its confirm pays the reward.
+		// level, shows the level-up panel with the new content, and its confirm pays the reward and
+		// introduces the new NPC.
 		[Fact]
 		public void ChefChallenge()
 		{
@@ -218,6 +221,9 @@ namespace Tests.Jobs
 				Assert.Equal(coins + 1000, userService.UserData.UserCoin);
 				Assert.Equal(gems + 10, userService.UserData.UserGem);
 				Assert.True(userService.GetUserTool(201).IsUnlocked);
+				// NPC 2, new at this level, is introduced and waits in the diner.
+				game.Run("wait 10", "NpcIntroPanelView.OnConfirmButtonClick", "wait 2");
+				Assert.Equal(2, userService.UserData.CurrentNpcId);
 				Assert.Contains("ChefChallengeProgressText: 0/4", game.Run("show HUDView"));
 			}
 		}
