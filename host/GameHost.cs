@@ -73,6 +73,19 @@ namespace Host
 			{ "EventPanelView.EventGuideRecipeIconList", Numbered("EventRecipe", 3) },
 			{ "TutorialView.TutorialHandList", Numbered("Hand", 1) },
 			{ "Atlas.AtlasTextureList", new[] { "recipe" } },
+			{ "FoodQuizPanelView.TagContainerList", Numbered("Tag", 2) },
+			{ "FoodQuizPanelView.TagIconList", Numbered("TagIcon", 2) },
+			{ "FoodQuizPanelView.ChoiceBackgroundList", Numbered("Choice", 3) },
+			{ "FoodQuizPanelView.ChoiceRecipeDishList", Numbered("ChoiceDish", 3) },
+			{ "FoodQuizPanelView.ChoiceRecipeIconList", Numbered("ChoiceRecipe", 3) },
+			{ "FoodQuizPanelView.ChoiceCrossIconList", Numbered("ChoiceCross", 3) },
+			{ "FoodQuizPanelView.ChoiceMaskList", Numbered("ChoiceMask", 3) },
+			{ "FoodQuizPanelView.ChoiceInfoButtonList", Numbered("ChoiceInfo", 3) },
+			{ "FoodQuizResultPanelView.TagIconList", Numbered("TagIcon", 2) },
+			{ "FoodQuizResultPanelView.RecipeContainerList", Numbered("Recipe", 3) },
+			{ "FoodQuizResultPanelView.RecipeDishList", Numbered("RecipeDish", 3) },
+			{ "FoodQuizResultPanelView.RecipeIconList", Numbered("RecipeIcon", 3) },
+			{ "FoodQuizResultPanelView.AnswerIconList", Numbered("Answer", 3) },
 		};
 
 		/// <summary>
@@ -85,6 +98,11 @@ namespace Host
 			Directory.CreateDirectory(dataFolder);
 			Player.Reset();
 			Player.SetDataPaths(Path.GetFullPath(dataFolder), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
+			// The servers', the device cloud's and Facebook's stand-ins keep their files in the data folder.
+			Melsatra.MailService.MailService.ServerFolder = Path.Combine(Application.persistentDataPath, "server");
+			Melsatra.EventService.EventService.ServerFolder = Path.Combine(Application.persistentDataPath, "server");
+			Melsatra.iCloudService.iCloudService.CloudFolder = Path.Combine(Application.persistentDataPath, "icloud");
+			Melsatra.SocialPlatformService.FacebookService.SaveFolder = Path.Combine(Application.persistentDataPath, "facebook");
 			// The views that ViewManager shows itself start hidden, as the scene holds them.
 			Player.StartsInactive = type => typeof(BaseUIView).IsAssignableFrom(type) && !typeof(BaseElementView).IsAssignableFrom(type);
 			// No art here: the recipe atlas holds only the dummy picture that the game shows for a recipe whose picture is missing.
@@ -151,12 +169,14 @@ namespace Host
 				default:
 					{
 						var (view, handler) = Target(words[0]);
-						// A handler's button, where the view has one by that name, must be shown to be tapped.
+						// A handler's button, where the view has one by that name, must be shown and enabled to be tapped.
 						var button = handler.StartsWith("On") && handler.EndsWith("Click")
 							? view.GetType().GetField(handler.Substring(2, handler.Length - 7), BindingFlags.Public | BindingFlags.Instance)?.GetValue(view) as Button
 							: null;
 						if (button != null && !button.gameObject.activeInHierarchy)
 							throw new InvalidOperationException(handler + ": its button is not shown");
+						if (button != null && !button.enabled)
+							throw new InvalidOperationException(handler + ": its button is disabled");
 						view.GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes).Invoke(view, null);
 						Player.RunSeconds(0.5f);
 						break;
