@@ -76,7 +76,7 @@ namespace Host
 
 		/// <summary>
 		/// Starts the game on a data folder: Opening, which loads MainScene, whose root holds
-		/// ProjectRoot. A development build with cheats enabled is for tests only.
+		/// ProjectRoot. A development build with cheats (and the pass panel) enabled is for tests only.
 		/// </summary>
 		public void Start(string dataFolder, bool enableCheat = false)
 		{
@@ -99,6 +99,7 @@ namespace Host
 						SkinName = "Default",
 						ApplicationVersion = Version,
 						EnableCheat = enableCheat,
+						EnablePassIAPPanel = enableCheat,
 						AndroidInfo = new Melsatra.AndroidPlatformInfo { ProductName = "Diner", ApplicationName = "Diner" },
 						IosInfo = new Melsatra.IosPlatformInfo { ProductName = "Diner", ApplicationName = "Diner" },
 						AndroidPluginInfo = new PluginInfo

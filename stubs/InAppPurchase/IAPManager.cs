@@ -1,5 +1,6 @@
 // Stand-in for the in-app purchase wrapper over the store: there is no store, so every purchase
-// ends in PurchaseFailCB, a restore answers false and no product has a store price.
+// ends in PurchaseFailCB, a restore answers false and no product has a store price. Only a test
+// calls CompletePurchase, to check what a paid purchase grants.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,6 +42,16 @@ namespace Assets.External.InAppPurchase
 			Debug.Log("iap: purchase " + productId + " failed: " + reason);
 			if (PurchaseFailCB != null)
 				PurchaseFailCB(productId, reason);
+		}
+
+		/// <summary>A paid purchase, for tests only: raises the success callbacks.</summary>
+		public void CompletePurchase(string productId)
+		{
+			Debug.Log("iap: purchase " + productId + " paid");
+			if (PurchaseSuccessCB != null)
+				PurchaseSuccessCB(productId, "test_transaction", string.Empty);
+			if (PurchaseSuccessDetailCB != null)
+				PurchaseSuccessDetailCB(new Product(productId));
 		}
 
 		public void RestorePurchases(Action<bool> callback)

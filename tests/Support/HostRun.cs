@@ -59,6 +59,10 @@ namespace Tests.Support
 
 		public void Dispose()
 		{
+			// The game quits as a player's does, so the services that outlive it (the IAP service's
+			// purchase handlers) let go of it.
+			if (_host != null)
+				UnityEngine.Application.Quit();
 			UnityEngine.Player.Reset();
 			UnityEngine.Player.StartsInactive = null;
 			UnityEngine.Player.ListItems = null;
