@@ -90,6 +90,8 @@ namespace Host
 			Player.RegisterScene("Opening", () => new GameObject("Opening").AddComponent<Opening>());
 			Player.RegisterScene("MainScene", () =>
 			{
+				// The scene's event system: the input field that a panel focuses goes through it.
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 				var root = new GameObject("ProjectRoot").AddComponent<ProjectRoot>();
 				root.ApplicationSkin = ApplicationSkin.Default;
 				root.ApplicationDetailsSettings = new[]
@@ -113,6 +115,9 @@ namespace Host
 					},
 				};
 			});
+			// A start stands for a new launch of the app: the details that an earlier start in this
+			// process registered go, so ProjectRoot registers this build's.
+			((System.Collections.IDictionary)typeof(Melsatra.ApplicationDetails).GetField("Presets", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Remove(ApplicationSkin.Default);
 			Player.LoadScene("Opening");
 			Player.RunSeconds(5f);
 		}
@@ -149,12 +154,14 @@ namespace Host
 				default:
 					{
 						var (view, handler) = Target(words[0]);
-						// A handler's button, where the view has one by that name, must be shown to be tapped.
+						// A handler's button, where the view has one by that name, must be shown and enabled to be tapped.
 						var button = handler.StartsWith("On") && handler.EndsWith("Click")
 							? view.GetType().GetField(handler.Substring(2, handler.Length - 7), BindingFlags.Public | BindingFlags.Instance)?.GetValue(view) as Button
 							: null;
 						if (button != null && !button.gameObject.activeInHierarchy)
 							throw new InvalidOperationException(handler + ": its button is not shown");
+						if (button != null && !button.enabled)
+							throw new InvalidOperationException(handler + ": its button is disabled");
 						view.GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes).Invoke(view, null);
 						Player.RunSeconds(0.5f);
 						break;
