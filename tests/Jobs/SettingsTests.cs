@@ -81,6 +81,24 @@ namespace Tests.Jobs
 			}
 		}
 
+		// J39: after the pet's intro at diner level 5 the player is asked to rate the game; a low
+		// rating offers the support mail.
+		[Fact]
+		public void RateUs()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				// Diner level 4 through the cheat grid, then the level-up to 5 as a player sees it.
+				game.Run("HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnForceNextDinerLevelButtonClick", "OptionPanelView.OnForceNextDinerLevelButtonClick",
+					"OptionPanelView.OnForceNextDinerLevelButtonClick", "OptionPanelView.OnNextDinerLevelButtonClick", "wait 10", "DinerLevelUpPanelView.OnConfirmButtonClick", "wait 6",
+					"PetIntroPanelView.OnRejectButtonClick", "wait 6", "PetIntroPanelView.OnMustFeedButtonClick", "wait 6", "PetIntroPanelView.OnMustPetButtonClick", "wait 12");
+				Assert.Contains("tenjin: event rateus_rating = 1-4", game.Run("RateUsPanelView.OnLowRatingButtonClick"));
+				Assert.Contains("OpenURL: mailto:", game.Run("RateUsPanelView.OnMailButtonClick", "RateUsPanelView.OnConfirmButtonClick"));
+				Assert.Throws<InvalidOperationException>(() => game.Run("show RateUsPanelView"));
+			}
+		}
+
 		// J40 (and J42, whose notification step runs at the quit): back closes the top panel, then
 		// offers to quit; "no" stays, "yes" quits and saves.
 		[Fact]
