@@ -84,6 +84,10 @@ namespace Host
 			Directory.CreateDirectory(dataFolder);
 			Player.Reset();
 			Player.SetDataPaths(Path.GetFullPath(dataFolder), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
+			// The servers' stand-ins, the device cloud and the Facebook saves keep their files in the data folder.
+			Melsatra.MailService.MailService.ServerFolder = Melsatra.EventService.EventService.ServerFolder = Path.Combine(Path.GetFullPath(dataFolder), "server");
+			Melsatra.iCloudService.iCloudService.CloudFolder = Path.Combine(Path.GetFullPath(dataFolder), "icloud");
+			Melsatra.SocialPlatformService.FacebookService.SaveFolder = Path.Combine(Path.GetFullPath(dataFolder), "facebook");
 			// The views that ViewManager shows itself start hidden, as the scene holds them.
 			Player.StartsInactive = type => typeof(BaseUIView).IsAssignableFrom(type) && !typeof(BaseElementView).IsAssignableFrom(type);
 			Player.ListItems = field => SceneLists.TryGetValue(field.DeclaringType.Name + "." + field.Name, out var items) ? items : null;
@@ -135,6 +139,12 @@ namespace Host
 			{
 				case "quit":
 					Application.Quit();
+					break;
+				case "pause":
+					// The app goes to the background and comes back.
+					Player.Pause(true);
+					Player.Pause(false);
+					Player.RunSeconds(1f);
 					break;
 				case "wait":
 					Player.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));

@@ -11,25 +11,6 @@ namespace Tests.Services
 	public class ServerTests
 	{
 		[Fact]
-		public void ACollectedMailDoesNotComeBack()
-		{
-			string folder = Directory.CreateTempSubdirectory().FullName;
-			Directory.CreateDirectory(Path.Combine(folder, "server"));
-			File.WriteAllText(Path.Combine(folder, "server", "mail.json"), "[{\"MailId\":7,\"Title\":\"Gift\",\"Message\":\"\",\"RewardList\":[{\"RewardType\":\"coin\",\"RewardValue\":50}]}]");
-			using (var game = new GameServices(folder))
-			{
-				Assert.True(game.UserService.UserData.HasServerMail);
-				MailInfo collected = null;
-				game.UserService.ServerMailService.RemoveMail(7, mail => collected = mail);
-				Assert.Equal(50, collected.RewardList[0].RewardValue);
-				game.Quit();
-			}
-			using (var game = new GameServices(folder))
-				Assert.False(game.UserService.UserData.HasServerMail);
-			Directory.Delete(folder, true);
-		}
-
-		[Fact]
 		public void AnEventOnTheServerScheduleBecomesTheUsersEvent()
 		{
 			using (var game = new GameServices())

@@ -59,27 +59,5 @@ namespace Tests.Views
 			Assert.Equal(userData.UserCoin, FacebookSave().Coin);
 			Assert.True(panel.ResultContainer.activeSelf);
 		}
-
-		[Fact]
-		public void RestoringBringsBackTheFacebookSave()
-		{
-			int savedCoin = _userService.UserData.UserCoin;
-			_userService.EarnCoin(500);
-
-			var savePanel = _viewManager.FBSavePanelView;
-			savePanel.Show(true);
-			savePanel.Init(FacebookSave());
-			savePanel.OnRestoreButtonClick();
-			var restorePanel = _viewManager.FBRestorePanelView;
-			Assert.False(savePanel.IsShowing());
-			Assert.True(restorePanel.IsShowing());
-			Assert.Equal(savedCoin.ShortenNumberText(), restorePanel.CoinText.text);
-
-			restorePanel.OnRestoreButtonClick();
-			// MainScene reloads: the old scene's objects are gone.
-			_game.Run("wait 3");
-			Assert.True(restorePanel == null);
-			Assert.Equal(savedCoin, SC.Resolve<UserService>().UserData.UserCoin);
-		}
 	}
 }

@@ -63,14 +63,15 @@ namespace QUARENEX.Views
         }
 
         /// <summary>
-        /// The game is saved and the database closed, as a reset does, before the file is
-        /// replaced; the reloaded scene then opens the restored save.
+        /// The purchase handlers are let go, the game saved and the database closed, as a reset
+        /// does, before the file is replaced; the reloaded scene then opens the restored save.
         /// </summary>
         public void OnRestoreButtonClick()
         {
             SoundManager.PlayButtonGeneral();
             Close();
 
+            SC.Resolve<IAPService>().ClearAllDelegate();
             UpdateManager.QuitGame();
             SC.Resolve<ProjectSQLiteDatabaseService>().Disconnect();
 

@@ -1,0 +1,122 @@
+using System;
+using System.IO;
+using System.Reflection;
+using Assets.External.InAppPurchase;
+using Host;
+using Melsatra;
+using QUARENEX.Services;
+using QUARENEX.Views;
+using Tests.Support;
+using Xunit;
+
+namespace Tests.Jobs
+{
+	[Collection("Game")]
+	public class OutsideServicesTests
+	{
+		// A new install on the same device: the data folder loses all but the folders of the
+		// device cloud and the Facebook saves.
+		static void Reinstall(HostRun game)
+		{
+			foreach (var file in Directory.GetFiles(game.Folder))
+				File.Delete(file);
+		}
+
+		// J33: a mail in the server's mailbox and a refund are listed; collecting grants them,
+		// and a collected mail does not come back.
+		[Fact]
+		public void ServerMail()
+		{
+			using (var game = new HostRun())
+			{
+				Directory.CreateDirectory(Path.Combine(game.Folder, "server"));
+				File.WriteAllText(Path.Combine(game.Folder, "server", "mail.json"), "[{\"MailId\":7,\"Title\":\"Gift\",\"Message\":\"Thanks for playing\",\"RewardList\":[{\"RewardType\":\"gem\",\"RewardValue\":30}]}]");
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				var userData = userService.UserData;
+				// A refund: the wall bought for 1000 coins, then the starter pack that holds it paid.
+				userService.EarnCoin(1000);
+				userService.UnlockUserCustomization(userService.GetUserCustomization(402));
+				var billing = (IAPManager)typeof(IAPService).GetField("_iapManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SC.Resolve<IAPService>());
+				billing.CompletePurchase("quarenex_starter_pack_1");
+				int coin = userData.UserCoin, gem = userData.UserGem;
+
+				string list = game.Run("wait 1", "HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnServeMailButtonClick", "wait 1", "show ServerMailPanelView");
+				Assert.Contains("MailCountText: 2 / 30", list);
+				Assert.Contains("MailTitleText: Gift", list);
+				game.Run("ServerMailElementView[1].OnRewardButtonClick", "EarnPanelView.OnCloseButtonClick", "ServerMailElementView[0].OnRewardButtonClick");
+				Assert.Equal(gem + 30, userData.UserGem);
+				Assert.Equal(coin + 1000, userData.UserCoin);
+				Assert.Contains("MailCountText: 0 / 30", game.Run("show ServerMailPanelView"));
+				Assert.False(userData.HasUserRefund);
+
+				game.Run("quit");
+				game.Start();
+				Assert.False(SC.Resolve<UserService>().UserData.HasServerMail);
+			}
+		}
+
+		// J34: connect to Facebook, save on a pause, claim an invite reward, and on a new install
+		// connect again and restore the Facebook save; log out from the settings.
+		[Fact]
+		public void Facebook()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				game.Run("HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnSettingButtonClick", "SettingPanelView.OnFacebookConnectButtonClick",
+					"FBConnectPanelView.OnConnectButtonClick", "wait 1", "FBConnectPanelView.OnConfirmButtonClick");
+				Assert.Contains("FacebookConnectText: Connected", game.Run("show SettingPanelView"));
+				SC.Resolve<UserService>().EarnCoin(777);
+				int coin = SC.Resolve<UserService>().UserData.UserCoin;
+				game.Run("SettingPanelView.OnCloseButtonClick", "pause");
+
+				// No friend ever accepts here; the cheat grid adds accepted invites.
+				game.Run("OptionPanelView.OnFBInviteButtonClick", "FBInviteRewardPanelView.OnInviteButtonClick", "OptionPanelView.OnAddFBInviteCountButtonClick");
+				int gem = SC.Resolve<UserService>().UserData.UserGem;
+				Assert.Contains("RewardAmount1: 20", game.Run("FBInviteRewardElementView[0].OnClaimButtonClick", "show EarnPanelView"));
+				Assert.Throws<InvalidOperationException>(() => game.Run("FBInviteRewardElementView[0].OnClaimButtonClick"));
+				Assert.Equal(gem + 20, SC.Resolve<UserService>().UserData.UserGem);
+				game.Run("quit");
+
+				Reinstall(game);
+				game.Start(enableCheat: true);
+				game.Run("CreatePlayerPanelView.OnSkipAllTutorialButtonClick", "wait 1", "HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnSettingButtonClick",
+					"SettingPanelView.OnFacebookConnectButtonClick", "FBConnectPanelView.OnConnectButtonClick", "wait 1", "FBConnectPanelView.OnConfirmButtonClick");
+				Assert.Contains("FBCoinText: " + coin, game.Run("show FBSavePanelView"));
+				game.Run("FBSavePanelView.OnRestoreButtonClick", "FBRestorePanelView.OnRestoreButtonClick", "wait 5");
+				Assert.Equal(coin, SC.Resolve<UserService>().UserData.UserCoin);
+
+				game.Run("WhatsNewPanelView.OnCloseButtonClick", "StarterPackPanelView.OnCloseButtonClick", "HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnSettingButtonClick", "SettingPanelView.OnFacebookConnectButtonClick");
+				Assert.Contains("FacebookConnectText: Not connected", game.Run("show SettingPanelView"));
+			}
+		}
+
+		// J35: an upload to the device cloud, and on a new install the restore prompt brings the
+		// save back.
+		[Fact]
+		public void Cloud()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				SC.Resolve<UserService>().EarnCoin(321);
+				int coin = SC.Resolve<UserService>().UserData.UserCoin;
+				game.Run("HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnSettingButtonClick");
+				// This build hides the settings' cloud-save button, so the panel is opened as that
+				// button opens it.
+				Assert.Throws<InvalidOperationException>(() => game.Run("SettingPanelView.OnCloudSaveButtonClick"));
+				((SettingPanelView)GameHost.FindView("SettingPanelView")).OnCloudSaveButtonClick();
+				Assert.Contains("ResultText: Cloud save success!", game.Run("CloudActionPanelView.OnUploadButtonClick", "show CloudActionPanelView"));
+				game.Run("CloudActionPanelView.OnConfirmButtonClick", "quit");
+
+				Reinstall(game);
+				game.Start();
+				Assert.Contains("RestoreButtonText: Restore", game.Run("show CloudActionPanelView"));
+				game.Run("CloudActionPanelView.OnRestoreButtonClick", "wait 5");
+				Assert.Equal(coin, SC.Resolve<UserService>().UserData.UserCoin);
+				Assert.Equal("Player", SC.Resolve<UserService>().UserData.Name);
+			}
+		}
+	}
+}
