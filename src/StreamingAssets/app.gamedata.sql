@@ -761,7 +761,8 @@ INSERT INTO "shop_buy_config"("shop_buy_config_id","slot","start_diner_level","e
 (6,3,2,99,202,1,'Cash',2,1,0),
 (7,4,3,99,301,5,'Coin',400,1,0),
 (8,4,3,99,202,2,'Gem',8,1,0),
-(9,1,2,99,101,5,'Coin',200,1,1);
+(9,1,2,99,101,5,'Coin',200,1,1),
+(10,4,3,99,301,3,'Video',0,1,0);
 DROP TABLE IF EXISTS "shop_gacha";
 CREATE TABLE "shop_gacha"("shop_gacha_id" integer primary key autoincrement not null,"step" integer,"retry_currency_type" varchar,"retry_currency_amount" integer,"retry_step" integer,"refill_energy_time" integer,"refill_gem" integer,"event_id" integer,"event_gacha_energy" integer,"unlock_by_tool_type" varchar);
 INSERT INTO "shop_gacha"("shop_gacha_id","step","retry_currency_type","retry_currency_amount","retry_step","refill_energy_time","refill_gem","event_id","event_gacha_energy","unlock_by_tool_type") VALUES

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Assets.External.InAppPurchase;
 using Host;
@@ -20,6 +21,41 @@ namespace Tests.Jobs
 		{
 			foreach (var file in Directory.GetFiles(game.Folder))
 				File.Delete(file);
+		}
+
+		// J32: the shop's video offer, the gacha's video retry and a trigger event asking for a
+		// video grant their rewards once the ad has played.
+		[Fact]
+		public void RewardedVideos()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				// The gacha: its eight steps run out with items left, and a video adds three.
+				game.Run("HUDView.OnShopButtonClick", "wait 1", "ShopPanelView.OnNormalGachaButtonClick", "wait 3");
+				for (int i = 0; i < 8; i++)
+					game.Run("ShopGachaTileView[" + i * 3 + "].OnItemButtonClick", "wait 1");
+				Assert.Contains("AttemptCountText: 3", game.Run("wait 3", "ShopGachaPanelView.OnVideoRetryButtonClick", "show ShopGachaPanelView"));
+				Assert.True(userService.UserData.VideoRetryRecoverTime > 0);
+
+				// The shop's fourth slot (diner level 3) offers flour for a video, one draw in three.
+				game.Run("ShopGachaPanelView.OnCloseButtonClick", "wait 1", "HUDView.OnOptionButtonClick", "wait 1",
+					"OptionPanelView.OnForceNextDinerLevelButtonClick", "OptionPanelView.OnForceNextDinerLevelButtonClick");
+				var slot = userService.UserShopSlotList.First(x => x.Slot == 4);
+				for (int i = 0; i < 50 && slot.ShopBuyConfig.UnlockType != "Video"; i++)
+					game.Run("OptionPanelView.OnRefreshShopButtonClick");
+				int flour = userService.GetUserIngredient(301).Quantity;
+				game.Run("OptionPanelView.OnCloseButtonClick", "HUDView.OnShopButtonClick", "wait 1", "ShopBuyElementView[3].OnBuyButtonClick", "ShopSlotPanelView.OnVideoButtonClick", "wait 1");
+				Assert.Equal(flour + 3, userService.GetUserIngredient(301).Quantity);
+
+				// Claire's show (trigger event 2) asks for a video; either outcome is a reward.
+				int gem = userService.UserData.UserGem, powder = userService.UserData.UserMagicPowder;
+				game.Run("EarnPanelView.OnCloseButtonClick", "ShopPanelView.OnCloseButtonClick", "wait 1", "HUDView.OnOptionButtonClick", "wait 1",
+					"OptionPanelView.OnToggleTriggerEventIdButtonClick", "OptionPanelView.OnTriggerEventButtonClick", "wait 5",
+					"TriggerEventPanelView.OnYesButtonClick", "wait 12", "TriggerEventPanelView.OnConfirmButtonClick", "wait 2", "TriggerEventResultPanelView.OnCollectButtonClick", "wait 3");
+				Assert.True(userService.UserData.UserGem == gem + 5 || userService.UserData.UserMagicPowder == powder + 1);
+			}
 		}
 
 		// J33: a mail in the server's mailbox and a refund are listed; collecting grants them,
