@@ -38,6 +38,8 @@ namespace Tests.Jobs
 					game.Run("ShopGachaTileView[" + i * 3 + "].OnItemButtonClick", "wait 1");
 				Assert.Contains("AttemptCountText: 3", game.Run("wait 3", "ShopGachaPanelView.OnVideoRetryButtonClick", "show ShopGachaPanelView"));
 				Assert.True(userService.UserData.VideoRetryRecoverTime > 0);
+				// One video until it recovers.
+				Assert.Throws<InvalidOperationException>(() => game.Run("ShopGachaPanelView.OnVideoRetryButtonClick"));
 
 				// The shop's fourth slot (diner level 3) offers flour for a video, one draw in three.
 				game.Run("ShopGachaPanelView.OnCloseButtonClick", "wait 1", "HUDView.OnOptionButtonClick", "wait 1",
