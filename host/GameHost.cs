@@ -90,7 +90,7 @@ namespace Host
 
 		/// <summary>
 		/// Starts the game on a data folder: Opening, which loads MainScene, whose root holds
-		/// ProjectRoot. A development build with cheats enabled is for tests only.
+		/// ProjectRoot. A development build with cheats (and the pass panel) enabled is for tests only.
 		/// </summary>
 		public void Start(string dataFolder, bool enableCheat = false)
 		{
@@ -111,6 +111,8 @@ namespace Host
 			Player.RegisterScene("Opening", () => new GameObject("Opening").AddComponent<Opening>());
 			Player.RegisterScene("MainScene", () =>
 			{
+				// The scene's event system: the input field that a panel focuses goes through it.
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 				var root = new GameObject("ProjectRoot").AddComponent<ProjectRoot>();
 				root.ApplicationSkin = ApplicationSkin.Default;
 				root.ApplicationDetailsSettings = new[]
@@ -120,6 +122,7 @@ namespace Host
 						SkinName = "Default",
 						ApplicationVersion = Version,
 						EnableCheat = enableCheat,
+						EnablePassIAPPanel = enableCheat,
 						AndroidInfo = new Melsatra.AndroidPlatformInfo { ProductName = "Diner", ApplicationName = "Diner" },
 						IosInfo = new Melsatra.IosPlatformInfo { ProductName = "Diner", ApplicationName = "Diner" },
 						AndroidPluginInfo = new PluginInfo
@@ -133,6 +136,9 @@ namespace Host
 					},
 				};
 			});
+			// A start stands for a new launch of the app: the details that an earlier start in this
+			// process registered go, so ProjectRoot registers this build's.
+			((System.Collections.IDictionary)typeof(Melsatra.ApplicationDetails).GetField("Presets", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Remove(ApplicationSkin.Default);
 			Player.LoadScene("Opening");
 			Player.RunSeconds(5f);
 		}
@@ -150,6 +156,12 @@ namespace Host
 			{
 				case "quit":
 					Application.Quit();
+					break;
+				case "pause":
+					// The app goes to the background and comes back.
+					Player.Pause(true);
+					Player.Pause(false);
+					Player.RunSeconds(1f);
 					break;
 				case "wait":
 					Player.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
