@@ -86,6 +86,8 @@ namespace Host
 			Player.SetDataPaths(Path.GetFullPath(dataFolder), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
 			// The views that ViewManager shows itself start hidden, as the scene holds them.
 			Player.StartsInactive = type => typeof(BaseUIView).IsAssignableFrom(type) && !typeof(BaseElementView).IsAssignableFrom(type);
+			// An element's first child is its prefab's content wrapper, which the element shows and hides as it scrolls.
+			Player.FirstChild = type => typeof(BaseElementView).IsAssignableFrom(type) ? "Content" : null;
 			Player.ListItems = field => SceneLists.TryGetValue(field.DeclaringType.Name + "." + field.Name, out var items) ? items : null;
 			Player.RegisterScene("Opening", () => new GameObject("Opening").AddComponent<Opening>());
 			Player.RegisterScene("MainScene", () =>

@@ -35,6 +35,10 @@ namespace UnityEngine
 		// Asked when fill makes a list field: the names of the items that the scene holds in it, one child each; default none.
 		public static Func<FieldInfo, IEnumerable<string>> ListItems;
 
+		// Asked when fill makes a component of this type: the name of an empty child that its GameObject holds first
+		// (a prefab's content wrapper); default none.
+		public static Func<Type, string> FirstChild;
+
 		// Whether this is a development build (Debug.isDebugBuild); the host's own setting, off by default.
 		public static bool DebugBuild;
 
@@ -255,6 +259,7 @@ namespace UnityEngine
 				_pendingAwake.Add(c);
 				foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
 					if (!go.components.Any(x => req.m_Type0.IsInstanceOfType(x))) AddComponent(go, req.m_Type0, fill);
+				if (fill && go.transform.childCount == 0 && FirstChild?.Invoke(type) is string first) Child(go, first);
 				if (fill) Fill(c);
 			}
 			finally { _suppress--; }

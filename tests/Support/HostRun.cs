@@ -62,6 +62,7 @@ namespace Tests.Support
 			UnityEngine.Player.Reset();
 			UnityEngine.Player.StartsInactive = null;
 			UnityEngine.Player.ListItems = null;
+			UnityEngine.Player.FirstChild = null;
 			try { Directory.Delete(Folder, true); } catch (IOException) { }
 		}
 	}
