@@ -71,6 +71,102 @@ namespace Tests.Jobs
 			}
 		}
 
+		static void Flip(HostRun game, ShopGachaTileView tile)
+		{
+			game.Run(Nth<ShopGachaTileView>(v => v == tile) + ".OnItemButtonClick");
+		}
+
+		// J10: a board takes one energy; the tiles that hide an ingredient's pattern earn it, a bonus
+		// tile its currency; out of steps with items left the retry offers more steps for gems, and
+		// then the result screen shows what was found; a restart takes energy for a new board.
+		[Fact]
+		public void J10_AGachaBoardUsesEnergyAndItsFlippedTilesEarnWhatTheyHide()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				var gacha = userService.GetUserShopGachaByEventId(0);
+				int energy = gacha.Energy;
+				game.Run("HUDView.OnShopButtonClick", "ShopPanelView.OnNormalGachaButtonClick", "wait 2");
+				Assert.Equal(energy - 1, gacha.Energy);
+
+				// Every tile that hides something, in step budget: both ingredients and the bonuses.
+				var tiles = Player.FindAll<ShopGachaTileView>().Where(v => v.gameObject.activeInHierarchy).ToList();
+				var ingredients = tiles.Where(v => v.Ingredient != null).GroupBy(v => v.Ingredient).ToList();
+				var bonuses = tiles.Where(v => v.BonusItem != null).ToList();
+				Assert.Equal(2, ingredients.Count);
+				var owned = ingredients.ToDictionary(g => g.Key, g => userService.GetUserIngredient(g.Key.IngredientId).Quantity);
+				int gems = userService.UserData.UserGem, coins = userService.UserData.UserCoin;
+				foreach (var tile in ingredients.SelectMany(g => g).Concat(bonuses))
+					Flip(game, tile);
+				game.Run("wait 2");
+				foreach (var g in ingredients)
+					Assert.Equal(owned[g.Key] + g.First().IngredientQuantity, userService.GetUserIngredient(g.Key.IngredientId).Quantity);
+				Assert.Equal(gems + bonuses.Where(v => v.BonusItem.CurrencyType == "Gem").Sum(v => v.BonusItem.CurrencyAmount), userService.UserData.UserGem);
+				Assert.Equal(coins + bonuses.Where(v => v.BonusItem.CurrencyType == "Coin").Sum(v => v.BonusItem.CurrencyAmount), userService.UserData.UserCoin);
+				Assert.True(userService.GetUserIngredient(ingredients[0].Key.IngredientId).PatternDiscovered);
+				var shown = game.Run("show ShopGachaPanelView");
+				Assert.Contains("ResultTitleText: ", shown);
+				Assert.Contains("RewardAmountText: x" + ingredients[0].First().IngredientQuantity, shown);
+
+				// A restart: a new board for one more energy; empty tiles only, until the steps run out.
+				game.Run("ShopGachaPanelView.OnRestartButtonClick", "wait 2");
+				Assert.Equal(energy - 2, gacha.Energy);
+				tiles = Player.FindAll<ShopGachaTileView>().Where(v => v.gameObject.activeInHierarchy).ToList();
+				var empty = tiles.Where(v => v.Ingredient == null && v.BonusItem == null && v.BonusCoin == 0).ToList();
+				int steps = userService.GetShopGachaStep(gacha);
+				foreach (var tile in empty.Take(steps))
+					Flip(game, tile);
+				game.Run("wait 2");
+				// The retry for gems: its steps go on the board; once they are spent too, the results.
+				gems = userService.UserData.UserGem;
+				game.Run("ShopGachaPanelView.OnGemRetryButtonClick");
+				Assert.Equal(gems - gacha.ShopGacha.RetryCurrencyAmount, userService.UserData.UserGem);
+				foreach (var tile in empty.Skip(steps).Take(gacha.ShopGacha.RetryStep))
+					Flip(game, tile);
+				game.Run("wait 3");
+				Assert.Contains("ResultTitleText: " + userService.GetUIText("ShopGachaPanelText6"), game.Run("show ShopGachaPanelView"));
+				game.Run("ShopGachaPanelView.OnConfirmResultButtonClick", "wait 2");
+				Assert.False(Shown<ShopGachaPanelView>());
+			}
+		}
+
+		// J11: with no energy left the refill offer fills it to the top for its gems; short of gems
+		// it opens the not-enough-gems panel and spends nothing.
+		[Fact]
+		public void J11_EnergyIsRefilledForGems()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				var gacha = userService.GetUserShopGachaByEventId(0);
+				// The energy spent on boards (J10).
+				while (gacha.Energy > 0)
+					userService.UseShopGachaEnergy(gacha);
+				int price = gacha.ShopGacha.RefillGem;
+				userService.SpendGem(userService.UserData.UserGem - (price - 1));
+				game.Run("HUDView.OnShopButtonClick");
+				Assert.Throws<InvalidOperationException>(() => game.Run("ShopPanelView.OnNormalGachaButtonClick"));
+
+				game.Run("ShopPanelView.OnNormalOpenRefillButtonClick", "wait 1");
+				Assert.Contains("RefillEnergyGemText: " + price, game.Run("show ShopPanelView"));
+				game.Run("ShopPanelView.OnRefillEnergyButtonClick");
+				Assert.True(Shown<NotEnoughGemPanelView>());
+				Assert.Equal(0, gacha.Energy);
+				Assert.Equal(price - 1, userService.UserData.UserGem);
+				game.Run("NotEnoughGemPanelView.OnCloseButtonClick");
+
+				userService.EarnGem(1);
+				game.Run("ShopPanelView.OnRefillEnergyButtonClick");
+				Assert.Equal(gacha.MaxEnergy, gacha.Energy);
+				Assert.Equal(0, userService.UserData.UserGem);
+				game.Run("ShopPanelView.OnNormalGachaButtonClick", "wait 2");
+				Assert.True(Shown<ShopGachaPanelView>());
+			}
+		}
+
 		// J14: a skill upgraded for its cost cooks the pan's dishes 10% faster; a skill above the
 		// player's level cannot be tapped.
 		[Fact]
