@@ -167,6 +167,51 @@ namespace Tests.Jobs
 			}
 		}
 
+		// J12: the storage lists the ingredients with their quantities against its capacity; an
+		// upgrade for its cost raises the capacity, greyed while unaffordable, the not-enough-gems
+		// panel for a gem price, and none past the last level.
+		[Fact]
+		public void J12_TheStorageListsTheIngredientsAndIsUpgradedForItsCost()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				var userData = userService.UserData;
+				game.Run("HUDView.OnIngredientButtonClick", "wait 1");
+				var elements = Player.FindAll<IngredientElementView>().Where(v => v.gameObject.activeInHierarchy).ToList();
+				foreach (var ingredient in userService.UserIngredientList.Where(x => x.Quantity > 0))
+					Assert.Equal(ingredient.Quantity.ToString(), elements.Single(v => v.UserIngredient == ingredient).QuantityText.text);
+				Assert.Contains("CapacityText: Storage " + userService.GetTotalIngredientQuantity() + "/50", game.Run("show IngredientPanelView"));
+
+				// Level 2 costs more coins than the player has: the button is greyed and does nothing.
+				var next = userData.NextInventoryLevel;
+				game.Run("IngredientPanelView.OnOpenUpgradeContainerButtonClick");
+				Assert.False(((IngredientPanelView)Host.GameHost.FindView("IngredientPanelView")).UpgradeButton.enabled);
+				game.Run("IngredientPanelView.OnUpgradeButtonClick");
+				Assert.Equal(1, userData.InventoryLevel);
+
+				userService.EarnCoin(next.UpgradeCurrencyAmount - userData.UserCoin);
+				game.Run("IngredientPanelView.OnOpenUpgradeContainerButtonClick", "IngredientPanelView.OnUpgradeButtonClick");
+				Assert.Equal(2, userData.InventoryLevel);
+				Assert.Equal(0, userData.UserCoin);
+				Assert.Contains("CapacityText: Storage " + userService.GetTotalIngredientQuantity() + "/" + next.Count, game.Run("show IngredientPanelView"));
+
+				// Level 3 is for gems: one short opens the not-enough-gems panel.
+				next = userData.NextInventoryLevel;
+				userService.SpendGem(userData.UserGem - (next.UpgradeCurrencyAmount - 1));
+				game.Run("IngredientPanelView.OnOpenUpgradeContainerButtonClick", "IngredientPanelView.OnUpgradeButtonClick");
+				Assert.True(Shown<NotEnoughGemPanelView>());
+				Assert.Equal(2, userData.InventoryLevel);
+				game.Run("NotEnoughGemPanelView.OnCloseButtonClick");
+				userService.EarnGem(1);
+				game.Run("IngredientPanelView.OnUpgradeButtonClick");
+				Assert.Equal(3, userData.InventoryLevel);
+				Assert.Equal(0, userData.UserGem);
+				Assert.Throws<InvalidOperationException>(() => game.Run("IngredientPanelView.OnOpenUpgradeContainerButtonClick"));
+			}
+		}
+
 		// J14: a skill upgraded for its cost cooks the pan's dishes 10% faster; a skill above the
 		// player's level cannot be tapped.
 		[Fact]
