@@ -212,6 +212,33 @@ namespace Tests.Jobs
 			}
 		}
 
+		// J13: a tool above the player's level says at which level it can be bought; at that level
+		// it is bought for its price.
+		[Fact]
+		public void J13_AToolIsBoughtForItsPriceOnceThePlayerReachesItsLevel()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				var tool = userService.UserToolDict[102];
+				game.Run("HUDView.OnUpgradeButtonClick", "wait 1");
+				game.Run(Nth<ToolElementView>(v => v.UserTool == tool) + ".OnToolButtonClick");
+				Assert.Contains("LockedText: Reach level " + tool.Tool.UnlockDinerLevel, game.Run("show BuyToolPanelView"));
+				Assert.Throws<InvalidOperationException>(() => game.Run("BuyToolPanelView.OnBuyButtonClick"));
+				game.Run("BuyToolPanelView.OnCloseButtonClick", "ToolPanelView.OnCloseButtonClick");
+
+				// The level the chef challenges lead to (J22, J23), and its price.
+				userService.DinerLevelUp();
+				userService.EarnCoin(tool.Tool.UnlockRequireAmount - userService.UserData.UserCoin);
+				game.Run("HUDView.OnUpgradeButtonClick", "wait 1");
+				game.Run(Nth<ToolElementView>(v => v.UserTool == tool) + ".OnToolButtonClick", "BuyToolPanelView.OnBuyButtonClick");
+				Assert.True(tool.IsUnlocked);
+				Assert.Equal(0, userService.UserData.UserCoin);
+				Assert.False(Shown<BuyToolPanelView>());
+			}
+		}
+
 		// J14: a skill upgraded for its cost cooks the pan's dishes 10% faster; a skill above the
 		// player's level cannot be tapped.
 		[Fact]
