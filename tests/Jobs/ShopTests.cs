@@ -239,6 +239,51 @@ namespace Tests.Jobs
 			}
 		}
 
+		// J15, J16: a booster bought for its gems gives its reward: magic powder, or a buff that counts
+		// down on the HUD; with the auto-powder buff a dish cooks with powder and none is spent. A
+		// booster above the player's level cannot be bought; short of gems, the not-enough-gems panel.
+		[Fact]
+		public void J15_J16_BoostersGiveMagicPowderOrABuffThatCountsDownAndTakesEffect()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				var userData = userService.UserData;
+				game.Run("HUDView.OnUpgradeButtonClick", "wait 1", "HUDView.OnBoosterButtonClick");
+				Assert.Throws<InvalidOperationException>(() => game.Run(Nth<BoosterElementView>(v => v.Booster.BoosterId == 3) + ".OnBuyButtonClick"));
+
+				int gems = userData.UserGem, powder = userData.UserMagicPowder;
+				game.Run(Nth<BoosterElementView>(v => v.Booster.BoosterId == 1) + ".OnBuyButtonClick", "BuyBoosterPanelView.OnBuyButtonClick");
+				Assert.Equal(gems - 20, userData.UserGem);
+				Assert.Equal(powder + 5, userData.UserMagicPowder);
+				game.Run("EarnPanelView.OnCloseButtonClick");
+
+				var buff = userService.GetUserBuff(1);
+				game.Run(Nth<BoosterElementView>(v => v.Booster.BoosterId == 2) + ".OnBuyButtonClick", "BuyBoosterPanelView.OnBuyButtonClick",
+					"EarnPanelView.OnCloseButtonClick", "wait 3");
+				Assert.Equal(gems - 50, userData.UserGem);
+				Assert.InRange(buff.RemainTime, 3595, 3598);
+				Assert.Equal(buff.RemainTime, Player.FindAll<HUDBuffElementView>().Single(v => v.gameObject.activeInHierarchy).UserBuff.RemainTime);
+
+				game.Run(Nth<BoosterElementView>(v => v.Booster.BoosterId == 1) + ".OnBuyButtonClick", "BuyBoosterPanelView.OnBuyButtonClick");
+				Assert.True(Shown<NotEnoughGemPanelView>());
+				game.Run("NotEnoughGemPanelView.OnCloseButtonClick", "BuyBoosterPanelView.OnCloseButtonClick", "BoosterPanelView.OnCloseButtonClick");
+
+				// Cooked with the buff: with powder, and none spent.
+				powder = userData.UserMagicPowder;
+				var spot = userService.UserCookSpotList.First(x => x.Spot == 1);
+				game.Run(Nth<CookSpotView>(v => v.UserCookSpot == spot) + ".OnCookSpotClicked", Nth<CookSpotPopoverView>(v => v.UserCookSpot == spot) + ".OnAvailableButtonClick");
+				game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 101) + ".OnSelectIngredientButtonClick");
+				game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 201) + ".OnSelectIngredientButtonClick",
+					"GachaRecipePanelView.OnOpenToolContainerButtonClick", "GachaRecipeToolElementView[0].OnSelectButtonClick",
+					"GachaRecipePanelView.OnCookButtonClick", "wait 3");
+				Assert.Equal("Cook", spot.ActionType);
+				Assert.True(spot.WithMagicPowder);
+				Assert.Equal(powder, userData.UserMagicPowder);
+			}
+		}
+
 		// J14: a skill upgraded for its cost cooks the pan's dishes 10% faster; a skill above the
 		// player's level cannot be tapped.
 		[Fact]
