@@ -92,6 +92,8 @@ namespace Host
 			Player.RegisterScene("Opening", () => new GameObject("Opening").AddComponent<Opening>());
 			Player.RegisterScene("MainScene", () =>
 			{
+				// The scene's event system, which the map asks whether a touch is over the UI.
+				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 				var root = new GameObject("ProjectRoot").AddComponent<ProjectRoot>();
 				root.ApplicationSkin = ApplicationSkin.Default;
 				root.ApplicationDetailsSettings = new[]
@@ -139,6 +141,15 @@ namespace Host
 					foreach (var text in ActiveTexts(FindView(words[1])))
 						_output.WriteLine(text);
 					break;
+				case "tap":
+					{
+						var target = Player.FindAll<GameObject>().FirstOrDefault(go => go.name == words[1] && go.activeInHierarchy);
+						if (target == null)
+							throw new InvalidOperationException("no active " + words[1]);
+						Player.Tap(target);
+						Player.RunSeconds(0.5f);
+						break;
+					}
 				case "set":
 					{
 						var (view, field) = Target(words[1]);

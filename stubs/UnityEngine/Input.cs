@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Input (no device: nothing is ever pressed), KeyCode and Physics2D (nothing is hit).
+// Stand-in for the Unity engine: Input (no device: nothing is pressed but the host's tap), KeyCode and Physics2D (only
+// the tapped object is hit).
 namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Escape = 27 }
@@ -7,22 +8,30 @@ namespace UnityEngine
 
 	public static class Input
 	{
+		// The object under a tap (Player.Tap): pressed and released on one frame.
+		internal static GameObject tapped;
+
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 
-		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && tapped != null; }
 
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && tapped != null; }
 
 		public static bool GetKeyUp(KeyCode key) { return false; }
 	}
 
 	public struct RaycastHit2D
 	{
-		public Collider2D collider { get { return null; } }
+		internal Collider2D hit;
+
+		public Collider2D collider { get { return hit; } }
 	}
 
 	public static class Physics2D
 	{
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return new RaycastHit2D(); }
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
+		{
+			return new RaycastHit2D { hit = Input.tapped == null ? null : Input.tapped.GetComponent<Collider2D>() };
+		}
 	}
 }

@@ -165,6 +165,14 @@ namespace UnityEngine
 			}
 		}
 
+		// A tap on a world object (its collider): one frame with the pointer pressed and released over it.
+		public static void Tap(GameObject target)
+		{
+			Input.tapped = target;
+			try { Frame(); }
+			finally { Input.tapped = null; }
+		}
+
 		public static void RunSeconds(float seconds)
 		{
 			double until = Time.unscaledNow + seconds;

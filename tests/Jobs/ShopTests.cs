@@ -284,6 +284,44 @@ namespace Tests.Jobs
 			}
 		}
 
+		// J17: in the edit menu a tap on a decoration spot lists its decorations; one bought for its
+		// price is placed and its bonus applies (a bonsai: one more gacha energy). A tap on the chef
+		// opens the looks; a look above the player's level cannot be bought, another is bought and worn.
+		[Fact]
+		public void J17_ADecorationAndALookAreBoughtAndPlacedAndTheBonusApplies()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				var userData = userService.UserData;
+				var gacha = userService.GetUserShopGachaByEventId(0);
+				int gems = userData.UserGem, maxEnergy = gacha.MaxEnergy;
+				var bonsai = userService.UserCustomizationDict[602];
+				game.Run("HUDView.OnEditButtonClick", "wait 1", "tap KitchenDecoration1", "wait 1");
+				game.Run(Nth<DecorationElementView>(v => v.UserCustomization == bonsai) + ".OnDecorationButtonClick", "BuyCustomizationPanelView.OnBuyButtonClick");
+				Assert.True(bonsai.IsUnlocked);
+				Assert.Equal(602, userService.GetUserCustomizationSpot("KitchenDecoration1").CustomizationId);
+				Assert.Equal(gems - bonsai.Customization.UnlockCurrencyAmount, userData.UserGem);
+				Assert.Equal(maxEnergy + 1, gacha.MaxEnergy);
+				game.Run("DecorationPanelView.OnBackButtonClick");
+
+				game.Run("tap EditPlayerAnimator", "wait 1", "PlayerCustomizationPanelView.OnHatButtonClick");
+				var hat = userService.UserCustomizationDict[302];
+				game.Run(Nth<PlayerCustomizationElementView>(v => v.UserCustomization == hat) + ".OnCustomizationButtonClick");
+				Assert.Contains("LockedText: Reach level " + hat.Customization.UnlockDinerLevel, game.Run("show BuyCustomizationPanelView"));
+				Assert.Throws<InvalidOperationException>(() => game.Run("BuyCustomizationPanelView.OnBuyButtonClick"));
+				game.Run("BuyCustomizationPanelView.OnCloseButtonClick", "PlayerCustomizationPanelView.OnHeadButtonClick");
+
+				var head = userService.UserCustomizationDict.Values.First(x => x.Customization.CustomizationType == "PlayerHead" && x.Customization.UnlockType == "Coin" && !x.IsUnlocked);
+				int coins = userData.UserCoin;
+				game.Run(Nth<PlayerCustomizationElementView>(v => v.UserCustomization == head) + ".OnCustomizationButtonClick", "BuyCustomizationPanelView.OnBuyButtonClick");
+				Assert.True(head.IsUnlocked);
+				Assert.Equal(head.CustomizationId, userService.GetUserCustomizationSpot("PlayerHead").CustomizationId);
+				Assert.Equal(coins - head.Customization.UnlockCurrencyAmount, userData.UserCoin);
+			}
+		}
+
 		// J14: a skill upgraded for its cost cooks the pan's dishes 10% faster; a skill above the
 		// player's level cannot be tapped.
 		[Fact]
