@@ -322,6 +322,64 @@ namespace Tests.Jobs
 			}
 		}
 
+		// J18: the gem box shows while the decorations' passive gems wait and their timer has run out;
+		// a tap on it collects them and starts the timer again, and hides it.
+		[Fact]
+		public void J18_ThePassiveGemBoxIsCollectedByATap()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				var userData = userService.UserData;
+				Assert.Throws<InvalidOperationException>(() => game.Run("tap CollectGemAnimator"));
+
+				// The window with passive gems, bought at level 2 (J17, J23).
+				userService.DinerLevelUp();
+				var window = userService.UserCustomizationDict[502];
+				userService.UnlockUserCustomization(window, true);
+				int gems = userData.UserGem;
+				game.Run("wait 1", "tap CollectGemAnimator", "wait 3");
+				Assert.Equal(gems + (int)window.Customization.BonusAmount, userData.UserGem);
+				Assert.InRange(userData.PassiveGemRemainTime, 3595, (int)userService.GetGeneralConfig("PassiveGemRefreshTime"));
+				Assert.Contains("RewardAmount1: " + (int)window.Customization.BonusAmount, game.Run("show EarnPanelView"));
+				Assert.Throws<InvalidOperationException>(() => game.Run("tap CollectGemAnimator"));
+			}
+		}
+
+		// J19: at level 5 the level-up panel's confirm brings the pet's introduction: fed and petted,
+		// it joins the kitchen; once its wait is over it is ready, and a tap on it starts a pet event.
+		[Fact]
+		public void J19_TheKitchenPetJoinsAtLevelFiveAndATapWhenReadyStartsItsEvent()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				// The chef challenges up to level 5 (J22, J23); the next start shows the level-up.
+				while (userService.UserData.DinerLevel < 5)
+					userService.DinerLevelUp();
+				game.Run("quit");
+				game.Start();
+				userService = SC.Resolve<UserService>();
+				game.Run("wait 12", "DinerLevelUpPanelView.OnConfirmButtonClick", "wait 4");
+				game.Run("PetIntroPanelView.OnFeedButtonClick", "wait 8", "PetIntroPanelView.OnMustPetButtonClick", "wait 12");
+				Assert.True(Shown<RateUsPanelView>());
+				var pet = userService.GetUserCustomizationSpot("KitchenPet");
+				Assert.Equal(1701, pet.CustomizationId);
+				Assert.True(userService.UserCustomizationDict[1701].IsUnlocked);
+				game.Run("RateUsPanelView.OnCloseButtonClick");
+
+				// Before its wait is over the pet only plays; then it is ready for its event.
+				game.Run("tap KitchenPet", "wait 2");
+				Assert.False(Shown<TriggerEventPanelView>());
+				game.Run("wait " + (pet.RemainPetWaitTime + 2));
+				Assert.Equal(0, pet.RemainPetWaitTime);
+				game.Run("tap KitchenPet", "wait 4");
+				Assert.True(Shown<TriggerEventPanelView>());
+			}
+		}
+
 		// J14: a skill upgraded for its cost cooks the pan's dishes 10% faster; a skill above the
 		// player's level cannot be tapped.
 		[Fact]
