@@ -239,6 +239,33 @@ namespace Tests.Jobs
 			}
 		}
 
+		// J14, J09: the restock skill shortens each refresh of the shop while the player plays, and
+		// the open shop then shows the new offers.
+		[Fact]
+		public void TheRestockSkillShortensTheShopRefreshAndTheOpenShopShowsTheNewOffers()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				// The skill bought at level 2 (J14's taps).
+				userService.DinerLevelUp();
+				var skill = userService.UserPlayerSkillDict[PlayerSkillId.ShopBuyRefreshTimeBuff];
+				userService.EarnCoin(skill.NextPlayerSkillLevel.UpgradeCurrencyAmount);
+				userService.UpgradePlayerSkill(skill);
+				game.Run("HUDView.OnShopButtonClick");
+				var slot = userService.GetUserShopSlot(1);
+				game.Run(Nth<ShopBuyElementView>(v => v.UserShopSlot == slot) + ".OnBuyButtonClick", "ShopSlotPanelView.OnBuyButtonClick", "EarnPanelView.OnCloseButtonClick");
+
+				userService.UserData.ShopBuyRefreshRemainTime = 3;
+				game.Run("wait 4");
+				Assert.Equal((int)Math.Round(userService.GetGeneralConfig("ShopBuyRefreshTime") * (1 - skill.CurrentPlayerSkillLevel.Amount)),
+					userService.UserData.ShopBuyRefreshRemainTime + 1);
+				Assert.False(slot.Purchased);
+				Assert.True(Player.FindAll<ShopBuyElementView>().Single(v => v.UserShopSlot == slot).IngredientContainer.activeSelf);
+			}
+		}
+
 		// J15, J16: a booster bought for its gems gives its reward: magic powder, or a buff that counts
 		// down on the HUD; with the auto-powder buff a dish cooks with powder and none is spent. A
 		// booster above the player's level cannot be bought; short of gems, the not-enough-gems panel.

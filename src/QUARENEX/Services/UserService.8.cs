@@ -468,9 +468,7 @@ namespace QUARENEX.Services {
 			lock (_shopLock) {
 				UpdateAllUserShopSlot ();
 				UserData.ShowShopRefreshed = true;
-				// The remaining time is set from the general config value as it stands.
-				// GetShopBuyRefreshTime is not used here.
-				UserData.ShopBuyRefreshRemainTime = (int)GetGeneralConfig(GeneralConfigText.ShopBuyRefreshTime);
+				UserData.ShopBuyRefreshRemainTime = GetShopBuyRefreshTime ();
 				UserDataDao.Save (UserData);
 			}
 		}
