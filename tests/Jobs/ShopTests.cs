@@ -239,6 +239,38 @@ namespace Tests.Jobs
 			}
 		}
 
+		// J14: a skill upgraded for its cost cooks the pan's dishes 10% faster; a skill above the
+		// player's level cannot be tapped.
+		[Fact]
+		public void J14_APlayerSkillUpgradedForItsCostShortensTheCookTime()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				game.Run("HUDView.OnUpgradeButtonClick", "wait 1", "HUDView.OnPlayerSkillButtonClick");
+				Assert.Throws<InvalidOperationException>(() => game.Run(
+					Nth<PlayerSkillElementView>(v => v.UserPlayerSkill.PlayerSkillId == PlayerSkillId.PotReduceTime) + ".OnPlayerSkillButtonClick"));
+
+				var skill = userService.UserPlayerSkillDict[PlayerSkillId.PanReduceTime];
+				int coins = userService.UserData.UserCoin, cost = skill.NextPlayerSkillLevel.UpgradeCurrencyAmount;
+				game.Run(Nth<PlayerSkillElementView>(v => v.UserPlayerSkill == skill) + ".OnPlayerSkillButtonClick",
+					"PlayerSkillPanelView.OnUpgradeButtonClick", "PlayerSkillPanelView.OnCloseButtonClick");
+				Assert.Equal(1, skill.Level);
+				Assert.Equal(coins - cost, userService.UserData.UserCoin);
+
+				// Beef and vegetables in the pan: 30 s less 10%.
+				var spot = userService.UserCookSpotList.First(x => x.Spot == 1);
+				game.Run(Nth<CookSpotView>(v => v.UserCookSpot == spot) + ".OnCookSpotClicked", Nth<CookSpotPopoverView>(v => v.UserCookSpot == spot) + ".OnAvailableButtonClick");
+				game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 101) + ".OnSelectIngredientButtonClick");
+				game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 201) + ".OnSelectIngredientButtonClick",
+					"GachaRecipePanelView.OnOpenToolContainerButtonClick", "GachaRecipeToolElementView[0].OnSelectButtonClick",
+					"GachaRecipePanelView.OnCookButtonClick");
+				Assert.Equal("Cook", spot.ActionType);
+				Assert.InRange(spot.RemainTime, 26, 27);
+			}
+		}
+
 		// J14, J09: the restock skill shortens each refresh of the shop while the player plays, and
 		// the open shop then shows the new offers.
 		[Fact]
@@ -404,38 +436,6 @@ namespace Tests.Jobs
 				Assert.Equal(0, pet.RemainPetWaitTime);
 				game.Run("tap KitchenPet", "wait 4");
 				Assert.True(Shown<TriggerEventPanelView>());
-			}
-		}
-
-		// J14: a skill upgraded for its cost cooks the pan's dishes 10% faster; a skill above the
-		// player's level cannot be tapped.
-		[Fact]
-		public void J14_APlayerSkillUpgradedForItsCostShortensTheCookTime()
-		{
-			using (var game = new HostRun())
-			{
-				game.StartPastTutorials();
-				var userService = SC.Resolve<UserService>();
-				game.Run("HUDView.OnUpgradeButtonClick", "wait 1", "HUDView.OnPlayerSkillButtonClick");
-				Assert.Throws<InvalidOperationException>(() => game.Run(
-					Nth<PlayerSkillElementView>(v => v.UserPlayerSkill.PlayerSkillId == PlayerSkillId.PotReduceTime) + ".OnPlayerSkillButtonClick"));
-
-				var skill = userService.UserPlayerSkillDict[PlayerSkillId.PanReduceTime];
-				int coins = userService.UserData.UserCoin, cost = skill.NextPlayerSkillLevel.UpgradeCurrencyAmount;
-				game.Run(Nth<PlayerSkillElementView>(v => v.UserPlayerSkill == skill) + ".OnPlayerSkillButtonClick",
-					"PlayerSkillPanelView.OnUpgradeButtonClick", "PlayerSkillPanelView.OnCloseButtonClick");
-				Assert.Equal(1, skill.Level);
-				Assert.Equal(coins - cost, userService.UserData.UserCoin);
-
-				// Beef and vegetables in the pan: 30 s less 10%.
-				var spot = userService.UserCookSpotList.First(x => x.Spot == 1);
-				game.Run(Nth<CookSpotView>(v => v.UserCookSpot == spot) + ".OnCookSpotClicked", Nth<CookSpotPopoverView>(v => v.UserCookSpot == spot) + ".OnAvailableButtonClick");
-				game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 101) + ".OnSelectIngredientButtonClick");
-				game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 201) + ".OnSelectIngredientButtonClick",
-					"GachaRecipePanelView.OnOpenToolContainerButtonClick", "GachaRecipeToolElementView[0].OnSelectButtonClick",
-					"GachaRecipePanelView.OnCookButtonClick");
-				Assert.Equal("Cook", spot.ActionType);
-				Assert.InRange(spot.RemainTime, 26, 27);
 			}
 		}
 	}
