@@ -213,7 +213,7 @@ namespace Tests.Jobs
 		}
 
 		// J13: a tool above the player's level says at which level it can be bought; at that level
-		// it is bought for its price.
+		// it is bought for its price; an event's tool is not for sale.
 		[Fact]
 		public void J13_AToolIsBoughtForItsPriceOnceThePlayerReachesItsLevel()
 		{
@@ -236,6 +236,13 @@ namespace Tests.Jobs
 				Assert.True(tool.IsUnlocked);
 				Assert.Equal(0, userService.UserData.UserCoin);
 				Assert.False(Shown<BuyToolPanelView>());
+
+				// An event's tool is not for sale: its panel says where it comes from.
+				var eventTool = userService.UserToolDict[103];
+				game.Run(Nth<ToolElementView>(v => v.UserTool == eventTool) + ".OnToolButtonClick");
+				Assert.Contains("LockedText: Event reward (Pastry Festival)", game.Run("show BuyToolPanelView"));
+				Assert.Throws<InvalidOperationException>(() => game.Run("BuyToolPanelView.OnBuyButtonClick"));
+				Assert.False(eventTool.IsUnlocked);
 			}
 		}
 

@@ -32,8 +32,6 @@ namespace QUARENEX.Views
 			ToolNameText.text = UserService.GetOtherText("ToolName", UserTool.ToolId);
 			ToolDescriptionText.text = UserService.GetOtherText("ToolDescription", UserTool.ToolId);
 			
-			// Other unlock types leave the button and lock visibility as the previous Init left
-			// them.
 			switch (UserTool.Tool.UnlockType)
 			{
 				case "Coin":
@@ -70,6 +68,23 @@ namespace QUARENEX.Views
 						BuyButtonBackground.sprite = ViewManager.UIAtlas.GetSprite("button_purple_2");
 					}
 					
+					break;
+
+				// Event and invite tools are not sold here.
+				case "Event":
+					BuyButton.gameObject.SetActive(false);
+
+					LockedContainer.SetActive(true);
+					LockedText.text = string.Format(UserService.GetUIText(UserService.IsEventPackTool(UserTool.Tool) ? "EventIAPLockedText" : "EventLockedText"), UserService.GetOtherText("EventName", UserTool.Tool.UnlockReferenceId));
+
+					break;
+
+				case "FBInvite":
+					BuyButton.gameObject.SetActive(false);
+
+					LockedContainer.SetActive(true);
+					LockedText.text = UserService.GetUIText("FBInviteLockedText");
+
 					break;
 			}
 			
