@@ -47,6 +47,9 @@ namespace Tests.Jobs
 				Assert.True(slot.Purchased);
 				Assert.Contains("RewardAmount1: " + offer.Quantity, game.Run("show EarnPanelView"));
 				game.Run("EarnPanelView.OnCloseButtonClick");
+				// A sold slot sells nothing more.
+				game.Run(Nth<ShopBuyElementView>(v => v.UserShopSlot == slot) + ".OnBuyButtonClick");
+				Assert.False(Shown<ShopSlotPanelView>());
 
 				// The half hour to the refresh is cut short; the game's tick runs it out.
 				userService.UserData.ShopBuyRefreshRemainTime = 3;
@@ -76,7 +79,7 @@ namespace Tests.Jobs
 			game.Run(Nth<ShopGachaTileView>(v => v == tile) + ".OnItemButtonClick");
 		}
 
-		// J10: a board takes one energy; the tiles that hide an ingredient's pattern earn it, a bonus
+		// J10: a board takes one energy (not with the storage full); the tiles that hide an ingredient's pattern earn it, a bonus
 		// tile its currency; out of steps with items left the retry offers more steps for gems, and
 		// then the result screen shows what was found; a restart takes energy for a new board.
 		[Fact]
@@ -88,7 +91,17 @@ namespace Tests.Jobs
 				var userService = SC.Resolve<UserService>();
 				var gacha = userService.GetUserShopGachaByEventId(0);
 				int energy = gacha.Energy;
-				game.Run("HUDView.OnShopButtonClick", "ShopPanelView.OnNormalGachaButtonClick", "wait 2");
+				// With the storage full the board does not open.
+				int room = userService.UserData.CurrentInventoryLevel.Count - userService.GetTotalIngredientQuantity();
+				userService.EarnIngredient(101, room);
+				game.Run("HUDView.OnShopButtonClick", "ShopPanelView.OnNormalGachaButtonClick");
+				Assert.True(Shown<IngredientFullPanelView>());
+				Assert.False(Shown<ShopGachaPanelView>());
+				Assert.Equal(energy, gacha.Energy);
+				game.Run("IngredientFullPanelView.OnCloseButtonClick");
+				userService.SpendIngredient(101, room);
+
+				game.Run("ShopPanelView.OnNormalGachaButtonClick", "wait 2");
 				Assert.Equal(energy - 1, gacha.Energy);
 
 				// Every tile that hides something, in step budget: both ingredients and the bonuses.
