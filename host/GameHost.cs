@@ -107,11 +107,14 @@ namespace Host
 			Player.StartsInactive = type => typeof(BaseUIView).IsAssignableFrom(type) && !typeof(BaseElementView).IsAssignableFrom(type);
 			// No art here: the recipe atlas holds only the dummy picture that the game shows for a recipe whose picture is missing.
 			Player.ResourceItems = path => path == "Atlases/recipe" ? new[] { "recipe_dummy" } : null;
+			// An element's first child is its prefab's content wrapper, which the element shows and hides as it scrolls.
+			Player.FirstChild = type => typeof(BaseElementView).IsAssignableFrom(type) ? "Content" : null;
 			Player.ListItems = field => SceneLists.TryGetValue(field.DeclaringType.Name + "." + field.Name, out var items) ? items : null;
 			Player.RegisterScene("Opening", () => new GameObject("Opening").AddComponent<Opening>());
 			Player.RegisterScene("MainScene", () =>
 			{
-				// The scene's event system: the input field that a panel focuses goes through it.
+				// The scene's event system: the map asks it whether a touch is over the UI, and a
+				// panel focuses its input field through it.
 				new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 				var root = new GameObject("ProjectRoot").AddComponent<ProjectRoot>();
 				root.ApplicationSkin = ApplicationSkin.Default;
@@ -170,6 +173,15 @@ namespace Host
 					foreach (var text in ActiveTexts(FindView(words[1])))
 						_output.WriteLine(text);
 					break;
+				case "tap":
+					{
+						var target = Player.FindAll<GameObject>().FirstOrDefault(go => go.name == words[1] && go.activeInHierarchy);
+						if (target == null)
+							throw new InvalidOperationException("no active " + words[1]);
+						Player.Tap(target);
+						Player.RunSeconds(0.5f);
+						break;
+					}
 				case "set":
 					{
 						var (view, field) = Target(words[1]);

@@ -37,6 +37,9 @@ namespace UnityEngine
 
 		// Asked by Resources.LoadAll: the names of the assets that a Resources folder holds; default none.
 		public static Func<string, IEnumerable<string>> ResourceItems;
+		// Asked when fill makes a component of this type: the name of an empty child that its GameObject holds first
+		// (a prefab's content wrapper); default none.
+		public static Func<Type, string> FirstChild;
 
 		// Whether this is a development build (Debug.isDebugBuild); the host's own setting, off by default.
 		public static bool DebugBuild;
@@ -164,6 +167,14 @@ namespace UnityEngine
 			}
 		}
 
+		// A tap on a world object (its collider): one frame with the pointer pressed and released over it.
+		public static void Tap(GameObject target)
+		{
+			Input.tapped = target;
+			try { Frame(); }
+			finally { Input.tapped = null; }
+		}
+
 		public static void RunSeconds(float seconds)
 		{
 			double until = Time.unscaledNow + seconds;
@@ -258,6 +269,7 @@ namespace UnityEngine
 				_pendingAwake.Add(c);
 				foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
 					if (!go.components.Any(x => req.m_Type0.IsInstanceOfType(x))) AddComponent(go, req.m_Type0, fill);
+				if (fill && go.transform.childCount == 0 && FirstChild?.Invoke(type) is string first) Child(go, first);
 				if (fill) Fill(c);
 			}
 			finally { _suppress--; }
