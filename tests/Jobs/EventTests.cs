@@ -41,6 +41,8 @@ namespace Tests.Jobs
 			{
 				ScheduleEvent(game);
 				game.StartPastTutorials();
+				// The event's time left is its end less the server's time.
+				Assert.InRange(SC.Resolve<UserService>().UserData.EventRemainTime, 3 * 86400 - 60, 3 * 86400);
 				var userService = VisitorTests.CookAndReachLevel2(new[] { 101, 201 }, new[] { 101, 301 }, new[] { 201, 301 });
 				var userData = userService.UserData;
 				Assert.Equal(1, userData.ServerEventId);

@@ -1,10 +1,12 @@
 using System;
+using System.IO;
 using System.Linq;
 using Host;
 using Melsatra;
 using QUARENEX.Business;
 using QUARENEX.Services;
 using QUARENEX.Views;
+using SQLite;
 using Tests.Support;
 using Xunit;
 
@@ -16,7 +18,7 @@ namespace Tests.Jobs
 	{
 		// Set-up for the jobs that are not the cook itself: a vegetable and grain dish put on the
 		// frying pan at a spot, as the cook panel's Cook button does.
-		static UserCookSpot Cook(UserService userService, int spot)
+		internal static UserCookSpot Cook(UserService userService, int spot)
 		{
 			var userCookSpot = userService.UserCookSpotList.First(x => x.Spot == spot);
 			userService.StartUserCookSpot(userCookSpot, userService.GetUserToolSpot("Pan"), userService.GetIngredient(201), userService.GetIngredient(301), false, false);
@@ -209,11 +211,8 @@ namespace Tests.Jobs
 
 				// An hour away: the saved sign-out time is moved back an hour (the next start takes
 				// this machine's clock, the server-time request failing here).
-				using (var save = new GameServices(game.Folder))
-				{
-					save.UserService.UpdateSignOutTime(save.UserService.UserData.SignOutTime.AddHours(-1));
-					save.Quit();
-				}
+				using (var save = new SQLiteConnection(Path.Combine(game.Folder, "user.gamedata")))
+					save.Execute("UPDATE user_data SET sign_out_time = sign_out_time - ?", TimeSpan.FromHours(1).Ticks);
 
 				game.Start();
 				userService = SC.Resolve<UserService>();
