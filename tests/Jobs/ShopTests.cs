@@ -258,6 +258,15 @@ namespace Tests.Jobs
 			}
 		}
 
+		// Beef and vegetables cooked on that spot with that type of tool, as in J05.
+		static void CookBeefAndVegetables(HostRun game, UserCookSpot spot, string toolType)
+		{
+			game.Run(Nth<CookSpotView>(v => v.UserCookSpot == spot) + ".OnCookSpotClicked", Nth<CookSpotPopoverView>(v => v.UserCookSpot == spot) + ".OnAvailableButtonClick");
+			game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 101) + ".OnSelectIngredientButtonClick");
+			game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 201) + ".OnSelectIngredientButtonClick", "GachaRecipePanelView.OnOpenToolContainerButtonClick");
+			game.Run(Nth<GachaRecipeToolElementView>(v => v.UserToolSpot.ToolType == toolType) + ".OnSelectButtonClick", "GachaRecipePanelView.OnCookButtonClick");
+		}
+
 		// J14: a skill upgraded for its cost cooks the pan's dishes 10% faster; a skill above the
 		// player's level cannot be tapped.
 		[Fact]
@@ -280,11 +289,7 @@ namespace Tests.Jobs
 
 				// Beef and vegetables in the pan: 30 s less 10%.
 				var spot = userService.UserCookSpotList.First(x => x.Spot == 1);
-				game.Run(Nth<CookSpotView>(v => v.UserCookSpot == spot) + ".OnCookSpotClicked", Nth<CookSpotPopoverView>(v => v.UserCookSpot == spot) + ".OnAvailableButtonClick");
-				game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 101) + ".OnSelectIngredientButtonClick");
-				game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 201) + ".OnSelectIngredientButtonClick",
-					"GachaRecipePanelView.OnOpenToolContainerButtonClick", "GachaRecipeToolElementView[0].OnSelectButtonClick",
-					"GachaRecipePanelView.OnCookButtonClick");
+				CookBeefAndVegetables(game, spot, "Pan");
 				Assert.Equal("Cook", spot.ActionType);
 				Assert.InRange(spot.RemainTime, 26, 27);
 			}
@@ -351,14 +356,63 @@ namespace Tests.Jobs
 				// Cooked with the buff: with powder, and none spent.
 				powder = userData.UserMagicPowder;
 				var spot = userService.UserCookSpotList.First(x => x.Spot == 1);
-				game.Run(Nth<CookSpotView>(v => v.UserCookSpot == spot) + ".OnCookSpotClicked", Nth<CookSpotPopoverView>(v => v.UserCookSpot == spot) + ".OnAvailableButtonClick");
-				game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 101) + ".OnSelectIngredientButtonClick");
-				game.Run(Nth<GachaRecipeIngredientElementView>(v => v.UserIngredient.IngredientId == 201) + ".OnSelectIngredientButtonClick",
-					"GachaRecipePanelView.OnOpenToolContainerButtonClick", "GachaRecipeToolElementView[0].OnSelectButtonClick",
-					"GachaRecipePanelView.OnCookButtonClick", "wait 3");
+				CookBeefAndVegetables(game, spot, "Pan");
+				game.Run("wait 3");
 				Assert.Equal("Cook", spot.ActionType);
 				Assert.True(spot.WithMagicPowder);
 				Assert.Equal(powder, userData.UserMagicPowder);
+			}
+		}
+
+		// J16: the boosters' other buffs, each counting down on the HUD: while the double-ingredient
+		// buff runs a gacha board gives twice the ingredients it shows, and while the speed-up buff
+		// runs a dish cooks in half the time; once they end, a dish takes its full time again.
+		[Fact]
+		public void J16_TheDoubleIngredientAndSpeedUpCookBuffsTakeEffectUntilTheyEnd()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				// The level their boosters need (J22, J23), and the speed-up booster's coins.
+				userService.DinerLevelUp();
+				userService.DinerLevelUp();
+				userService.EarnCoin(2000);
+				game.Run("HUDView.OnUpgradeButtonClick", "wait 1", "HUDView.OnBoosterButtonClick");
+				foreach (int booster in new[] { 3, 4 })
+					game.Run(Nth<BoosterElementView>(v => v.Booster.BoosterId == booster) + ".OnBuyButtonClick", "BuyBoosterPanelView.OnBuyButtonClick", "EarnPanelView.OnCloseButtonClick");
+				game.Run("BoosterPanelView.OnCloseButtonClick", "wait 3");
+				var doubleIngredient = userService.GetUserBuff(BuffType.DoubleIngredient);
+				var speedUpCook = userService.GetUserBuff(BuffType.SpeedUpCook);
+				Assert.InRange(doubleIngredient.RemainTime, 3590, 3598);
+				Assert.InRange(speedUpCook.RemainTime, 1790, 1798);
+				var hud = Player.FindAll<HUDBuffElementView>().Where(v => v.gameObject.activeInHierarchy).OrderBy(v => v.UserBuff.BuffId).ToList();
+				Assert.Equal(new[] { doubleIngredient, speedUpCook }, hud.Select(v => v.UserBuff));
+				Assert.Equal(new[] { "59m", "29m" }, hud.Select(v => v.BuffRemainText.text.Split(' ')[0]));
+
+				game.Run("HUDView.OnShopButtonClick", "ShopPanelView.OnNormalGachaButtonClick", "wait 2");
+				var tiles = Player.FindAll<ShopGachaTileView>().Where(v => v.gameObject.activeInHierarchy && (v.Ingredient != null || v.BonusItem != null)).ToList();
+				var ingredients = tiles.Where(v => v.Ingredient != null).GroupBy(v => v.Ingredient).ToDictionary(g => g.First(), g => userService.GetUserIngredient(g.Key.IngredientId).Quantity);
+				foreach (var tile in tiles)
+					Flip(game, tile);
+				foreach (var x in ingredients)
+					Assert.Equal(x.Value + 2 * x.Key.IngredientQuantity, userService.GetUserIngredient(x.Key.Ingredient.IngredientId).Quantity);
+				game.Run("wait 2", "ShopGachaPanelView.OnConfirmResultButtonClick", "wait 2");
+
+				var spot = userService.UserCookSpotList.First(x => x.Spot == 1);
+				CookBeefAndVegetables(game, spot, "Pan");
+				Assert.Equal(15, spot.RemainTime);
+
+				// The hours the buffs last, cut short; the game's tick runs them out.
+				doubleIngredient.RemainTime = speedUpCook.RemainTime = 3;
+				game.Run("wait 4");
+				Assert.Equal(0, doubleIngredient.RemainTime);
+				Assert.Equal(0, speedUpCook.RemainTime);
+				Assert.DoesNotContain(hud, v => v.gameObject.activeInHierarchy);
+				// The pan is still busy: in the pot.
+				spot = userService.UserCookSpotList.First(x => x.Spot == 2);
+				CookBeefAndVegetables(game, spot, "Pot");
+				Assert.Equal(60, spot.RemainTime);
 			}
 		}
 
