@@ -145,6 +145,51 @@ namespace Tests.Jobs
 			}
 		}
 
+		// J10: below its top the gacha energy comes back one a refill time while the game runs, up to
+		// the top and no further; after a time away it has caught up on the next start.
+		[Fact]
+		public void J10_GachaEnergyComesBackOverTimeAndWhileAway()
+		{
+			using (var game = new HostRun())
+			{
+				game.StartPastTutorials();
+				var userService = SC.Resolve<UserService>();
+				var gacha = userService.GetUserShopGachaByEventId(0);
+				int refill = gacha.ShopGacha.RefillEnergyTime;
+				// The energy spent on boards (J10).
+				while (gacha.Energy > 0)
+					userService.UseShopGachaEnergy(gacha);
+				// The ten minutes to the next point, cut short; the game's tick runs them out.
+				gacha.EnergyRefreshRemainTime = 3;
+				game.Run("HUDView.OnShopButtonClick", "wait 4");
+				Assert.Equal(1, gacha.Energy);
+				Assert.InRange(gacha.EnergyRefreshRemainTime, refill - 3, refill);
+				Assert.Contains("NormalGachaEnergyText: 1/" + gacha.MaxEnergy, game.Run("show ShopPanelView"));
+				game.Run("quit");
+
+				// Away for a refill time and 100 s more: the saved sign-out time is moved back (the next
+				// start takes this machine's clock, the server-time request failing here).
+				using (var save = new GameServices(game.Folder))
+				{
+					save.UserService.UpdateSignOutTime(save.UserService.UserData.SignOutTime.AddSeconds(-(refill + 100)));
+					save.Quit();
+				}
+				game.Start();
+				userService = SC.Resolve<UserService>();
+				gacha = userService.GetUserShopGachaByEventId(0);
+				Assert.Equal(2, gacha.Energy);
+				// (The sign-out time is the session's start plus its seconds, which the engine's clock
+				// runs faster than this machine's.)
+				Assert.InRange(gacha.EnergyRefreshRemainTime, refill - 100 - 10, refill - 100 + 10);
+
+				// The last point, to the top; there the timer stops.
+				gacha.EnergyRefreshRemainTime = 3;
+				game.Run("wait 6");
+				Assert.Equal(gacha.MaxEnergy, gacha.Energy);
+				Assert.Equal(refill, gacha.EnergyRefreshRemainTime);
+			}
+		}
+
 		// J11: with no energy left the refill offer fills it to the top for its gems; short of gems
 		// it opens the not-enough-gems panel and spends nothing.
 		[Fact]
