@@ -1,12 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using Host;
 using Melsatra;
 using QUARENEX.Business;
 using QUARENEX.Services;
 using QUARENEX.Views;
-using SQLite;
 using Tests.Support;
 using Xunit;
 
@@ -209,10 +207,8 @@ namespace Tests.Jobs
 				int starterPack = userService.UserStarterPack.ActionRemainTime;
 				game.Run("quit");
 
-				// An hour away: the saved sign-out time is moved back an hour (the next start takes
-				// this machine's clock, the server-time request failing here).
-				using (var save = new SQLiteConnection(Path.Combine(game.Folder, "user.gamedata")))
-					save.Execute("UPDATE user_data SET sign_out_time = sign_out_time - ?", TimeSpan.FromHours(1).Ticks);
+				// An hour away.
+				game.MoveSignOutTimeBack(TimeSpan.FromHours(1));
 
 				game.Start();
 				userService = SC.Resolve<UserService>();

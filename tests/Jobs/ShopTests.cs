@@ -167,13 +167,8 @@ namespace Tests.Jobs
 				Assert.Contains("NormalGachaEnergyText: 1/" + gacha.MaxEnergy, game.Run("show ShopPanelView"));
 				game.Run("quit");
 
-				// Away for a refill time and 100 s more: the saved sign-out time is moved back (the next
-				// start takes this machine's clock, the server-time request failing here).
-				using (var save = new GameServices(game.Folder))
-				{
-					save.UserService.UpdateSignOutTime(save.UserService.UserData.SignOutTime.AddSeconds(-(refill + 100)));
-					save.Quit();
-				}
+				// Away for a refill time and 100 s more.
+				game.MoveSignOutTimeBack(TimeSpan.FromSeconds(refill + 100));
 				game.Start();
 				userService = SC.Resolve<UserService>();
 				gacha = userService.GetUserShopGachaByEventId(0);

@@ -51,6 +51,14 @@ namespace Tests.Support
 			Run("CreatePlayerPanelView.OnSkipAllTutorialButtonClick", "wait 1");
 		}
 
+		// Between two starts, the time away: the saved sign-out time is moved back (the next start
+		// takes this machine's clock, the server-time request failing here).
+		public void MoveSignOutTimeBack(TimeSpan away)
+		{
+			using (var save = new SQLite.SQLiteConnection(Path.Combine(Folder, "user.gamedata")))
+				save.Execute("UPDATE user_data SET sign_out_time = sign_out_time - ?", away.Ticks);
+		}
+
 		public void AssertNoException()
 		{
 			var thrown = Output.Split('\n').Where(l => Regex.IsMatch(l, @"^\w+Exception: ")).ToList();
