@@ -22,17 +22,29 @@ namespace Tests.Jobs
 				"[{\"EventId\":1,\"AvailVersion\":\"\",\"StartBuyTime\":" + (now - 3600) + ",\"EndTime\":" + (now + 3 * 86400) + "}]");
 		}
 
-		// Setup: the dishes of a seat's quest, which cooking gives (J07), set on its slots through
-		// UserService.
-		static void CookQuestDishes(UserService userService, int seat)
+		// Cooks through the taps, for each slot of the seat's quest, a dish that fills it: the slot's
+		// event dish, or a dish of its tag and tool. Setup: the ingredients, and every other dish
+		// come out of the cook's pool its most (RecipePoolMaxGachaCount) times since the pool was
+		// last refilled, so the cook gives that dish.
+		static void CookQuestDishes(HostRun game, UserService userService, int seat)
 		{
-			var recipe = userService.UserRecipeDict.Values.First(x => x.IsUnlocked);
-			foreach (var slot in userService.UserEventChallengeRecipeList.Where(x => x.Seat == seat && x.EventChallengeRecipe != null))
-				userService.AssignEventChallengeRecipe(slot, recipe, false);
+			foreach (var slot in userService.UserEventChallengeRecipeList.Where(x => x.Seat == seat && x.EventChallengeRecipe != null).ToList())
+			{
+				var recipe = slot.Recipe ?? userService.UserRecipeDict.Values.First(x => x.Recipe.UnlockDinerLevel <= userService.UserData.DinerLevel && x.Recipe.ToolType == slot.ToolType && x.TagList.Any(t => t.TagId == slot.TagId)).Recipe;
+				foreach (var userRecipe in userService.UserRecipeDict.Values)
+					userRecipe.RecipePoolGachaCount = userRecipe.RecipeId == recipe.RecipeId ? 0 : 2;
+				// Ingredient groups 1 to 3: meat and vegetable, meat and grain, vegetable and grain.
+				var pair = new[] { new[] { 101, 201 }, new[] { 101, 301 }, new[] { 201, 301 } }[recipe.IngredientGroup - 1];
+				userService.EarnIngredient(pair[0], 1);
+				userService.EarnIngredient(pair[1], 1);
+				VisitorTests.Cook(game, pair[0], pair[1], recipe.ToolType);
+				Assert.True(slot.Completed);
+				Assert.Equal(recipe.RecipeId, slot.RecipeId);
+			}
 		}
 
-		// J25 and J26: with an event scheduled, the event panel opens on the seats' quests; a
-		// completed quest pays its points and coins, and reaching the first reward level opens the
+		// J25 and J26: with an event scheduled, the event panel opens on the seats' quests; the
+		// dishes cooked for them fill their slots; a completed quest pays its points and coins, and reaching the first reward level opens the
 		// reward panel and pays that level's reward. A completed quest has no skip.
 		[Fact]
 		public void EventQuestsAndRewards()
@@ -47,11 +59,16 @@ namespace Tests.Jobs
 				var panel = game.Run("HUDView.OnEventButtonClick", "wait 3", "show EventPanelView");
 				Assert.Contains("EventTitleText: Pastry Festival", panel);
 				Assert.Contains("EventProgressText: 0/20", panel);
-
-				CookQuestDishes(userService, 1);
-				int seat1 = VisitorTests.IndexOf<EventSeatElementView>(x => x.UserEventSeat.Seat == 1);
-				game.Run("EventPanelView.OnCloseButtonClick", "wait 1", "HUDView.OnEventButtonClick", "wait 3");
 				Assert.Equal(11, userService.UserEventSeatList.First(x => x.Seat == 1).EventQuestId);
+
+				// Setup: the level's chef challenge already met, so the cooked dishes go to the quests.
+				foreach (var challenge in userService.UserChefChallengeRecipeList)
+					challenge.Completed = true;
+				game.Run("EventPanelView.OnCloseButtonClick", "wait 1");
+				CookQuestDishes(game, userService, 1);
+				CookQuestDishes(game, userService, 2);
+				game.Run("HUDView.OnEventButtonClick", "wait 3");
+				int seat1 = VisitorTests.IndexOf<EventSeatElementView>(x => x.UserEventSeat.Seat == 1);
 				Assert.Contains("EventChallengeProgressText: 2/2", game.Run("show EventSeatElementView[" + seat1 + "]"));
 				Assert.Throws<InvalidOperationException>(() => game.Run("EventSeatElementView[" + seat1 + "].OnSkipButtonClick"));
 				int coins = userData.UserCoin;
@@ -59,7 +76,6 @@ namespace Tests.Jobs
 				Assert.Equal(10, userData.UserEventPoint);
 				Assert.Equal(coins + 100, userData.UserCoin);
 
-				CookQuestDishes(userService, 2);
 				int seat2 = VisitorTests.IndexOf<EventSeatElementView>(x => x.UserEventSeat.Seat == 2);
 				game.Run("EventSeatElementView[" + seat2 + "].OnSelectButtonClick", "wait 1", "EventPanelView.OnCompleteButtonClick", "wait 8");
 				Assert.Equal(1, userData.CurrentEventRewardLevel);

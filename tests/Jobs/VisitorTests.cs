@@ -145,9 +145,9 @@ namespace Tests.Jobs
 			}
 		}
 
-		// Cooks a pair of ingredients at a free cook spot with the Pan, through the taps, and
-		// confirms the dish.
-		static void Cook(HostRun game, int ingredient1, int ingredient2)
+		// Cooks a pair of ingredients at a free cook spot with the tool (the Pan unless named),
+		// through the taps, and confirms the dish.
+		internal static void Cook(HostRun game, int ingredient1, int ingredient2, string tool = "Pan")
 		{
 			var userService = SC.Resolve<UserService>();
 			int spot = IndexOf<CookSpotView>(x => x.UserCookSpot.ActionType == "Idle" && x.UserCookSpot.CookSpot.UnlockDinerLevel <= userService.UserData.DinerLevel);
@@ -155,8 +155,8 @@ namespace Tests.Jobs
 			game.Run("GachaRecipeIngredientElementView[" + IndexOf<GachaRecipeIngredientElementView>(x => x.UserIngredient.IngredientId == ingredient1) + "].OnSelectIngredientButtonClick",
 				"GachaRecipeIngredientElementView[" + IndexOf<GachaRecipeIngredientElementView>(x => x.UserIngredient.IngredientId == ingredient2) + "].OnSelectIngredientButtonClick",
 				"GachaRecipePanelView.OnOpenToolContainerButtonClick");
-			game.Run("GachaRecipeToolElementView[" + IndexOf<GachaRecipeToolElementView>(x => x.UserToolSpot != null && x.UserToolSpot.ToolType == "Pan") + "].OnSelectButtonClick",
-				"GachaRecipePanelView.OnCookButtonClick", "wait 35", "CookSpotView[" + spot + "].OnCookSpotClicked", "wait 3",
+			game.Run("GachaRecipeToolElementView[" + IndexOf<GachaRecipeToolElementView>(x => x.UserToolSpot != null && x.UserToolSpot.ToolType == tool) + "].OnSelectButtonClick",
+				"GachaRecipePanelView.OnCookButtonClick", tool == "Pan" ? "wait 35" : "wait 65", "CookSpotView[" + spot + "].OnCookSpotClicked", "wait 3",
 				"GachaRecipeResultPanelView.OnSkipAnimationButtonClick", "GachaRecipeResultPanelView.OnConfirmButtonClick", "wait 3");
 		}
 
