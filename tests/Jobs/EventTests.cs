@@ -86,6 +86,50 @@ namespace Tests.Jobs
 			}
 		}
 
+		// J10 and J11 for the event's gacha: the shop shows it only with the event running (from
+		// level 2, which brings the Pot it needs); a board takes the event's energy and the tiles
+		// that hide something earn it; its energy is refilled for gems.
+		[Fact]
+		public void EventGacha()
+		{
+			using (var game = new HostRun())
+			{
+				ScheduleEvent(game);
+				game.StartPastTutorials();
+				game.Run("HUDView.OnShopButtonClick");
+				Assert.False(((ShopPanelView)GameHost.FindView("ShopPanelView")).EventGachaContainer.activeSelf);
+				game.Run("ShopPanelView.OnCloseButtonClick", "wait 1");
+				var userService = VisitorTests.CookAndReachLevel2(new[] { 101, 201 });
+				var gacha = userService.GetUserShopGachaByEventId(1);
+				int normalEnergy = userService.GetUserShopGachaByEventId(0).Energy;
+				Assert.Contains("EventGachaEnergyText: 3/3", game.Run("HUDView.OnShopButtonClick", "show ShopPanelView"));
+				game.Run("ShopPanelView.OnEventGachaButtonClick", "wait 2");
+				Assert.Equal(2, gacha.Energy);
+				Assert.Equal(normalEnergy, userService.GetUserShopGachaByEventId(0).Energy);
+
+				var tiles = UnityEngine.Player.FindAll<ShopGachaTileView>().Where(v => v.gameObject.activeInHierarchy).ToList();
+				var found = tiles.Where(v => v.Ingredient != null || v.BonusItem != null).ToList();
+				int meat = userService.GetUserIngredient(101).Quantity, vegetable = userService.GetUserIngredient(201).Quantity, gems = userService.UserData.UserGem;
+				foreach (var tile in found)
+					game.Run("ShopGachaTileView[" + tiles.IndexOf(tile) + "].OnItemButtonClick");
+				game.Run("wait 2");
+				Assert.Equal(meat + 3, userService.GetUserIngredient(101).Quantity);
+				Assert.Equal(vegetable + 3, userService.GetUserIngredient(201).Quantity);
+				Assert.Equal(gems + 3, userService.UserData.UserGem);
+				game.Run("ShopGachaPanelView.OnConfirmResultButtonClick", "wait 2");
+
+				// Setup: the event's energy spent on boards.
+				while (gacha.Energy > 0)
+					userService.UseShopGachaEnergy(gacha);
+				gems = userService.UserData.UserGem;
+				game.Run("HUDView.OnShopButtonClick");
+				Assert.Throws<InvalidOperationException>(() => game.Run("ShopPanelView.OnEventGachaButtonClick"));
+				game.Run("ShopPanelView.OnEventOpenRefillButtonClick", "wait 1", "ShopPanelView.OnRefillEnergyButtonClick");
+				Assert.Equal(gacha.MaxEnergy, gacha.Energy);
+				Assert.Equal(gems - gacha.ShopGacha.RefillGem, userService.UserData.UserGem);
+			}
+		}
+
 		// J25 with no event in the server's schedule: the event button, locked below level 2,
 		// opens no panel but says that no event is running.
 		[Fact]
