@@ -22,17 +22,29 @@ namespace Tests.Jobs
 				"[{\"EventId\":1,\"AvailVersion\":\"\",\"StartBuyTime\":" + (now - 3600) + ",\"EndTime\":" + (now + 3 * 86400) + "}]");
 		}
 
-		// Setup: the dishes of a seat's quest, which cooking gives (J07), set on its slots through
-		// UserService.
-		static void CookQuestDishes(UserService userService, int seat)
+		// Cooks through the taps, for each slot of the seat's quest, a dish that fills it: the slot's
+		// event dish, or a dish of its tag and tool. Setup: the ingredients, and every other dish
+		// come out of the cook's pool its most (RecipePoolMaxGachaCount) times since the pool was
+		// last refilled, so the cook gives that dish.
+		static void CookQuestDishes(HostRun game, UserService userService, int seat)
 		{
-			var recipe = userService.UserRecipeDict.Values.First(x => x.IsUnlocked);
-			foreach (var slot in userService.UserEventChallengeRecipeList.Where(x => x.Seat == seat && x.EventChallengeRecipe != null))
-				userService.AssignEventChallengeRecipe(slot, recipe, false);
+			foreach (var slot in userService.UserEventChallengeRecipeList.Where(x => x.Seat == seat && x.EventChallengeRecipe != null).ToList())
+			{
+				var recipe = slot.Recipe ?? userService.UserRecipeDict.Values.First(x => x.Recipe.UnlockDinerLevel <= userService.UserData.DinerLevel && x.Recipe.ToolType == slot.ToolType && x.TagList.Any(t => t.TagId == slot.TagId)).Recipe;
+				foreach (var userRecipe in userService.UserRecipeDict.Values)
+					userRecipe.RecipePoolGachaCount = userRecipe.RecipeId == recipe.RecipeId ? 0 : 2;
+				// Ingredient groups 1 to 3: meat and vegetable, meat and grain, vegetable and grain.
+				var pair = new[] { new[] { 101, 201 }, new[] { 101, 301 }, new[] { 201, 301 } }[recipe.IngredientGroup - 1];
+				userService.EarnIngredient(pair[0], 1);
+				userService.EarnIngredient(pair[1], 1);
+				VisitorTests.Cook(game, pair[0], pair[1], recipe.ToolType);
+				Assert.True(slot.Completed);
+				Assert.Equal(recipe.RecipeId, slot.RecipeId);
+			}
 		}
 
-		// J25 and J26: with an event scheduled, the event panel opens on the seats' quests; a
-		// completed quest pays its points and coins, and reaching the first reward level opens the
+		// J25 and J26: with an event scheduled, the event panel opens on the seats' quests; the
+		// dishes cooked for them fill their slots; a completed quest pays its points and coins, and reaching the first reward level opens the
 		// reward panel and pays that level's reward. A completed quest has no skip.
 		[Fact]
 		public void EventQuestsAndRewards()
@@ -49,11 +61,16 @@ namespace Tests.Jobs
 				var panel = game.Run("HUDView.OnEventButtonClick", "wait 3", "show EventPanelView");
 				Assert.Contains("EventTitleText: Pastry Festival", panel);
 				Assert.Contains("EventProgressText: 0/20", panel);
-
-				CookQuestDishes(userService, 1);
-				int seat1 = VisitorTests.IndexOf<EventSeatElementView>(x => x.UserEventSeat.Seat == 1);
-				game.Run("EventPanelView.OnCloseButtonClick", "wait 1", "HUDView.OnEventButtonClick", "wait 3");
 				Assert.Equal(11, userService.UserEventSeatList.First(x => x.Seat == 1).EventQuestId);
+
+				// Setup: the level's chef challenge already met, so the cooked dishes go to the quests.
+				foreach (var challenge in userService.UserChefChallengeRecipeList)
+					challenge.Completed = true;
+				game.Run("EventPanelView.OnCloseButtonClick", "wait 1");
+				CookQuestDishes(game, userService, 1);
+				CookQuestDishes(game, userService, 2);
+				game.Run("HUDView.OnEventButtonClick", "wait 3");
+				int seat1 = VisitorTests.IndexOf<EventSeatElementView>(x => x.UserEventSeat.Seat == 1);
 				Assert.Contains("EventChallengeProgressText: 2/2", game.Run("show EventSeatElementView[" + seat1 + "]"));
 				Assert.Throws<InvalidOperationException>(() => game.Run("EventSeatElementView[" + seat1 + "].OnSkipButtonClick"));
 				int coins = userData.UserCoin;
@@ -61,7 +78,6 @@ namespace Tests.Jobs
 				Assert.Equal(10, userData.UserEventPoint);
 				Assert.Equal(coins + 100, userData.UserCoin);
 
-				CookQuestDishes(userService, 2);
 				int seat2 = VisitorTests.IndexOf<EventSeatElementView>(x => x.UserEventSeat.Seat == 2);
 				game.Run("EventSeatElementView[" + seat2 + "].OnSelectButtonClick", "wait 1", "EventPanelView.OnCompleteButtonClick", "wait 8");
 				Assert.Equal(1, userData.CurrentEventRewardLevel);
@@ -69,6 +85,50 @@ namespace Tests.Jobs
 				Assert.Equal(coins + 100 + 100 + 300, userData.UserCoin);
 				Assert.Contains("1/3", game.Run("show EventRewardPanelView"));
 				game.Run("EventRewardPanelView.OnCloseButtonClick", "wait 1", "EventPanelView.OnCloseButtonClick", "wait 1");
+			}
+		}
+
+		// J10 and J11 for the event's gacha: the shop shows it only with the event running (from
+		// level 2, which brings the Pot it needs); a board takes the event's energy and the tiles
+		// that hide something earn it; its energy is refilled for gems.
+		[Fact]
+		public void EventGacha()
+		{
+			using (var game = new HostRun())
+			{
+				ScheduleEvent(game);
+				game.StartPastTutorials();
+				game.Run("HUDView.OnShopButtonClick");
+				Assert.False(((ShopPanelView)GameHost.FindView("ShopPanelView")).EventGachaContainer.activeSelf);
+				game.Run("ShopPanelView.OnCloseButtonClick", "wait 1");
+				var userService = VisitorTests.CookAndReachLevel2(new[] { 101, 201 });
+				var gacha = userService.GetUserShopGachaByEventId(1);
+				int normalEnergy = userService.GetUserShopGachaByEventId(0).Energy;
+				Assert.Contains("EventGachaEnergyText: 3/3", game.Run("HUDView.OnShopButtonClick", "show ShopPanelView"));
+				game.Run("ShopPanelView.OnEventGachaButtonClick", "wait 2");
+				Assert.Equal(2, gacha.Energy);
+				Assert.Equal(normalEnergy, userService.GetUserShopGachaByEventId(0).Energy);
+
+				var tiles = UnityEngine.Player.FindAll<ShopGachaTileView>().Where(v => v.gameObject.activeInHierarchy).ToList();
+				var found = tiles.Where(v => v.Ingredient != null || v.BonusItem != null).ToList();
+				int meat = userService.GetUserIngredient(101).Quantity, vegetable = userService.GetUserIngredient(201).Quantity, gems = userService.UserData.UserGem;
+				foreach (var tile in found)
+					game.Run("ShopGachaTileView[" + tiles.IndexOf(tile) + "].OnItemButtonClick");
+				game.Run("wait 2");
+				Assert.Equal(meat + 3, userService.GetUserIngredient(101).Quantity);
+				Assert.Equal(vegetable + 3, userService.GetUserIngredient(201).Quantity);
+				Assert.Equal(gems + 3, userService.UserData.UserGem);
+				game.Run("ShopGachaPanelView.OnConfirmResultButtonClick", "wait 2");
+
+				// Setup: the event's energy spent on boards.
+				while (gacha.Energy > 0)
+					userService.UseShopGachaEnergy(gacha);
+				gems = userService.UserData.UserGem;
+				game.Run("HUDView.OnShopButtonClick");
+				Assert.Throws<InvalidOperationException>(() => game.Run("ShopPanelView.OnEventGachaButtonClick"));
+				game.Run("ShopPanelView.OnEventOpenRefillButtonClick", "wait 1", "ShopPanelView.OnRefillEnergyButtonClick");
+				Assert.Equal(gacha.MaxEnergy, gacha.Energy);
+				Assert.Equal(gems - gacha.ShopGacha.RefillGem, userService.UserData.UserGem);
 			}
 		}
 
