@@ -6,6 +6,7 @@ using Melsatra;
 using QUARENEX.Services;
 using QUARENEX.Views;
 using Tests.Support;
+using static Tests.Support.HostRun;
 using Xunit;
 
 namespace Tests.Jobs
@@ -70,16 +71,16 @@ namespace Tests.Jobs
 				CookQuestDishes(game, userService, 1);
 				CookQuestDishes(game, userService, 2);
 				game.Run("HUDView.OnEventButtonClick", "wait 3");
-				int seat1 = VisitorTests.IndexOf<EventSeatElementView>(x => x.UserEventSeat.Seat == 1);
-				Assert.Contains("EventChallengeProgressText: 2/2", game.Run("show EventSeatElementView[" + seat1 + "]"));
-				Assert.Throws<InvalidOperationException>(() => game.Run("EventSeatElementView[" + seat1 + "].OnSkipButtonClick"));
+				string seat1 = Nth<EventSeatElementView>(x => x.UserEventSeat.Seat == 1);
+				Assert.Contains("EventChallengeProgressText: 2/2", game.Run("show " + seat1));
+				Assert.Throws<InvalidOperationException>(() => game.Run(seat1 + ".OnSkipButtonClick"));
 				int coins = userData.UserCoin;
 				game.Run("EventPanelView.OnCompleteButtonClick", "wait 8");
 				Assert.Equal(10, userData.UserEventPoint);
 				Assert.Equal(coins + 100, userData.UserCoin);
 
-				int seat2 = VisitorTests.IndexOf<EventSeatElementView>(x => x.UserEventSeat.Seat == 2);
-				game.Run("EventSeatElementView[" + seat2 + "].OnSelectButtonClick", "wait 1", "EventPanelView.OnCompleteButtonClick", "wait 8");
+				string seat2 = Nth<EventSeatElementView>(x => x.UserEventSeat.Seat == 2);
+				game.Run(seat2 + ".OnSelectButtonClick", "wait 1", "EventPanelView.OnCompleteButtonClick", "wait 8");
 				Assert.Equal(1, userData.CurrentEventRewardLevel);
 				Assert.Equal(0, userData.UserEventPoint);
 				Assert.Equal(coins + 100 + 100 + 300, userData.UserCoin);
@@ -169,8 +170,8 @@ namespace Tests.Jobs
 				userService = SC.Resolve<UserService>();
 				Assert.Equal(1, userService.UserData.EventPackEventId);
 				Assert.Contains("StoreProductNameText: Event Pack 657", game.Run("HUDView.OnEventPackButtonClick", "wait 1", "show EventPackPanelView"));
-				int pack = VisitorTests.IndexOf<EventPackElementView>(x => true);
-				game.Run("EventPackElementView[" + pack + "].OnBuyButtonClick", "wait 1");
+				string pack = Nth<EventPackElementView>(x => true);
+				game.Run(pack + ".OnBuyButtonClick", "wait 1");
 				Assert.Contains("The purchase did not go through.", game.Run("show AlertPanelView"));
 				Assert.True(userService.EventPackConfigList.Where(x => x.EventId == 1).All(x => userService.GetUserStoreProduct(x.StoreProductId).PurchaseCount == 0));
 			}

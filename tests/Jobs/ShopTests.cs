@@ -5,6 +5,7 @@ using QUARENEX.Business;
 using QUARENEX.Services;
 using QUARENEX.Views;
 using Tests.Support;
+using static Tests.Support.HostRun;
 using UnityEngine;
 using Xunit;
 
@@ -14,19 +15,6 @@ namespace Tests.Jobs
 	[Collection("Game")]
 	public class ShopTests
 	{
-		// "View[i]" for the active view of that class that pick chooses, as the host counts them.
-		static string Nth<T>(Func<T, bool> pick) where T : MonoBehaviour
-		{
-			int i = Player.FindAll<MonoBehaviour>().OfType<T>().Where(v => v.GetType() == typeof(T) && v.gameObject.activeInHierarchy).ToList().FindIndex(v => pick(v));
-			Assert.True(i >= 0, "no such " + typeof(T).Name);
-			return typeof(T).Name + "[" + i + "]";
-		}
-
-		static bool Shown<T>() where T : MonoBehaviour
-		{
-			return Player.FindAll<T>().Any(v => v.gameObject.activeInHierarchy);
-		}
-
 		// J09: an offer bought for its price goes into the inventory and the slot is sold; with the
 		// storage full the inventory-full panel opens instead; when the timer ends the slots get new offers.
 		[Fact]

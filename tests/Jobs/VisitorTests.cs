@@ -5,6 +5,7 @@ using Melsatra;
 using QUARENEX.Services;
 using QUARENEX.Views;
 using Tests.Support;
+using static Tests.Support.HostRun;
 using Xunit;
 
 namespace Tests.Jobs
@@ -12,14 +13,6 @@ namespace Tests.Jobs
 	[Collection("Game")]
 	public class VisitorTests
 	{
-		// The index of the first active view of that class that matches.
-		internal static int IndexOf<T>(Func<T, bool> match) where T : UnityEngine.MonoBehaviour
-		{
-			for (int i = 0; ; i++)
-				if (match((T)GameHost.FindView(typeof(T).Name + "[" + i + "]")))
-					return i;
-		}
-
 		// Setup for the jobs that a diner of level 2 offers: the player's first dishes, one for each
 		// pair of ingredients, and the level, through UserService (cooking and the chef challenge
 		// are run through the taps in ChefChallenge).
@@ -88,13 +81,6 @@ namespace Tests.Jobs
 			}
 		}
 
-		// Whether a view of that class is active.
-		static bool Shown(string view)
-		{
-			try { return GameHost.FindView(view) != null; }
-			catch (InvalidOperationException) { return false; }
-		}
-
 		// What the game overlay shows under that object name.
 		static string Overlay(HostRun game, string name)
 		{
@@ -117,11 +103,11 @@ namespace Tests.Jobs
 				{
 					userService.ForceUpdateCurrentNpc(1);
 					game.Run("HUDView.OnNpcButtonClick", "wait 5");
-					if (Shown("FoodQuizPanelView"))
+					if (Shown<FoodQuizPanelView>())
 						break;
 					game.Run("TriggerEventPanelView.OnNoButtonClick", "wait 10", "TriggerEventPanelView.OnConfirmButtonClick", "wait 2");
 				}
-				Assert.True(Shown("FoodQuizPanelView"));
+				Assert.True(Shown<FoodQuizPanelView>());
 				Assert.Null(userData.CurrentNpc);
 				game.Run("FoodQuizPanelView.OnTag1ButtonClick");
 				string tag1 = Overlay(game, "TagNameText");
@@ -150,13 +136,13 @@ namespace Tests.Jobs
 		internal static void Cook(HostRun game, int ingredient1, int ingredient2, string tool = "Pan")
 		{
 			var userService = SC.Resolve<UserService>();
-			int spot = IndexOf<CookSpotView>(x => x.UserCookSpot.ActionType == "Idle" && x.UserCookSpot.CookSpot.UnlockDinerLevel <= userService.UserData.DinerLevel);
-			game.Run("CookSpotView[" + spot + "].OnCookSpotClicked", "wait 1");
-			game.Run("GachaRecipeIngredientElementView[" + IndexOf<GachaRecipeIngredientElementView>(x => x.UserIngredient.IngredientId == ingredient1) + "].OnSelectIngredientButtonClick",
-				"GachaRecipeIngredientElementView[" + IndexOf<GachaRecipeIngredientElementView>(x => x.UserIngredient.IngredientId == ingredient2) + "].OnSelectIngredientButtonClick",
+			string spot = Nth<CookSpotView>(x => x.UserCookSpot.ActionType == "Idle" && x.UserCookSpot.CookSpot.UnlockDinerLevel <= userService.UserData.DinerLevel);
+			game.Run(spot + ".OnCookSpotClicked", "wait 1");
+			game.Run(Nth<GachaRecipeIngredientElementView>(x => x.UserIngredient.IngredientId == ingredient1) + ".OnSelectIngredientButtonClick",
+				Nth<GachaRecipeIngredientElementView>(x => x.UserIngredient.IngredientId == ingredient2) + ".OnSelectIngredientButtonClick",
 				"GachaRecipePanelView.OnOpenToolContainerButtonClick");
-			game.Run("GachaRecipeToolElementView[" + IndexOf<GachaRecipeToolElementView>(x => x.UserToolSpot != null && x.UserToolSpot.ToolType == tool) + "].OnSelectButtonClick",
-				"GachaRecipePanelView.OnCookButtonClick", tool == "Pan" ? "wait 35" : "wait 65", "CookSpotView[" + spot + "].OnCookSpotClicked", "wait 3",
+			game.Run(Nth<GachaRecipeToolElementView>(x => x.UserToolSpot != null && x.UserToolSpot.ToolType == tool) + ".OnSelectButtonClick",
+				"GachaRecipePanelView.OnCookButtonClick", tool == "Pan" ? "wait 35" : "wait 65", spot + ".OnCookSpotClicked", "wait 3",
 				"GachaRecipeResultPanelView.OnSkipAnimationButtonClick", "GachaRecipeResultPanelView.OnConfirmButtonClick", "wait 3");
 		}
 
@@ -176,18 +162,18 @@ namespace Tests.Jobs
 				Assert.Equal(1, cookDish.Amount);
 
 				game.Run("ChefChallengePanelView.OnCloseButtonClick", "wait 1", "HUDView.OnAchievementButtonClick", "wait 1");
-				int element = IndexOf<AchievementElementView>(x => x.UserAchievement == cookDish);
-				Assert.Contains("ProgressText: 1/1", game.Run("show AchievementElementView[" + element + "]"));
-				int shiny = IndexOf<AchievementElementView>(x => x.UserAchievement.AchievementType == "ShinyDish");
-				Assert.Throws<InvalidOperationException>(() => game.Run("AchievementElementView[" + shiny + "].OnCollectButtonClick"));
+				string element = Nth<AchievementElementView>(x => x.UserAchievement == cookDish);
+				Assert.Contains("ProgressText: 1/1", game.Run("show " + element));
+				string shiny = Nth<AchievementElementView>(x => x.UserAchievement.AchievementType == "ShinyDish");
+				Assert.Throws<InvalidOperationException>(() => game.Run(shiny + ".OnCollectButtonClick"));
 
 				int coins = userService.UserData.UserCoin;
-				game.Run("AchievementElementView[" + element + "].OnCollectButtonClick");
+				game.Run(element + ".OnCollectButtonClick");
 				Assert.Equal(coins + 100, userService.UserData.UserCoin);
 				Assert.Equal(1, cookDish.Level);
 				Assert.Equal(5, cookDish.Achievement.Amount);
-				Assert.Contains("ProgressText: 0/5", game.Run("show AchievementElementView[" + element + "]"));
-				Assert.Throws<InvalidOperationException>(() => game.Run("AchievementElementView[" + element + "].OnCollectButtonClick"));
+				Assert.Contains("ProgressText: 0/5", game.Run("show " + element));
+				Assert.Throws<InvalidOperationException>(() => game.Run(element + ".OnCollectButtonClick"));
 			}
 		}
 

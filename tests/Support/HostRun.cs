@@ -59,6 +59,20 @@ namespace Tests.Support
 				save.Execute("UPDATE user_data SET sign_out_time = sign_out_time - ?", away.Ticks);
 		}
 
+		// "View[i]" for the active view of that class that pick chooses, as the host counts them.
+		public static string Nth<T>(Func<T, bool> pick) where T : UnityEngine.MonoBehaviour
+		{
+			int i = UnityEngine.Player.FindAll<UnityEngine.MonoBehaviour>().OfType<T>().Where(v => v.GetType() == typeof(T) && v.gameObject.activeInHierarchy).ToList().FindIndex(v => pick(v));
+			Assert.True(i >= 0, "no such " + typeof(T).Name);
+			return typeof(T).Name + "[" + i + "]";
+		}
+
+		// Whether a view of that class is active.
+		public static bool Shown<T>() where T : UnityEngine.MonoBehaviour
+		{
+			return UnityEngine.Player.FindAll<T>().Any(v => v.gameObject.activeInHierarchy);
+		}
+
 		public void AssertNoException()
 		{
 			var thrown = Output.Split('\n').Where(l => Regex.IsMatch(l, @"^\w+Exception: ")).ToList();
