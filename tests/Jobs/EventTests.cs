@@ -48,7 +48,7 @@ namespace Tests.Jobs
 		// dishes cooked for them fill their slots; a completed quest pays its points and coins, and reaching the first reward level opens the
 		// reward panel and pays that level's reward. A completed quest has no skip.
 		[Fact]
-		public void EventQuestsAndRewards()
+		public void J25_J26_EventQuestsPayPointsAndTheRewardLevels()
 		{
 			using (var game = new HostRun())
 			{
@@ -93,7 +93,7 @@ namespace Tests.Jobs
 		// level 2, which brings the Pot it needs); a board takes the event's energy and the tiles
 		// that hide something earn it; its energy is refilled for gems.
 		[Fact]
-		public void EventGacha()
+		public void J10_J11_TheEventGachaRunsOnTheEventsEnergy()
 		{
 			using (var game = new HostRun())
 			{
@@ -136,7 +136,7 @@ namespace Tests.Jobs
 		// J25 with no event in the server's schedule: the event button, locked below level 2,
 		// opens no panel but says that no event is running.
 		[Fact]
-		public void NoEventScheduled()
+		public void J25_WithNoEventScheduledTheEventButtonSaysSo()
 		{
 			using (var game = new HostRun())
 			{
@@ -153,7 +153,7 @@ namespace Tests.Jobs
 		// J27: once the starter packs have run out, a start with an event running offers the
 		// event's packs; a purchase ends unpaid, so the pack stays unbought.
 		[Fact]
-		public void EventPack()
+		public void J27_TheEventPackIsOfferedAfterTheStarterPacks()
 		{
 			using (var game = new HostRun())
 			{

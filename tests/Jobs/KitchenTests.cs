@@ -61,9 +61,8 @@ namespace Tests.Jobs
 			}
 		}
 
-		// J05
 		[Fact]
-		public void CookingTakesTheTwoIngredientsAndTheSpotCountsDown()
+		public void J05_CookingTakesTheTwoIngredientsAndTheSpotCountsDown()
 		{
 			using (var game = new HostRun())
 			{
@@ -99,9 +98,8 @@ namespace Tests.Jobs
 			}
 		}
 
-		// J06
 		[Fact]
-		public void TheGemBubbleFinishesACookAtOnceAndShortOfGemsOpensTheNotEnoughGemsPanel()
+		public void J06_TheGemBubbleFinishesACookAtOnceAndShortOfGemsOpensTheNotEnoughGemsPanel()
 		{
 			using (var game = new HostRun())
 			{
@@ -125,9 +123,8 @@ namespace Tests.Jobs
 			}
 		}
 
-		// J07
 		[Fact]
-		public void CollectingGivesTheDishAndTheResultPanelServesItForCoins()
+		public void J07_CollectingGivesTheDishAndTheResultPanelServesItForCoins()
 		{
 			using (var game = new HostRun())
 			{
@@ -154,9 +151,8 @@ namespace Tests.Jobs
 			}
 		}
 
-		// J08
 		[Fact]
-		public void TheRecipeBookShowsItsPagesAndARecipesDetailAndSellsAHintForGems()
+		public void J08_TheRecipeBookShowsItsPagesAndARecipesDetailAndSellsAHintForGems()
 		{
 			using (var game = new HostRun())
 			{
@@ -195,9 +191,8 @@ namespace Tests.Jobs
 			}
 		}
 
-		// J02
 		[Fact]
-		public void AfterQuittingTheCookSpotsAndTimersCatchUpOnTheNextStart()
+		public void J02_AfterQuittingTheCookSpotsAndTimersCatchUpOnTheNextStart()
 		{
 			using (var game = new HostRun())
 			{

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using Assets.External.InAppPurchase;
 using Host;
 using Melsatra;
 using QUARENEX.Services;
@@ -26,7 +24,7 @@ namespace Tests.Jobs
 		// J32: the shop's video offer, the gacha's video retry and a trigger event asking for a
 		// video grant their rewards once the ad has played.
 		[Fact]
-		public void RewardedVideos()
+		public void J32_RewardedVideosGrantTheirRewardsOnceWatched()
 		{
 			using (var game = new HostRun())
 			{
@@ -50,6 +48,8 @@ namespace Tests.Jobs
 				int flour = userService.GetUserIngredient(301).Quantity;
 				game.Run("OptionPanelView.OnCloseButtonClick", "HUDView.OnShopButtonClick", "wait 1", "ShopBuyElementView[3].OnBuyButtonClick", "ShopSlotPanelView.OnVideoButtonClick", "wait 1");
 				Assert.Equal(flour + 3, userService.GetUserIngredient(301).Quantity);
+				// The sound, lowered while the ad played, is back.
+				Assert.Equal(1f, SC.Resolve<QUARENEX.Managers.SoundManager>().MusicVolume);
 
 				// Claire's show (trigger event 2) asks for a video; either outcome is a reward.
 				int gem = userService.UserData.UserGem, powder = userService.UserData.UserMagicPowder;
@@ -63,7 +63,7 @@ namespace Tests.Jobs
 		// J33: a mail in the server's mailbox and a refund are listed; collecting grants them,
 		// and a collected mail does not come back.
 		[Fact]
-		public void ServerMail()
+		public void J33_ServerMailAndARefundAreCollectedOnce()
 		{
 			using (var game = new HostRun())
 			{
@@ -75,8 +75,7 @@ namespace Tests.Jobs
 				// A refund: the wall bought for 1000 coins, then the starter pack that holds it paid.
 				userService.EarnCoin(1000);
 				userService.UnlockUserCustomization(userService.GetUserCustomization(402));
-				var billing = (IAPManager)typeof(IAPService).GetField("_iapManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SC.Resolve<IAPService>());
-				billing.CompletePurchase("quarenex_starter_pack_1");
+				HostRun.CompletePurchase("quarenex_starter_pack_1");
 				int coin = userData.UserCoin, gem = userData.UserGem;
 
 				string list = game.Run("wait 1", "HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnServeMailButtonClick", "wait 1", "show ServerMailPanelView");
@@ -94,10 +93,11 @@ namespace Tests.Jobs
 			}
 		}
 
-		// J34: connect to Facebook, save on a pause, claim an invite reward, and on a new install
-		// connect again and restore the Facebook save; log out from the settings.
+		// J34: connect to Facebook, save on a pause; log out from the settings, connect again and
+		// save over the Facebook save; claim an invite reward; on a new install connect again and
+		// restore the Facebook save.
 		[Fact]
-		public void Facebook()
+		public void J34_AFacebookSaveIsMadeSavedOverAndRestoredOnANewInstall()
 		{
 			using (var game = new HostRun())
 			{
@@ -108,6 +108,18 @@ namespace Tests.Jobs
 				SC.Resolve<UserService>().EarnCoin(777);
 				int coin = SC.Resolve<UserService>().UserData.UserCoin;
 				game.Run("SettingPanelView.OnCloseButtonClick", "pause");
+
+				// Logged out and in again, the save found is kept over by this game's.
+				game.Run("OptionPanelView.OnSettingButtonClick", "SettingPanelView.OnFacebookConnectButtonClick");
+				Assert.Contains("FacebookConnectText: Not connected", game.Run("show SettingPanelView"));
+				SC.Resolve<UserService>().EarnCoin(100);
+				Assert.Contains("FBCoinText: " + coin, game.Run("SettingPanelView.OnFacebookConnectButtonClick", "FBConnectPanelView.OnConnectButtonClick", "wait 1",
+					"FBConnectPanelView.OnConfirmButtonClick", "show FBSavePanelView"));
+				coin += 100;
+				game.Run("FBSavePanelView.OnSaveButtonClick", "FBSavePanelView.OnConfirmButtonClick", "SettingPanelView.OnCloseButtonClick");
+				FBSaveDataInfo save = null;
+				SC.Resolve<QUARENEXFacebookService>().GetData((success, data) => save = data);
+				Assert.Equal(coin, save.Coin);
 
 				// No friend ever accepts here; the cheat grid adds accepted invites.
 				game.Run("OptionPanelView.OnFBInviteButtonClick", "FBInviteRewardPanelView.OnInviteButtonClick", "OptionPanelView.OnAddFBInviteCountButtonClick");
@@ -125,15 +137,13 @@ namespace Tests.Jobs
 				game.Run("FBSavePanelView.OnRestoreButtonClick", "FBRestorePanelView.OnRestoreButtonClick", "wait 5");
 				Assert.Equal(coin, SC.Resolve<UserService>().UserData.UserCoin);
 
-				game.Run("WhatsNewPanelView.OnCloseButtonClick", "StarterPackPanelView.OnCloseButtonClick", "HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnSettingButtonClick", "SettingPanelView.OnFacebookConnectButtonClick");
-				Assert.Contains("FacebookConnectText: Not connected", game.Run("show SettingPanelView"));
 			}
 		}
 
 		// J35: an upload to the device cloud, and on a new install the restore prompt brings the
 		// save back.
 		[Fact]
-		public void Cloud()
+		public void J35_ACloudSaveIsRestoredOnANewInstall()
 		{
 			using (var game = new HostRun())
 			{

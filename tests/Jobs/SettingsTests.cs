@@ -24,7 +24,7 @@ namespace Tests.Jobs
 		// that language (the shipped data holds the English words in every language column); the
 		// support mail opens the mail client.
 		[Fact]
-		public void Settings()
+		public void J36_MusicSoundAndLanguageSwitchAndAreKept()
 		{
 			using (var game = new HostRun())
 			{
@@ -49,7 +49,7 @@ namespace Tests.Jobs
 
 		// J37: the profile renames the player; an empty name cannot be confirmed.
 		[Fact]
-		public void Profile()
+		public void J37_TheProfileRenamesThePlayer()
 		{
 			using (var game = new HostRun())
 			{
@@ -66,7 +66,7 @@ namespace Tests.Jobs
 
 		// J38: a later start opens What's New; closing it offers the starter pack once.
 		[Fact]
-		public void WhatsNew()
+		public void J38_ALaterStartOpensWhatsNew()
 		{
 			using (var game = new HostRun())
 			{
@@ -84,7 +84,7 @@ namespace Tests.Jobs
 		// J39: after the pet's intro at diner level 5 the player is asked to rate the game; a low
 		// rating offers the support mail.
 		[Fact]
-		public void RateUs()
+		public void J39_ThePlayerIsAskedToRateTheGame()
 		{
 			using (var game = new HostRun())
 			{
@@ -102,7 +102,7 @@ namespace Tests.Jobs
 		// J40 (and J42, whose notification step runs at the quit): back closes the top panel, then
 		// offers to quit; "no" stays, "yes" quits and saves.
 		[Fact]
-		public void BackAndQuit()
+		public void J40_J42_BackClosesTheTopPanelThenAsksToQuit()
 		{
 			using (var game = new HostRun())
 			{
@@ -123,7 +123,7 @@ namespace Tests.Jobs
 
 		// J41: the reset (tapped twice) starts a new save from the create-player panel.
 		[Fact]
-		public void ResetGame()
+		public void J41_AResetStartsANewSave()
 		{
 			using (var game = new HostRun())
 			{
@@ -140,7 +140,7 @@ namespace Tests.Jobs
 
 		// J43: a first-open stat is sent once, also across starts.
 		[Fact]
-		public void FirstOpenStats()
+		public void J43_AFirstOpenStatIsSentOnce()
 		{
 			using (var game = new HostRun())
 			{
@@ -156,7 +156,7 @@ namespace Tests.Jobs
 		// J44: the cheat grid of a build with cheats grants and marks the save; a build without
 		// cheats hides it.
 		[Fact]
-		public void CheatPanel()
+		public void J44_TheCheatGridGrantsAndMarksTheSave()
 		{
 			using (var game = new HostRun())
 			{
@@ -178,7 +178,7 @@ namespace Tests.Jobs
 
 		// J45: the content checks find nothing wrong in the shipped game data.
 		[Fact]
-		public void ContentChecks()
+		public void J45_TheContentChecksFindNothingWrong()
 		{
 			using (var game = new HostRun())
 			{

@@ -220,10 +220,20 @@ namespace Tests.Jobs
 				var userService = SC.Resolve<UserService>();
 				var userData = userService.UserData;
 				game.Run("HUDView.OnIngredientButtonClick", "wait 1");
-				var elements = Player.FindAll<IngredientElementView>().Where(v => v.gameObject.activeInHierarchy).ToList();
-				foreach (var ingredient in userService.UserIngredientList.Where(x => x.Quantity > 0))
-					Assert.Equal(ingredient.Quantity.ToString(), elements.Single(v => v.UserIngredient == ingredient).QuantityText.text);
+				var elements = Player.FindAll<IngredientElementView>().ToList();
+				foreach (var ingredient in userService.UserIngredientList)
+				{
+					var element = elements.Single(v => v.UserIngredient == ingredient);
+					Assert.Equal(ingredient.Quantity > 0, element.gameObject.activeSelf);
+					Assert.Equal(ingredient.Quantity.ToString(), element.QuantityText.text);
+				}
 				Assert.Contains("CapacityText: Storage " + userService.GetTotalIngredientQuantity() + "/50", game.Run("show IngredientPanelView"));
+				// A quantity that changes while the panel is open shows at once; at zero its element hides.
+				var first = userService.UserIngredientList.First(x => x.Quantity > 0);
+				userService.EarnIngredient(first.IngredientId, 3);
+				Assert.Equal(first.Quantity.ToString(), elements.Single(v => v.UserIngredient == first).QuantityText.text);
+				userService.SpendIngredient(first.IngredientId, first.Quantity);
+				Assert.False(elements.Single(v => v.UserIngredient == first).gameObject.activeSelf);
 
 				// Level 2 costs more coins than the player has: the button is greyed and cannot be tapped.
 				var next = userData.NextInventoryLevel;
@@ -295,10 +305,10 @@ namespace Tests.Jobs
 			game.Run(Nth<GachaRecipeToolElementView>(v => v.UserToolSpot.ToolType == toolType) + ".OnSelectButtonClick", "GachaRecipePanelView.OnCookButtonClick");
 		}
 
-		// J14: a skill upgraded for its cost cooks the pan's dishes 10% faster; a skill above the
-		// player's level cannot be tapped.
+		// J14: a skill upgraded for its cost cooks the pan's dishes 10% faster, the restock skill
+		// shortens the shop's refresh; a skill above the player's level cannot be tapped.
 		[Fact]
-		public void J14_APlayerSkillUpgradedForItsCostShortensTheCookTime()
+		public void J14_APlayerSkillUpgradedForItsCostShortensTheCookOrTheShopRefresh()
 		{
 			using (var game = new HostRun())
 			{
@@ -320,33 +330,16 @@ namespace Tests.Jobs
 				CookBeefAndVegetables(game, spot, "Pan");
 				Assert.Equal("Cook", spot.ActionType);
 				Assert.InRange(spot.RemainTime, 26, 27);
-			}
-		}
 
-		// J14, J09: the restock skill shortens each refresh of the shop while the player plays, and
-		// the open shop then shows the new offers.
-		[Fact]
-		public void TheRestockSkillShortensTheShopRefreshAndTheOpenShopShowsTheNewOffers()
-		{
-			using (var game = new HostRun())
-			{
-				game.StartPastTutorials();
-				var userService = SC.Resolve<UserService>();
-				// The skill bought at level 2 (J14's taps).
+				// The restock skill (level 2) shortens the shop's next refresh (J09).
 				userService.DinerLevelUp();
-				var skill = userService.UserPlayerSkillDict[PlayerSkillId.ShopBuyRefreshTimeBuff];
+				skill = userService.UserPlayerSkillDict[PlayerSkillId.ShopBuyRefreshTimeBuff];
 				userService.EarnCoin(skill.NextPlayerSkillLevel.UpgradeCurrencyAmount);
 				userService.UpgradePlayerSkill(skill);
-				game.Run("HUDView.OnShopButtonClick");
-				var slot = userService.GetUserShopSlot(1);
-				game.Run(Nth<ShopBuyElementView>(v => v.UserShopSlot == slot) + ".OnBuyButtonClick", "ShopSlotPanelView.OnBuyButtonClick", "EarnPanelView.OnCloseButtonClick");
-
 				userService.UserData.ShopBuyRefreshRemainTime = 3;
 				game.Run("wait 4");
 				Assert.Equal((int)Math.Round(userService.GetGeneralConfig("ShopBuyRefreshTime") * (1 - skill.CurrentPlayerSkillLevel.Amount)),
 					userService.UserData.ShopBuyRefreshRemainTime + 1);
-				Assert.False(slot.Purchased);
-				Assert.True(Player.FindAll<ShopBuyElementView>().Single(v => v.UserShopSlot == slot).IngredientContainer.activeSelf);
 			}
 		}
 

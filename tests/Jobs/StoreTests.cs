@@ -1,8 +1,7 @@
-using System.Reflection;
-using Assets.External.InAppPurchase;
 using Melsatra;
 using QUARENEX.Services;
 using Tests.Support;
+using static Tests.Support.HostRun;
 using Xunit;
 
 namespace Tests.Jobs
@@ -10,18 +9,10 @@ namespace Tests.Jobs
 	[Collection("Game")]
 	public class StoreTests
 	{
-		// The billing stand-in behind the game's IAP service answers unpaid; only a test makes a
-		// purchase paid, to check what it grants.
-		static void CompletePurchase(string sku)
-		{
-			var manager = (IAPManager)typeof(IAPService).GetField("_iapManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SC.Resolve<IAPService>());
-			manager.CompletePurchase(sku);
-		}
-
 		// J28: a product for gems grants its reward; a real-money one ends unpaid, and a paid one
 		// grants its reward.
 		[Fact]
-		public void StoreProducts()
+		public void J28_AStoreProductGrantsItsRewardOncePaid()
 		{
 			using (var game = new HostRun())
 			{
@@ -48,7 +39,7 @@ namespace Tests.Jobs
 
 		// J29: a gem spend short of gems offers gem products, which end unpaid until paid.
 		[Fact]
-		public void NotEnoughGems()
+		public void J29_ShortOfGemsTheGemProductsAreOffered()
 		{
 			using (var game = new HostRun())
 			{
@@ -70,7 +61,7 @@ namespace Tests.Jobs
 
 		// J30: the starter pack ends unpaid; paid, it grants its rewards once and goes to cooldown.
 		[Fact]
-		public void StarterPack()
+		public void J30_AStarterPackGrantsItsRewardsOnceAndCoolsDown()
 		{
 			using (var game = new HostRun())
 			{
@@ -95,7 +86,7 @@ namespace Tests.Jobs
 
 		// J31: the pass panel's packs end unpaid and a restore answers as the billing stand-in does.
 		[Fact]
-		public void PassAndRestore()
+		public void J31_ThePassPacksEndUnpaidAndARestoreAnswers()
 		{
 			using (var game = new HostRun())
 			{

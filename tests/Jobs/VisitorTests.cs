@@ -35,7 +35,7 @@ namespace Tests.Jobs
 
 		// J20: an NPC arrives after its timer; the event's Yes is paid and its option rewards.
 		[Fact]
-		public void TriggerEvent()
+		public void J20_AVisitorsEventPaysItsOptionsRewards()
 		{
 			using (var game = new HostRun())
 			{
@@ -90,7 +90,7 @@ namespace Tests.Jobs
 		// J21: NPC 1 asks a quiz of one question (its two tags); the right dish earns the match and
 		// the bonus reward.
 		[Fact]
-		public void FoodQuiz()
+		public void J21_AFoodQuizIsAnsweredWithADish()
 		{
 			using (var game = new HostRun())
 			{
@@ -150,7 +150,7 @@ namespace Tests.Jobs
 		// sets the next level's target, counted from 0 again; an achievement not reached has no
 		// collect.
 		[Fact]
-		public void Achievements()
+		public void J24_AnAchievementCountsAndPaysItsReward()
 		{
 			using (var game = new HostRun())
 			{
@@ -181,7 +181,7 @@ namespace Tests.Jobs
 		// level, shows the level-up panel with the new content, and its confirm pays the reward and
 		// introduces the new NPC.
 		[Fact]
-		public void ChefChallenge()
+		public void J22_J23_TheChefChallengeRaisesTheDinerLevel()
 		{
 			using (var game = new HostRun())
 			{

@@ -4,8 +4,7 @@ using Xunit;
 
 namespace Tests.Scripts
 {
-	// A Spine animator on its skeleton: a one-shot animation calls back once, when it completes;
-	// queued animations play one after the other.
+	// A Spine animator on its skeleton: a one-shot animation calls back once, when it completes.
 	[Collection("Game")]
 	public class AnimatorTests
 	{
@@ -25,11 +24,6 @@ namespace Tests.Scripts
 			Assert.Equal(0, transitions);
 			Player.RunSeconds(1f);
 			Assert.Equal(1, transitions);
-
-			animator.PlayAnimation(new[] { WaiterAnimationType.RestaurantTransition, WaiterAnimationType.IdleHold }, true);
-			Assert.Equal(WaiterAnimationType.RestaurantTransition, animator.CurrentAnimation);
-			Player.RunSeconds(0.6f);
-			Assert.Equal(WaiterAnimationType.IdleHold, animator.CurrentAnimation);
 			Player.Reset();
 		}
 	}

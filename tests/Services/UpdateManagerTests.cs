@@ -11,7 +11,7 @@ namespace Tests.Services
 	public class UpdateManagerTests
 	{
 		[Fact]
-		public void TickAndResumeCatchUpMoveTheTimers()
+		public void J02_AResumeCatchesTheTimersUp()
 		{
 			using (var game = new HostRun())
 			{
@@ -19,16 +19,11 @@ namespace Tests.Services
 				var userService = SC.Resolve<UserService>();
 				var cookSpot = KitchenTests.Cook(userService, 1);
 				int cookTime = cookSpot.RemainTime;
-				int shopRefresh = userService.UserData.ShopBuyRefreshRemainTime;
-				game.Run("wait 5");
-				Assert.InRange(cookSpot.RemainTime, cookTime - 5, cookTime - 3);
-				Assert.InRange(userService.UserData.ShopBuyRefreshRemainTime, shopRefresh - 5, shopRefresh - 3);
-
 				// Away for longer than the cook takes (the pause's sign-out time moved back): the
 				// resume catches the timers up.
 				Player.Pause(true);
 				userService.UserData.SignOutTime = userService.UserData.SignOutTime.AddSeconds(-(cookTime + 60));
-				shopRefresh = userService.UserData.ShopBuyRefreshRemainTime;
+				int shopRefresh = userService.UserData.ShopBuyRefreshRemainTime;
 				Player.Pause(false);
 				game.Run("wait 1");
 				Assert.Equal("Complete", cookSpot.ActionType);

@@ -10,7 +10,7 @@ namespace Tests.Start
 	public class StartTests
 	{
 		[Fact]
-		public void AFirstStartCreatesThePlayerAndASecondGoesOnWithTheSave()
+		public void J01_J03_AFirstStartCreatesThePlayerAndASecondGoesOnWithTheSave()
 		{
 			using (var game = new HostRun())
 			{

@@ -1,8 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using Assets.External.InAppPurchase;
 using Host;
+using Melsatra;
+using QUARENEX.Services;
 using Xunit;
 
 namespace Tests.Support
@@ -57,6 +61,14 @@ namespace Tests.Support
 		{
 			using (var save = new SQLite.SQLiteConnection(Path.Combine(Folder, "user.gamedata")))
 				save.Execute("UPDATE user_data SET sign_out_time = sign_out_time - ?", away.Ticks);
+		}
+
+		// The billing stand-in behind the game's IAP service answers unpaid; only a test makes a
+		// purchase paid, to check what it grants.
+		public static void CompletePurchase(string sku)
+		{
+			var manager = (IAPManager)typeof(IAPService).GetField("_iapManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SC.Resolve<IAPService>());
+			manager.CompletePurchase(sku);
 		}
 
 		// "View[i]" for the active view of that class that pick chooses, as the host counts them.
