@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using QUARENEX.Managers;
+using QUARENEX.Services;
 using DG.Tweening;
 using Melsatra;
 using Spine;

@@ -37,7 +37,7 @@ namespace QUARENEX.Services
             var triggerEventCharacterList = GetTriggerEventCharacterList(triggerEvent.TriggerEventId);
             // The character type is stored as a string, so this comparison depends on the enum
             // name matching the stored text exactly.
-            if (triggerEventCharacterList.Any(x => x.CharacterType == TriggerEventType.Pet))
+            if (triggerEventCharacterList.Any(x => x.CharacterType == CharacterType.Pet.ToString()))
             {
                 // An event that involves a pet can only run while the "KitchenPet" spot holds a
                 // customization. The spot itself is assumed to exist, because it is dereferenced

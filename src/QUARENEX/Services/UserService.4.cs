@@ -561,7 +561,7 @@ namespace QUARENEX.Services
                         EventId = 0,
                         EventQuestId = 0,
                         GuestId = 0,
-                        ActionType = StarterPackActionType.Cooldown,
+                        ActionType = UserEventSeatActionType.Cooldown,
                         RemainTime = 0,
                         Sequence = 0
                     };
