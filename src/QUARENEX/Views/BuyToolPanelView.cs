@@ -5,8 +5,8 @@ using UnityEngine.UI;
 namespace QUARENEX.Views
 {
 	/// <summary>
-	/// Purchase confirmation for a tool; only coin, gem and cash unlock types set up the price and
-	/// lock state.
+	/// Purchase confirmation for a tool; coin, gem and cash unlock types set up the price and lock
+	/// state, event and invite tools the lock that tells where they come from.
 	/// </summary>
 	public class BuyToolPanelView : BasePanelView
 	{
