@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Achievement level row: the amount of its AchievementType to reach, store ids and reward.
+	/// </summary>
 	[System.Serializable]
 	public class Achievement
 	{

@@ -3,7 +3,7 @@ namespace QUARENEX.Business
 	/// <summary>
 	/// Achievement kinds as strings; each must match Achievement.AchievementType in the data.
 	/// </summary>
-	public static class AchievementType
+	public class AchievementType
 	{
         public const string DecorationAmerica = "DecorationAmerica";
         public const string DecorationChinese = "DecorationChinese";

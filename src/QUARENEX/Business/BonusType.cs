@@ -3,7 +3,7 @@ namespace QUARENEX.Business
 	/// <summary>
 	/// Customization bonus kinds as strings; each must match Customization.BonusType in the data.
 	/// </summary>
-	public static class BonusType
+	public class BonusType
 	{
         public const string BonusEnergy = "BonusEnergy";
         public const string BonusEventPoint = "BonusEventPoint";

@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Booster definition row: the diner level that unlocks it, its price and its reward group.
+	/// </summary>
 	[System.Serializable]
 	public class Booster
 	{

@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Buff definition row, with its small and big icons.
+	/// </summary>
 	[System.Serializable]
 	public class Buff
 	{

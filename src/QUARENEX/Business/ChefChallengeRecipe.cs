@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// One slot of a diner level's chef challenge: what it asks for, with which tool and rating.
+	/// </summary>
 	[System.Serializable]
 	public class ChefChallengeRecipe
 	{

@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// The diner level and price at which a cook spot opens.
+	/// </summary>
 	[System.Serializable]
 	public class CookSpot
 	{

@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Customization definition row: where it goes, how it unlocks and the bonus it gives.
+	/// </summary>
 	[System.Serializable]
 	public class Customization
 	{

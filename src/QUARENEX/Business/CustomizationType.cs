@@ -3,7 +3,7 @@ namespace QUARENEX.Business
 	/// <summary>
 	/// Customization kinds as strings; each must match Customization.CustomizationType in the data.
 	/// </summary>
-	public static class CustomizationType
+	public class CustomizationType
 	{
         public const string KitchenPet = "KitchenPet";
         public const string PlayerHead = "PlayerHead";

@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Diner level row: its reward group, the normal gacha energy and the chef challenge NPCs.
+	/// </summary>
 	[System.Serializable]
 	public class DinerLevel
 	{

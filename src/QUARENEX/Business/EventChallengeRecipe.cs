@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// One slot of an event quest: what it asks for, with which tool and at what rating.
+	/// </summary>
 	[System.Serializable]
 	public class EventChallengeRecipe
 	{

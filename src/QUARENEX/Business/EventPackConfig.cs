@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Event pack offered for an event while a given starter pack config is current.
+	/// </summary>
 	[System.Serializable]
 	public class EventPackConfig
 	{

@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Event quest for a seat and festival type: difficulty, weight, and the points and coins won.
+	/// </summary>
 	[System.Serializable]
 	public class EventQuest
 	{

@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Event reward level: the event points it needs and the reward group it gives.
+	/// </summary>
 	[System.Serializable]
 	public class EventReward
 	{

@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// The diner level at which an event seat opens.
+	/// </summary>
 	[System.Serializable]
 	public class EventSeat
 	{

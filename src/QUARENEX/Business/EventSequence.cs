@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// One step of a seat's quest sequence for a festival type: the difficulty of its quest.
+	/// </summary>
 	[System.Serializable]
 	public class EventSequence
 	{

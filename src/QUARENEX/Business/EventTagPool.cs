@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// A tag in an event's pool, from the diner level that unlocks it.
+	/// </summary>
 	[System.Serializable]
 	public class EventTagPool
 	{

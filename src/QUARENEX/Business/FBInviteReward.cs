@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Reward group for a number of accepted Facebook invites, and whether it has a special frame.
+	/// </summary>
 	[System.Serializable]
 	public class FBInviteReward
 	{

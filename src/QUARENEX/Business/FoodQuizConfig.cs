@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Food quiz for an NPC within a range of diner levels: its recipe count and rewards.
+	/// </summary>
 	[System.Serializable]
 	public class FoodQuizConfig
 	{

@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// A general setting: a value looked up by key.
+	/// </summary>
 	[System.Serializable]
 	public class GeneralConfig
 	{

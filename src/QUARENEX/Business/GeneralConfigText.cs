@@ -3,7 +3,7 @@ namespace QUARENEX.Business
 	/// <summary>
 	/// Keys of GeneralConfig rows.
 	/// </summary>
-	public static class GeneralConfigText
+	public class GeneralConfigText
 	{
         public const string EventUnlockDinerLevel = "EventUnlockDinerLevel";
         public const string ShopBuyRefreshTime = "ShopBuyRefreshTime";

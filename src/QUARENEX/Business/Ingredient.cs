@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Ingredient definition row: its type, rarity, gacha pattern and starting quantity.
+	/// </summary>
 	[System.Serializable]
 	public class Ingredient
 	{

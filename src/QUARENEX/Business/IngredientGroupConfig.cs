@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// An ingredient type grouped under one IngredientGroup, which Recipe refers to.
+	/// </summary>
 	[System.Serializable]
 	public class IngredientGroupConfig
 	{

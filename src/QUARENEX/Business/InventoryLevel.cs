@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Inventory level row: the storage count and the price of upgrading to it.
+	/// </summary>
 	[System.Serializable]
 	public class InventoryLevel
 	{

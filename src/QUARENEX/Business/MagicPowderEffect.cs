@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// A magic powder effect with its amount, picked by Weight.
+	/// </summary>
 	[System.Serializable]
 	public class MagicPowderEffect
 	{

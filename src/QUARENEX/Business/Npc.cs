@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// The diner level at which an NPC comes to the diner.
+	/// </summary>
 	[System.Serializable]
 	public class Npc
 	{

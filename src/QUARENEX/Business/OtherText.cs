@@ -1,5 +1,8 @@
 namespace QUARENEX.Business
 {
+	/// <summary>
+	/// Localized text looked up by OtherTextType and ReferenceId, one column per language.
+	/// </summary>
 	[System.Serializable]
 	public class OtherText
 	{
