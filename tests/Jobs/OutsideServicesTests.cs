@@ -131,9 +131,9 @@ namespace Tests.Jobs
 		}
 
 		// J35: an upload to the device cloud, and on a new install the restore prompt brings the
-		// save back.
+		// save back, with the sound on.
 		[Fact]
-		public void Cloud()
+		public void J35_ACloudSaveIsRestoredOnANewInstall()
 		{
 			using (var game = new HostRun())
 			{
@@ -154,6 +154,8 @@ namespace Tests.Jobs
 				game.Run("CloudActionPanelView.OnRestoreButtonClick", "wait 5");
 				Assert.Equal(coin, SC.Resolve<UserService>().UserData.UserCoin);
 				Assert.Equal("Player", SC.Resolve<UserService>().UserData.Name);
+				game.Run("WhatsNewPanelView.OnCloseButtonClick", "StarterPackPanelView.OnCloseButtonClick", "HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnSettingButtonClick");
+				Assert.Contains("MusicText: Music: On\nSoundText: Sound: On", game.Run("show SettingPanelView"));
 			}
 		}
 	}

@@ -79,9 +79,8 @@ namespace QUARENEX.Views
 
         public void Init()
         {
-            // GetFloat returns 0 for a missing key, so a first run reads both volumes as off.
-            _musicVolume = PlayerPrefs.GetFloat("music_volume");
-            _soundVolume = PlayerPrefs.GetFloat("sound_volume");
+            _musicVolume = PlayerPrefs.GetFloat("music_volume", 1f);
+            _soundVolume = PlayerPrefs.GetFloat("sound_volume", 1f);
 
             UpdateMusicVolume();
             UpdateSoundVolume();
