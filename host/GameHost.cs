@@ -90,7 +90,7 @@ namespace Host
 
 		/// <summary>
 		/// Starts the game on a data folder: Opening, which loads MainScene, whose root holds
-		/// ProjectRoot. A development build with cheats (and the pass panel) enabled is for tests only.
+		/// ProjectRoot. A development build has cheats and the pass panel enabled.
 		/// </summary>
 		public void Start(string dataFolder, bool enableCheat = false)
 		{
