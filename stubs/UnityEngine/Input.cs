@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: Input (no device: nothing is pressed but the host's tap), KeyCode and Physics2D (only
-// the tapped object is hit).
+// the tapped object is hit, or on a spot, what is placed in it).
+using System.Linq;
+
 namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Escape = 27 }
@@ -31,7 +33,8 @@ namespace UnityEngine
 	{
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
 		{
-			return new RaycastHit2D { hit = Input.tapped == null ? null : Input.tapped.GetComponent<Collider2D>() };
+			// On an object with no collider of its own (a spot), the touch lands on what is placed in it.
+			return new RaycastHit2D { hit = Input.tapped == null ? null : Player.Subtree(Input.tapped).Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Collider2D>()).FirstOrDefault(c => c != null) };
 		}
 	}
 }

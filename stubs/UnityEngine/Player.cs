@@ -585,7 +585,12 @@ namespace UnityEngine
 			IList list = (IList)Activator.CreateInstance(ft);
 			f.SetValue(c, list);
 			foreach (string name in ListItems?.Invoke(f) ?? Enumerable.Empty<string>())
-				list.Add(Make(c, null, item, name));
+			{
+				object made = Make(c, null, item, name);
+				// A transform in a list is one of the scene's spots: an empty object, with no other component.
+				if (made is Transform spot) spot.gameObject.placeholder = false;
+				list.Add(made);
+			}
 		}
 
 		// What the scene holds for a reference of type ft named name, set on f where there is one.

@@ -70,14 +70,14 @@ namespace Tests.Jobs
 				game.StartPastTutorials();
 				var userService = SC.Resolve<UserService>();
 
-				// A locked spot (the third opens at level 2) says so.
-				game.Run("CookSpotView[2].OnCookSpotClicked");
+				// A touch on a locked spot (the third opens at level 2) says so.
+				game.Run("tap CookSpot3");
 				var locked = (CookSpotPopoverView)GameHost.FindView("CookSpotPopoverView[1]");
 				Assert.Equal(3, locked.UserCookSpot.Spot);
 				Assert.True(locked.LockedContainer.gameObject.activeSelf);
 				Assert.Contains("UnlockDinerLevelText: Level 2", game.Run("show CookSpotPopoverView[1]"));
 
-				game.Run("CookSpotView[0].OnCookSpotClicked", "wait 1");
+				game.Run("tap CookSpot2", "wait 1");
 				var panel = (GachaRecipePanelView)GameHost.FindView("GachaRecipePanelView");
 				// The rare meat's tile has none left: it cannot be picked.
 				Assert.Equal(0, ((GachaRecipeIngredientElementView)GameHost.FindView("GachaRecipeIngredientElementView[1]")).UserIngredient.Quantity);
@@ -90,7 +90,7 @@ namespace Tests.Jobs
 				Assert.Throws<InvalidOperationException>(() => game.Run("GachaRecipePanelView.OnCookButtonClick"));
 				game.Run("GachaRecipeToolElementView[0].OnSelectButtonClick", "GachaRecipePanelView.OnCookButtonClick", "wait 5");
 
-				var spot = userService.UserCookSpotList.First(x => x.Spot == 1);
+				var spot = userService.UserCookSpotList.First(x => x.Spot == 2);
 				Assert.Equal("Cook", spot.ActionType);
 				Assert.Equal(101, spot.ToolId);
 				Assert.InRange(spot.RemainTime, 24, 26);
