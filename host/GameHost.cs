@@ -89,6 +89,15 @@ namespace Host
 		};
 
 		/// <summary>
+		/// Buttons that the scene wires to a handler other than the one named after them, by class
+		/// and handler.
+		/// </summary>
+		static readonly Dictionary<string, string[]> SceneButtons = new Dictionary<string, string[]>
+		{
+			{ "ShopSlotPanelView.OnBuyButtonClick", new[] { "FreeButton" } },
+		};
+
+		/// <summary>
 		/// Starts the game on a data folder: Opening, which loads MainScene, whose root holds
 		/// ProjectRoot. A development build has cheats and the pass panel enabled.
 		/// </summary>
@@ -193,13 +202,14 @@ namespace Host
 				default:
 					{
 						var (view, handler) = Target(words[0]);
-						// A handler's button, where the view has one by that name, must be shown and enabled to be tapped.
-						var button = handler.StartsWith("On") && handler.EndsWith("Click")
-							? view.GetType().GetField(handler.Substring(2, handler.Length - 7), BindingFlags.Public | BindingFlags.Instance)?.GetValue(view) as Button
-							: null;
-						if (button != null && !button.gameObject.activeInHierarchy)
+						// A handler's buttons (the one by its name, where the view has it, and those that the
+						// scene wires to it): one must be shown and enabled for it to be tapped.
+						var names = handler.StartsWith("On") && handler.EndsWith("Click") ? new[] { handler.Substring(2, handler.Length - 7) } : new string[0];
+						var buttons = names.Concat(SceneButtons.GetValueOrDefault(view.GetType().Name + "." + handler, new string[0]))
+							.Select(name => view.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance)?.GetValue(view) as Button).Where(b => b != null).ToList();
+						if (buttons.Count > 0 && !buttons.Any(b => b.gameObject.activeInHierarchy))
 							throw new InvalidOperationException(handler + ": its button is not shown");
-						if (button != null && !button.enabled)
+						if (buttons.Count > 0 && !buttons.Any(b => b.gameObject.activeInHierarchy && b.enabled))
 							throw new InvalidOperationException(handler + ": its button is disabled");
 						view.GetType().GetMethod(handler, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes).Invoke(view, null);
 						Player.RunSeconds(0.5f);

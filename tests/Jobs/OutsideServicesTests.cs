@@ -48,7 +48,10 @@ namespace Tests.Jobs
 				for (int i = 0; i < 50 && slot.ShopBuyConfig.UnlockType != "Video"; i++)
 					game.Run("OptionPanelView.OnRefreshShopButtonClick");
 				int flour = userService.GetUserIngredient(301).Quantity;
-				game.Run("OptionPanelView.OnCloseButtonClick", "HUDView.OnShopButtonClick", "wait 1", "ShopBuyElementView[3].OnBuyButtonClick", "ShopSlotPanelView.OnVideoButtonClick", "wait 1");
+				game.Run("OptionPanelView.OnCloseButtonClick", "HUDView.OnShopButtonClick", "wait 1", "ShopBuyElementView[3].OnBuyButtonClick");
+				// Neither its buy nor its free button is shown.
+				Assert.Throws<InvalidOperationException>(() => game.Run("ShopSlotPanelView.OnBuyButtonClick"));
+				game.Run("ShopSlotPanelView.OnVideoButtonClick", "wait 1");
 				Assert.Equal(flour + 3, userService.GetUserIngredient(301).Quantity);
 
 				// Claire's show (trigger event 2) asks for a video; either outcome is a reward.

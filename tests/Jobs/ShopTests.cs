@@ -15,8 +15,9 @@ namespace Tests.Jobs
 	[Collection("Game")]
 	public class ShopTests
 	{
-		// J09: an offer bought for its price goes into the inventory and the slot is sold; with the
-		// storage full the inventory-full panel opens instead; when the timer ends the slots get new offers.
+		// J09: an offer bought for its price goes into the inventory and the slot is sold, a free one
+		// through its free button; with the storage full the inventory-full panel opens instead; when
+		// the timer ends the slots get new offers.
 		[Fact]
 		public void J09_AShopOfferIsBoughtForItsPriceAndTheShopRefreshesWhenItsTimerEnds()
 		{
@@ -24,6 +25,8 @@ namespace Tests.Jobs
 			{
 				game.StartPastTutorials();
 				var userService = SC.Resolve<UserService>();
+				var slot2 = userService.GetUserShopSlot(2);
+				slot2.ShopBuyConfig = userService.GetShopBuyConfig(4);
 				game.Run("HUDView.OnShopButtonClick");
 				var slot = userService.GetUserShopSlot(1);
 				var offer = slot.ShopBuyConfig;
@@ -38,6 +41,13 @@ namespace Tests.Jobs
 				// A sold slot sells nothing more: its button is disabled.
 				Assert.Throws<InvalidOperationException>(() => game.Run(Nth<ShopBuyElementView>(v => v.UserShopSlot == slot) + ".OnBuyButtonClick"));
 				Assert.False(Shown<ShopSlotPanelView>());
+				// The second slot's offer is free (one meat).
+				coins = userService.UserData.UserCoin;
+				owned = userService.GetUserIngredient(101).Quantity;
+				game.Run(Nth<ShopBuyElementView>(v => v.UserShopSlot == slot2) + ".OnBuyButtonClick", "ShopSlotPanelView.OnBuyButtonClick", "EarnPanelView.OnCloseButtonClick");
+				Assert.Equal(coins, userService.UserData.UserCoin);
+				Assert.Equal(owned + 1, userService.GetUserIngredient(101).Quantity);
+				Assert.True(slot2.Purchased);
 
 				// The half hour to the refresh is cut short; the game's tick runs it out.
 				userService.UserData.ShopBuyRefreshRemainTime = 3;
@@ -48,7 +58,6 @@ namespace Tests.Jobs
 
 				// A full storage: the next offer opens the inventory-full panel and nothing is bought.
 				userService.EarnIngredient(offer.IngredientId, userService.UserData.CurrentInventoryLevel.Count - userService.GetTotalIngredientQuantity());
-				var slot2 = userService.GetUserShopSlot(2);
 				coins = userService.UserData.UserCoin;
 				game.Run(Nth<ShopBuyElementView>(v => v.UserShopSlot == slot2) + ".OnBuyButtonClick");
 				Assert.True(Shown<IngredientFullPanelView>());
