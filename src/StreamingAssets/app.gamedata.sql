@@ -84,9 +84,9 @@ CREATE TABLE "chef_challenge_recipe"("chef_challenge_recipe_id" integer primary 
 CREATE INDEX "chef_challenge_recipe_diner_level" on "chef_challenge_recipe"("diner_level");
 CREATE INDEX "chef_challenge_recipe_slot" on "chef_challenge_recipe"("slot");
 INSERT INTO "chef_challenge_recipe"("chef_challenge_recipe_id","diner_level","slot","chef_challenge_type","tool_type","reference_id","rating","cutscene_order") VALUES
-(1,2,1,'NewDish','Pan',0,0,1),
-(2,2,2,'NewDish','Pan',0,0,2),
-(3,2,3,'Dish','Pan',0,1,3),
+(1,2,1,'NewDish','Pan',101,0,1),
+(2,2,2,'NewDish','Pan',207,0,2),
+(3,2,3,'Dish','Pan',0,2,3),
 (4,3,1,'NewDish','Pot',0,0,1),
 (5,3,2,'SpecificDish','',1001,2,2),
 (6,3,3,'RandomOwnedDish','',0,1,3),

@@ -23,41 +23,37 @@ namespace Tests.Jobs
 			return userCookSpot;
 		}
 
-		// J04
+		// J04: the intro tutorial, IntroDialog to FinishDialog, in one start through the taps; it is kept.
 		[Fact]
-		public void TheIntroTutorialChainsThroughTheFirstDishAndIsKeptAcrossARestart()
+		public void J04_TheIntroTutorialRunsThroughInOneStartAndIsKept()
 		{
 			using (var game = new HostRun())
 			{
 				game.StartAsNewPlayer();
 				var userService = SC.Resolve<UserService>();
-				// The first continue starts the intro's second part, the second finishes both.
-				game.Run("TutorialView.OnContinueButtonClick", "wait 3", "TutorialView.OnContinueButtonClick", "wait 3");
-				Assert.True(userService.IsTutorialFinished("IntroDialog2"));
-				Assert.Contains("Tap the cook", game.Run("show TutorialView"));
-
-				// Cook (the pan is chosen for the player), rush for free, collect.
-				game.Run("CookSpotView[0].OnCookSpotClicked", "wait 1",
-					"GachaRecipeIngredientElementView[0].OnSelectIngredientButtonClick", "GachaRecipeIngredientElementView[2].OnSelectIngredientButtonClick",
-					"GachaRecipePanelView.OnDirectCookButtonClick", "wait 2");
-				Assert.True(userService.IsTutorialFinished("StartCookArrow"));
-				Assert.True(userService.IsTutorialStarted("RushCookDialog"));
-				game.Run("TutorialView.OnContinueButtonClick", "wait 2", "CookSpotPopoverView[3].OnRushGemButtonClick", "wait 3");
-				Assert.True(userService.IsTutorialStarted("BubbleCollectArrow"));
+				// The intro; the first dish on the pan (chosen for the player), rushed for free.
+				game.Run("TutorialView.OnContinueButtonClick", "wait 3", "TutorialView.OnContinueButtonClick", "wait 3",
+					"CookSpotView[0].OnCookSpotClicked", "wait 1", "GachaRecipeIngredientElementView[0].OnSelectIngredientButtonClick",
+					"GachaRecipeIngredientElementView[2].OnSelectIngredientButtonClick", "GachaRecipePanelView.OnDirectCookButtonClick", "wait 2",
+					"TutorialView.OnContinueButtonClick", "wait 2", "CookSpotPopoverView[3].OnRushGemButtonClick", "wait 3",
+					"CookSpotPopoverView[3].OnCollectButtonClick", "wait 15");
 				Assert.Equal(50, userService.UserData.UserGem);
-				game.Run("CookSpotPopoverView[3].OnCollectButtonClick", "wait 15");
-				Assert.True(userService.IsTutorialFinished("BubbleCollectArrow"));
 
-				// The first dish meets a goal of the level-2 chef challenge, whose panel comes next.
-				game.Run("GachaRecipeResultPanelView.OnConfirmButtonClick", "wait 6", "ChefChallengePanelView.OnCloseButtonClick", "wait 1", "quit");
+				// It meets no goal of the level-2 challenge: served, back in the kitchen the shop's intro goes on.
+				Assert.Contains("more\ningredients", game.Run("GachaRecipeResultPanelView.OnServeButtonClick", "wait 3", "show TutorialView"));
+				game.Run("TutorialView.OnContinueButtonClick", "wait 2", "HUDView.OnShopButtonClick", "wait 2", "TutorialView.OnContinueButtonClick", "wait 2",
+					"ShopPanelView.OnNormalGachaButtonClick", "wait 4", "TutorialView.OnContinueButtonClick", "wait 2", "ShopGachaPanelView.OnCloseGachaGuideButtonClick",
+					"wait 2", "ShopGachaPanelView.OnIngredient1ButtonClick", "wait 1", "ShopGachaPanelView.OnClosePatternContainerClick", "wait 3");
+				// The hunt's tiles in turn, until its steps (the tutorial adds some) run out.
+				for (int i = 0; i < 25; i++)
+					game.Run("ShopGachaTileView[" + i + "].OnItemButtonClick", "wait 1");
+				game.Run("wait 3", "TutorialView.OnContinueButtonClick", "wait 3", "TutorialView.OnContinueButtonClick", "wait 2",
+					"HUDView.OnChefChallengeButtonClick", "wait 3", "TutorialView.OnContinueButtonClick", "wait 2", "quit");
+				Assert.True(userService.IsTutorialFinished("FinishDialog"));
+				Assert.False(userService.HasTutorialActivated());
 
-				// Kept: a restart goes on with the shop's intro.
 				game.Start();
-				userService = SC.Resolve<UserService>();
-				Assert.All(new[] { "IntroDialog", "IntroDialog2", "BubbleCookArrow", "SelectIngredient1Arrow", "SelectIngredient2Arrow", "StartCookArrow", "RushCookDialog", "BubbleRushArrow", "BubbleCollectArrow" },
-					x => Assert.True(userService.IsTutorialFinished(x), x));
-				Assert.True(userService.IsTutorialStarted("PreShopDialog"));
-				Assert.Contains("more\ningredients", game.Run("wait 2", "show TutorialView"));
+				Assert.True(SC.Resolve<UserService>().IsTutorialFinished("FinishDialog"));
 			}
 		}
 

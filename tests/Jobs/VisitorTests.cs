@@ -150,7 +150,7 @@ namespace Tests.Jobs
 		// sets the next level's target, counted from 0 again; an achievement not reached has no
 		// collect.
 		[Fact]
-		public void Achievements()
+		public void J24_ACookedDishCountsForItsAchievementWhoseCollectPaysAndSetsTheNextTarget()
 		{
 			using (var game = new HostRun())
 			{
@@ -158,7 +158,7 @@ namespace Tests.Jobs
 				var userService = SC.Resolve<UserService>();
 				var cookDish = userService.UserAchievementList.First(x => x.AchievementType == "CookDish");
 				Assert.Equal(0, cookDish.Amount);
-				Cook(game, 101, 201);
+				Cook(game, 101, 301);
 				Assert.Equal(1, cookDish.Amount);
 
 				game.Run("ChefChallengePanelView.OnCloseButtonClick", "wait 1", "HUDView.OnAchievementButtonClick", "wait 1");
@@ -177,22 +177,24 @@ namespace Tests.Jobs
 			}
 		}
 
-		// J22 and J23: new dishes fill the level 2 challenge's slots; completing it raises the diner
-		// level, shows the level-up panel with the new content, and its confirm pays the reward and
-		// introduces the new NPC.
+		// J22 and J23: the level 2 challenge's slots are filled by its two new dishes (America and
+		// Flour & Grain) and a 2-star dish; completing it raises the diner level, shows the level-up
+		// panel with the new content, and its confirm pays the reward and introduces the new NPC.
 		[Fact]
-		public void ChefChallenge()
+		public void J22_J23_TheChallengesDishesRaiseTheLevelAndIntroduceItsNewVisitor()
 		{
 			using (var game = new HostRun())
 			{
 				game.StartPastTutorials();
 				var userService = SC.Resolve<UserService>();
-				Cook(game, 101, 201);
+				// Meat and flour: the two new dishes of that pair, then one of them again (a third flour).
+				userService.EarnIngredient(301, 1);
+				Cook(game, 101, 301);
 				Assert.Contains("ChefChallengeProgressText: 1/3", game.Run("show HUDView"));
 				game.Run("ChefChallengePanelView.OnCloseButtonClick", "wait 1");
 				Cook(game, 101, 301);
 				game.Run("ChefChallengePanelView.OnCloseButtonClick", "wait 1");
-				Cook(game, 201, 301);
+				Cook(game, 101, 301);
 				Assert.True(userService.CanCompleteChefChallenge());
 				// A completed challenge cannot be put aside.
 				Assert.Throws<InvalidOperationException>(() => game.Run("ChefChallengePanelView.OnCloseButtonClick"));
