@@ -938,7 +938,8 @@ INSERT INTO "trigger_event"("trigger_event_id","start_diner_level","end_diner_le
 (3,2,99,'Npc',3,'Ingredient',1,0),
 (4,3,99,'Npc',4,'Gem',5,3),
 (5,5,99,'Pet',0,'None',0,0),
-(6,2,99,'Npc',3,'None',0,0);
+(6,2,99,'Npc',3,'None',0,0),
+(7,2,99,'Npc',2,'None',0,0);
 DROP TABLE IF EXISTS "trigger_event_character";
 CREATE TABLE "trigger_event_character"("trigger_event_character_id" integer primary key autoincrement not null,"trigger_event_id" integer,"scene_type" varchar,"chracter_type" varchar,"npc_id" integer,"animation_name" varchar,"spot" varchar,"facing" varchar,"move_in" integer);
 CREATE INDEX "trigger_event_character_trigger_event_id" on "trigger_event_character"("trigger_event_id");
@@ -1017,7 +1018,19 @@ INSERT INTO "trigger_event_character"("trigger_event_character_id","trigger_even
 (71,6,'ResultYes2','Player',0,'Idle','LeftSpot','Right',0),
 (72,6,'ResultYes2','Npc',3,'Idle','RightSpot','Left',0),
 (73,6,'ResultNo','Player',0,'Idle','LeftSpot','Right',0),
-(74,6,'ResultNo','Npc',3,'Idle','RightSpot','Left',0);
+(74,6,'ResultNo','Npc',3,'Idle','RightSpot','Left',0),
+(75,7,'Intro','Player',0,'Idle','LeftSpot','Right',0),
+(76,7,'Intro','Npc',2,'Idle','RightSpot','Left',1),
+(77,7,'TransitionYes','Player',0,'Idle','LeftSpot','Right',0),
+(78,7,'TransitionYes','Npc',2,'Idle','RightSpot','Left',0),
+(79,7,'TransitionNo','Player',0,'Idle','LeftSpot','Right',0),
+(80,7,'TransitionNo','Npc',2,'Idle','RightSpot','Left',0),
+(81,7,'ResultYes1','Player',0,'Idle','LeftSpot','Right',0),
+(82,7,'ResultYes1','Npc',2,'Idle','RightSpot','Left',0),
+(83,7,'ResultYes2','Player',0,'Idle','LeftSpot','Right',0),
+(84,7,'ResultYes2','Npc',2,'Idle','RightSpot','Left',0),
+(85,7,'ResultNo','Player',0,'Idle','LeftSpot','Right',0),
+(86,7,'ResultNo','Npc',2,'Idle','RightSpot','Left',0);
 DROP TABLE IF EXISTS "trigger_event_option";
 CREATE TABLE "trigger_event_option"("trigger_event_option_id" integer primary key autoincrement not null,"trigger_event_id" integer,"weight" float,"option_type" varchar,"output_type" varchar,"output_reference_id" integer,"output_rating" integer,"output_amount" float,"icon" varchar);
 CREATE INDEX "trigger_event_option_trigger_event_id" on "trigger_event_option"("trigger_event_id");
@@ -1040,7 +1053,10 @@ INSERT INTO "trigger_event_option"("trigger_event_option_id","trigger_event_id",
 (16,5,1,'No','None',0,0,0,'icon_none'),
 (17,6,0.5,'Yes1','IncreaseCookPeriod',0,0,30,'icon_increasecookperiod'),
 (18,6,1,'Yes2','DecreaseShopPrice',0,0,0.2,'icon_decreaseshopprice'),
-(19,6,1,'No','IncreaseShopRefreshTime',0,0,300,'icon_increaseshoprefreshtime');
+(19,6,1,'No','IncreaseShopRefreshTime',0,0,300,'icon_increaseshoprefreshtime'),
+(20,7,0.6,'Yes1','EarnGem',0,0,5,'icon_earngem'),
+(21,7,1,'Yes2','EarnMagicPowder',0,0,1,'icon_earnmagicpowder'),
+(22,7,1,'No','None',0,0,0,'icon_none');
 DROP TABLE IF EXISTS "trigger_event_scene";
 CREATE TABLE "trigger_event_scene"("trigger_event_scene_id" integer primary key autoincrement not null,"trigger_event_id" integer,"scene_type" varchar,"map_type" varchar,"scene_item" varchar);
 CREATE INDEX "trigger_event_scene_trigger_event_id" on "trigger_event_scene"("trigger_event_id");
@@ -1082,7 +1098,13 @@ INSERT INTO "trigger_event_scene"("trigger_event_scene_id","trigger_event_id","s
 (34,6,'TransitionNo','Kitchen',''),
 (35,6,'ResultYes1','Restaurant',''),
 (36,6,'ResultYes2','Restaurant',''),
-(37,6,'ResultNo','Restaurant','');
+(37,6,'ResultNo','Restaurant',''),
+(38,7,'Intro','Restaurant',''),
+(39,7,'TransitionYes','Kitchen',''),
+(40,7,'TransitionNo','Kitchen',''),
+(41,7,'ResultYes1','Restaurant',''),
+(42,7,'ResultYes2','Restaurant',''),
+(43,7,'ResultNo','Restaurant','');
 DROP TABLE IF EXISTS "trigger_event_text";
 CREATE TABLE "trigger_event_text"("trigger_event_text_id" integer primary key autoincrement not null,"trigger_event_id" integer,"trigger_event_text_type" varchar,"text_en" varchar,"text_zhtw" varchar,"text_zhcn" varchar,"text_jp" varchar,"text_kr" varchar,"text_fr" varchar,"text_th" varchar);
 INSERT INTO "trigger_event_text"("trigger_event_text_id","trigger_event_id","trigger_event_text_type","text_en") VALUES
@@ -1177,7 +1199,22 @@ INSERT INTO "trigger_event_text"("trigger_event_text_id","trigger_event_id","tri
 (89,6,'ResultYes2BubbleText','Nice!'),
 (90,6,'ResultYes2DescriptionText','You received [AMOUNT].'),
 (91,6,'ResultNoBubbleText','Bye!'),
-(92,6,'ResultNoDescriptionText','Nothing happened.');
+(92,6,'ResultNoDescriptionText','Nothing happened.'),
+(93,7,'TitleText','Claire tastes a dish'),
+(94,7,'IntroBubbleText','Hello chef!'),
+(95,7,'IntroDescriptionText','Claire tastes a dish. Will you help? ([AMOUNT])'),
+(96,7,'IntroYesText','Sure'),
+(97,7,'IntroNoText','No thanks'),
+(98,7,'TransitionYesBubbleText','Thank you!'),
+(99,7,'TransitionYesDescriptionText','Let us see...'),
+(100,7,'TransitionNoBubbleText','Maybe next time.'),
+(101,7,'TransitionNoDescriptionText','They leave.'),
+(102,7,'ResultYes1BubbleText','Great!'),
+(103,7,'ResultYes1DescriptionText','You received [AMOUNT].'),
+(104,7,'ResultYes2BubbleText','Nice!'),
+(105,7,'ResultYes2DescriptionText','You received [AMOUNT].'),
+(106,7,'ResultNoBubbleText','Bye!'),
+(107,7,'ResultNoDescriptionText','Nothing happened.');
 UPDATE "trigger_event_text" SET "text_zhtw"="text_en","text_zhcn"="text_en","text_jp"="text_en","text_kr"="text_en","text_fr"="text_en","text_th"="text_en";
 DROP TABLE IF EXISTS "tutorial_text";
 CREATE TABLE "tutorial_text"("tutorial_text_id" integer primary key autoincrement not null,"tutorial_name" varchar,"npc_id" integer,"text_en" varchar,"text_zhtw" varchar,"text_zhcn" varchar,"text_jp" varchar,"text_kr" varchar,"text_fr" varchar,"text_th" varchar);

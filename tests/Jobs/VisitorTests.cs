@@ -179,9 +179,10 @@ namespace Tests.Jobs
 
 		// J22 and J23: the level 2 challenge's slots are filled by its two new dishes (America and
 		// Flour & Grain) and a 2-star dish; completing it raises the diner level, shows the level-up
-		// panel with the new content, and its confirm pays the reward and introduces the new NPC.
+		// panel with the new content, and its confirm pays the reward and introduces the new NPC,
+		// Claire, a tap on whom opens an event at once (her video event waits for its timer).
 		[Fact]
-		public void J22_J23_TheChallengesDishesRaiseTheLevelAndIntroduceItsNewVisitor()
+		public void J22_J23_TheChallengesDishesRaiseTheLevelAndATapOnItsNewVisitorOpensAnEvent()
 		{
 			using (var game = new HostRun())
 			{
@@ -213,6 +214,7 @@ namespace Tests.Jobs
 				game.Run("wait 10", "NpcIntroPanelView.OnConfirmButtonClick", "wait 2");
 				Assert.Equal(2, userService.UserData.CurrentNpcId);
 				Assert.Contains("ChefChallengeProgressText: 0/4", game.Run("show HUDView"));
+				Assert.Contains("TitleText: Claire", game.Run("HUDView.OnNpcButtonClick", "wait 5", "show TriggerEventPanelView"));
 			}
 		}
 	}
