@@ -108,7 +108,7 @@ namespace Tests.Jobs
 				Assert.Equal(coins + bonuses.Where(v => v.BonusItem.CurrencyType == "Coin").Sum(v => v.BonusItem.CurrencyAmount), userService.UserData.UserCoin);
 				Assert.True(userService.GetUserIngredient(ingredients[0].Key.IngredientId).PatternDiscovered);
 				var shown = game.Run("show ShopGachaPanelView");
-				Assert.Contains("ResultTitleText: ", shown);
+				Assert.Contains("ResultTitleText: Items found!", shown);
 				Assert.Contains("RewardAmountText: x" + ingredients[0].First().IngredientQuantity, shown);
 
 				// A restart: a new board for one more energy; empty tiles only, until the steps run out.
@@ -127,7 +127,7 @@ namespace Tests.Jobs
 				foreach (var tile in empty.Skip(steps).Take(gacha.ShopGacha.RetryStep))
 					Flip(game, tile);
 				game.Run("wait 3");
-				Assert.Contains("ResultTitleText: " + userService.GetUIText("ShopGachaPanelText6"), game.Run("show ShopGachaPanelView"));
+				Assert.Contains("ResultTitleText: Nothing found", game.Run("show ShopGachaPanelView"));
 				game.Run("ShopGachaPanelView.OnConfirmResultButtonClick", "wait 2");
 				Assert.False(Shown<ShopGachaPanelView>());
 			}
@@ -223,7 +223,9 @@ namespace Tests.Jobs
 				var elements = Player.FindAll<IngredientElementView>().Where(v => v.gameObject.activeInHierarchy).ToList();
 				foreach (var ingredient in userService.UserIngredientList.Where(x => x.Quantity > 0))
 					Assert.Equal(ingredient.Quantity.ToString(), elements.Single(v => v.UserIngredient == ingredient).QuantityText.text);
-				Assert.Contains("CapacityText: Storage " + userService.GetTotalIngredientQuantity() + "/50", game.Run("show IngredientPanelView"));
+				var shown = game.Run("show IngredientPanelView");
+				Assert.Contains("CapacityText: Storage " + userService.GetTotalIngredientQuantity() + "/50", shown);
+				Assert.Contains("UpgradeDescriptionText: Upgrade storage to 80", shown);
 
 				// Level 2 costs more coins than the player has: the button is greyed and cannot be tapped.
 				var next = userData.NextInventoryLevel;
@@ -249,6 +251,7 @@ namespace Tests.Jobs
 				Assert.Equal(3, userData.InventoryLevel);
 				Assert.Equal(0, userData.UserGem);
 				Assert.Throws<InvalidOperationException>(() => game.Run("IngredientPanelView.OnOpenUpgradeContainerButtonClick"));
+				Assert.Contains("CapacityText: Storage " + userService.GetTotalIngredientQuantity() + "/120 (max)", game.Run("show IngredientPanelView"));
 			}
 		}
 
@@ -361,7 +364,9 @@ namespace Tests.Jobs
 				game.StartPastTutorials();
 				var userService = SC.Resolve<UserService>();
 				var userData = userService.UserData;
-				game.Run("HUDView.OnUpgradeButtonClick", "wait 1", "HUDView.OnBoosterButtonClick");
+				var shown = game.Run("HUDView.OnUpgradeButtonClick", "wait 1", "HUDView.OnBoosterButtonClick", "show BoosterPanelView");
+				Assert.Contains("BoosterDescriptionText: Get 5 Magic Powder.\n", shown);
+				Assert.Contains("BoosterDescriptionText: Get 1h", shown);
 				Assert.Throws<InvalidOperationException>(() => game.Run(Nth<BoosterElementView>(v => v.Booster.BoosterId == 3) + ".OnBuyButtonClick"));
 
 				int gems = userData.UserGem, powder = userData.UserMagicPowder;
