@@ -117,7 +117,7 @@ namespace Tests.Jobs
 				Assert.Equal(coins + bonuses.Where(v => v.BonusItem.CurrencyType == "Coin").Sum(v => v.BonusItem.CurrencyAmount), userService.UserData.UserCoin);
 				Assert.True(userService.GetUserIngredient(ingredients[0].Key.IngredientId).PatternDiscovered);
 				var shown = game.Run("show ShopGachaPanelView");
-				Assert.Contains("ResultTitleText: ", shown);
+				Assert.Contains("ResultTitleText: Items found!", shown);
 				Assert.Contains("RewardAmountText: x" + ingredients[0].First().IngredientQuantity, shown);
 
 				// A restart: a new board for one more energy; empty tiles only, until the steps run out.
@@ -136,7 +136,7 @@ namespace Tests.Jobs
 				foreach (var tile in empty.Skip(steps).Take(gacha.ShopGacha.RetryStep))
 					Flip(game, tile);
 				game.Run("wait 3");
-				Assert.Contains("ResultTitleText: " + userService.GetUIText("ShopGachaPanelText6"), game.Run("show ShopGachaPanelView"));
+				Assert.Contains("ResultTitleText: Nothing found", game.Run("show ShopGachaPanelView"));
 				game.Run("ShopGachaPanelView.OnConfirmResultButtonClick", "wait 2");
 				Assert.False(Shown<ShopGachaPanelView>());
 			}
@@ -236,7 +236,9 @@ namespace Tests.Jobs
 					Assert.Equal(ingredient.Quantity > 0, element.gameObject.activeSelf);
 					Assert.Equal(ingredient.Quantity.ToString(), element.QuantityText.text);
 				}
-				Assert.Contains("CapacityText: Storage " + userService.GetTotalIngredientQuantity() + "/50", game.Run("show IngredientPanelView"));
+				var shown = game.Run("show IngredientPanelView");
+				Assert.Contains("CapacityText: Storage " + userService.GetTotalIngredientQuantity() + "/50", shown);
+				Assert.Contains("UpgradeDescriptionText: Upgrade storage to 80", shown);
 				// A quantity that changes while the panel is open shows at once; at zero its element hides.
 				var first = userService.UserIngredientList.First(x => x.Quantity > 0);
 				userService.EarnIngredient(first.IngredientId, 3);
@@ -268,6 +270,7 @@ namespace Tests.Jobs
 				Assert.Equal(3, userData.InventoryLevel);
 				Assert.Equal(0, userData.UserGem);
 				Assert.Throws<InvalidOperationException>(() => game.Run("IngredientPanelView.OnOpenUpgradeContainerButtonClick"));
+				Assert.Contains("CapacityText: Storage " + userService.GetTotalIngredientQuantity() + "/120 (max)", game.Run("show IngredientPanelView"));
 			}
 		}
 
@@ -363,7 +366,9 @@ namespace Tests.Jobs
 				game.StartPastTutorials();
 				var userService = SC.Resolve<UserService>();
 				var userData = userService.UserData;
-				game.Run("HUDView.OnUpgradeButtonClick", "wait 1", "HUDView.OnBoosterButtonClick");
+				var shown = game.Run("HUDView.OnUpgradeButtonClick", "wait 1", "HUDView.OnBoosterButtonClick", "show BoosterPanelView");
+				Assert.Contains("BoosterDescriptionText: Get 5 Magic Powder.\n", shown);
+				Assert.Contains("BoosterDescriptionText: Get 1h", shown);
 				Assert.Throws<InvalidOperationException>(() => game.Run(Nth<BoosterElementView>(v => v.Booster.BoosterId == 3) + ".OnBuyButtonClick"));
 
 				int gems = userData.UserGem, powder = userData.UserMagicPowder;
