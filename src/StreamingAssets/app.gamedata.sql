@@ -1390,6 +1390,10 @@ INSERT INTO "ui_text"("ui_text_id","ui_text_name","text_en") VALUES
 (132,'WhatsNewPanelVersionText','Version {0}'),
 (133,'YouReceivedText2','You received {0}'),
 (134,'BuffText','Buff'),
-(135,'ReachLevelText','Reach level {0}');
+(135,'ReachLevelText','Reach level {0}'),
+(136,'FBSaveSuccessText','Facebook save success!'),
+(137,'FBSaveFailText','Facebook save failed.'),
+(138,'FBInviteTitleText','Come cook with me!'),
+(139,'FBInviteMessageText','Join me in my diner!');
 UPDATE "ui_text" SET "text_zhtw"="text_en","text_zhcn"="text_en","text_jp"="text_en","text_kr"="text_en","text_fr"="text_en","text_th"="text_en";
 COMMIT;

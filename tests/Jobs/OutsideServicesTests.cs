@@ -119,7 +119,8 @@ namespace Tests.Jobs
 				Assert.Contains("FBCoinText: " + coin, game.Run("SettingPanelView.OnFacebookConnectButtonClick", "FBConnectPanelView.OnConnectButtonClick", "wait 1",
 					"FBConnectPanelView.OnConfirmButtonClick", "show FBSavePanelView"));
 				coin += 100;
-				game.Run("FBSavePanelView.OnSaveButtonClick", "FBSavePanelView.OnConfirmButtonClick", "SettingPanelView.OnCloseButtonClick");
+				Assert.Contains("ResultText: Facebook save success!", game.Run("FBSavePanelView.OnSaveButtonClick", "show FBSavePanelView"));
+				game.Run("FBSavePanelView.OnConfirmButtonClick", "SettingPanelView.OnCloseButtonClick");
 				FBSaveDataInfo save = null;
 				SC.Resolve<QUARENEXFacebookService>().GetData((success, data) => save = data);
 				Assert.Equal(coin, save.Coin);
