@@ -261,8 +261,8 @@ CREATE TABLE "ingredient"("ingredient_id" integer primary key not null,"unlock_d
 INSERT INTO "ingredient"("ingredient_id","unlock_diner_level","sort_order","ingredient_type","rarity","icon","require_discover_pattern","pattern","pattern_height","pattern_width","gacha_fv_gain","init_quantity","event_id") VALUES
 (101,1,1,'Meat',1,'icon_ingredient_101',0,'111',1,3,10,3,0),
 (102,2,2,'Meat',2,'icon_ingredient_102',1,'111',1,3,20,0,0),
-(201,1,3,'Vege',1,'icon_ingredient_201',0,'111',3,1,10,3,0),
-(202,2,4,'Vege',2,'icon_ingredient_202',1,'111',3,1,20,0,0),
+(201,1,3,'Vege',1,'icon_ingredient_201',0,'001010100',3,3,10,3,0),
+(202,2,4,'Vege',2,'icon_ingredient_202',1,'001010100',3,3,20,0,0),
 (301,1,5,'FlourGrain',1,'icon_ingredient_301',0,'100010001',3,3,10,2,0),
 (302,3,6,'FlourGrain',2,'icon_ingredient_302',1,'100010001',3,3,20,0,0);
 DROP TABLE IF EXISTS "ingredient_group_config";
