@@ -98,6 +98,41 @@ namespace Host
 		};
 
 		/// <summary>
+		/// Containers that the scene holds buttons and spots in, by class and container: the handlers
+		/// of its buttons and the objects in it, which a finger cannot reach while it is hidden.
+		/// </summary>
+		static readonly Dictionary<string, string[]> SceneContainers = new Dictionary<string, string[]>
+		{
+			{ "OptionPanelView.CheatGrid", new[] { "OnEarnCoinButtonClick", "OnEarnGemButtonClick", "OnEarnCashButtonClick", "OnEarnMagicPowderButtonClick",
+				"OnEarnEventPointButtonClick", "OnCompleteEventQuestButtonClick", "OnResetCurrencyButtonClick", "OnToggleTriggerEventIdButtonClick",
+				"OnTriggerEventButtonClick", "OnTriggerFoodQuizButtonClick", "OnShowNpcButtonClick", "OnAddIngredientButtonClick",
+				"OnForceNextDinerLevelButtonClick", "OnNextDinerLevelButtonClick", "OnCompleteChefChallengeButtonClick", "OnAllRecipeRatingUpButtonClick",
+				"OnResetFoodButtonClick", "OnRefreshShopButtonClick", "OnResetFBInviteButtonClick", "OnSkipStarterPackButtonClick",
+				"OnSkipAllStarterPackButtonClick", "OnUnlockAllToolButtonClick", "OnUnlockAllCustomizationButtonClick", "OnAddFBInviteCountButtonClick",
+				"OnCheatIAPButtonClick", "OnCheatSkipVideoButtonClick", "OnCheatEventSeatCooldownText", "OnCheatForceShinyButtonClick",
+				"OnCheatShowHintButtonClick", "OnResetButtonClick" } },
+			{ "ChefChallengePanelView.CompleteContainer", new[] { "OnCompleteButtonClick" } },
+			{ "ShopGachaPanelView.RetryContainer", new[] { "OnVideoRetryButtonClick", "OnGemRetryButtonClick", "OnCloseRetryButtonClick" } },
+			{ "ShopGachaPanelView.ResultContainer", new[] { "OnRestartButtonClick", "OnConfirmResultButtonClick" } },
+			{ "MapView.CookSpotContainer", Numbered("CookSpot", 4) },
+		};
+
+		/// <summary>
+		/// Whether the view (the first active one of its class where none is given) holds this
+		/// handler's button or this object in a container that is hidden.
+		/// </summary>
+		static bool InHiddenContainer(MonoBehaviour view, string name)
+		{
+			return SceneContainers.Where(c => c.Value.Contains(name) && (view == null || c.Key.StartsWith(view.GetType().Name + "."))).Any(c =>
+			{
+				var path = c.Key.Split('.');
+				var owner = view ?? FindView(path[0]);
+				var container = owner.GetType().GetField(path[1]).GetValue(owner);
+				return !(container as GameObject ?? ((Component)container).gameObject).activeInHierarchy;
+			});
+		}
+
+		/// <summary>
 		/// Starts the game on a data folder: Opening, which loads MainScene, whose root holds
 		/// ProjectRoot. A development build has cheats and the pass panel enabled.
 		/// </summary>
@@ -185,7 +220,7 @@ namespace Host
 				case "tap":
 					{
 						var target = Player.FindAll<GameObject>().FirstOrDefault(go => go.name == words[1] && go.activeInHierarchy);
-						if (target == null)
+						if (target == null || InHiddenContainer(null, words[1]))
 							throw new InvalidOperationException("no active " + words[1]);
 						Player.Tap(target);
 						Player.RunSeconds(0.5f);
@@ -207,7 +242,7 @@ namespace Host
 						var names = handler.StartsWith("On") && handler.EndsWith("Click") ? new[] { handler.Substring(2, handler.Length - 7) } : new string[0];
 						var buttons = names.Concat(SceneButtons.GetValueOrDefault(view.GetType().Name + "." + handler, new string[0]))
 							.Select(name => view.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance)?.GetValue(view) as Button).Where(b => b != null).ToList();
-						if (buttons.Count > 0 && !buttons.Any(b => b.gameObject.activeInHierarchy))
+						if (buttons.Count > 0 && !buttons.Any(b => b.gameObject.activeInHierarchy) || InHiddenContainer(view, handler))
 							throw new InvalidOperationException(handler + ": its button is not shown");
 						if (buttons.Count > 0 && !buttons.Any(b => b.gameObject.activeInHierarchy && b.enabled))
 							throw new InvalidOperationException(handler + ": its button is disabled");

@@ -154,7 +154,7 @@ namespace Tests.Jobs
 		}
 
 		// J44: the cheat grid of a build with cheats grants and marks the save; a build without
-		// cheats hides it.
+		// cheats hides it, and its buttons with it.
 		[Fact]
 		public void J44_TheCheatGridGrantsAndMarksTheSave()
 		{
@@ -173,6 +173,9 @@ namespace Tests.Jobs
 				game.Start();
 				game.Run("WhatsNewPanelView.OnCloseButtonClick", "StarterPackPanelView.OnCloseButtonClick", "HUDView.OnOptionButtonClick", "wait 1");
 				Assert.False(((OptionPanelView)GameHost.FindView("OptionPanelView")).CheatGrid.activeSelf);
+				coin = userService.UserData.UserCoin;
+				Assert.Contains("not shown", Assert.Throws<InvalidOperationException>(() => game.Run("OptionPanelView.OnEarnCoinButtonClick")).Message);
+				Assert.Equal(coin, userService.UserData.UserCoin);
 			}
 		}
 

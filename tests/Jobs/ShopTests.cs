@@ -465,7 +465,10 @@ namespace Tests.Jobs
 				var gacha = userService.GetUserShopGachaByEventId(0);
 				int gems = userData.UserGem, maxEnergy = gacha.MaxEnergy;
 				var bonsai = userService.UserCustomizationDict[602];
-				game.Run("HUDView.OnEditButtonClick", "wait 1", "tap KitchenDecoration1", "wait 1");
+				game.Run("HUDView.OnEditButtonClick", "wait 1");
+				// The edit menu hides the cook spots, so a tap reaches the decorations only.
+				Assert.Throws<InvalidOperationException>(() => game.Run("tap CookSpot1"));
+				game.Run("tap KitchenDecoration1", "wait 1");
 				game.Run(Nth<DecorationElementView>(v => v.UserCustomization == bonsai) + ".OnDecorationButtonClick", "BuyCustomizationPanelView.OnBuyButtonClick");
 				Assert.True(bonsai.IsUnlocked);
 				Assert.Equal(602, userService.GetUserCustomizationSpot("KitchenDecoration1").CustomizationId);

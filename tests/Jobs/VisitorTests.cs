@@ -192,6 +192,8 @@ namespace Tests.Jobs
 				userService.EarnIngredient(301, 1);
 				Cook(game, 101, 301);
 				Assert.Contains("ChefChallengeProgressText: 1/3", game.Run("show HUDView"));
+				// Its goals unmet, the challenge cannot be completed.
+				Assert.Throws<InvalidOperationException>(() => game.Run("ChefChallengePanelView.OnCompleteButtonClick"));
 				game.Run("ChefChallengePanelView.OnCloseButtonClick", "wait 1");
 				Cook(game, 101, 301);
 				game.Run("ChefChallengePanelView.OnCloseButtonClick", "wait 1");
