@@ -46,6 +46,7 @@ namespace QUARENEX.Models {
 
         public static void Remove(this QUARENEX.Business.UserBuff @record) {
             Melsatra.Data.IDataAccessObjectExtensionMethods.Remove(Map(@record));
+            _dbObjectDictionary.Remove(@record.BuffId);
         }
     }
 }
