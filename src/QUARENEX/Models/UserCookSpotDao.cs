@@ -49,6 +49,7 @@ namespace QUARENEX.Models {
 
         public static void Remove(this QUARENEX.Business.UserCookSpot @record) {
             Melsatra.Data.IDataAccessObjectExtensionMethods.Remove(Map(@record));
+            _dbObjectDictionary.Remove(@record.Spot);
         }
     }
 }
