@@ -67,6 +67,7 @@ namespace QUARENEX.Models
         
         public static void Remove(this Business.UserEventSeat record) {
             Map(record).Remove();
+            _dbObjectDictionary.Remove(record.Seat);
         }
     }    
 }
