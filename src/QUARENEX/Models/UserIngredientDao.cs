@@ -60,6 +60,7 @@ namespace QUARENEX.Models
         
         public static void Remove(this Business.UserIngredient record) {
             Map(record).Remove();
+            _dbObjectDictionary.Remove(record.IngredientId);
         }
     }    
 }
