@@ -62,7 +62,9 @@ namespace QUARENEX.Models
 
         public static void Remove(this Business.UserTutorial record)
         {
-            IDataAccessObjectExtensionMethods.Remove(Map(record));
+            var dbObject = Map(record);
+            IDataAccessObjectExtensionMethods.Remove(dbObject);
+            _dbObjectDictionary.Remove(dbObject.TutorialName);
         }
     }
 }
