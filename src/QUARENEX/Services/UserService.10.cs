@@ -311,7 +311,8 @@ namespace QUARENEX.Services
                 case "IncreaseCookPeriod":
                     {
                         // The Increase cases treat the amount as a number of seconds to add. The
-                        // Decrease cases further down treat it as a fraction between 0 and 1.
+                        // Decrease cases further down treat it as a fraction between 0 and 1,
+                        // except DecreaseShopRefreshTime, which takes seconds off.
                         if (amount < 0)
                         {
                             Debug.LogWarning("IncreaseCookPeriod with wrong value " + amount);
@@ -450,10 +451,9 @@ namespace QUARENEX.Services
 
                 case "DecreaseShopRefreshTime":
                     {
-                        // The check only accepts amounts up to 1, but the amount is then
-                        // subtracted as whole seconds. (int) of any accepted value is 0, except
-                        // exactly 1, which subtracts one second.
-                        if (amount < 0 || amount > 1)
+                        // The amount is a number of seconds to take off, as the result panel
+                        // shows it.
+                        if (amount < 0)
                         {
                             Debug.LogWarning("DecreaseShopRefreshTime with wrong value " + amount);
                         }
