@@ -633,7 +633,7 @@ namespace QUARENEX.Services
             userEventSeat.Sequence++;
 
             var eventSequence = GetEventSequence(userEventSeat);
-            if (eventSequence == null)
+            if (eventSequence == null || eventSequence.Sequence != userEventSeat.Sequence)
             {
                 // If step 1 is also missing, eventSequence stays null and the Difficulty lookup
                 // below throws.
