@@ -367,6 +367,7 @@ namespace QUARENEX.Services
 			userEventSeat.EventQuestId = 0;
 			userEventSeat.RemainTime = 0;
 			userEventSeat.ActionType = "Cooldown";
+			UserEventSeatDao.Save(userEventSeat);
 			// The seat is refreshed at once, because RemainTime 0 makes the cooldown end right
 			// away. Compare SkipEventQuest, which sets a real cooldown.
 			this.CheckUpdateEventSeat(userEventSeat);
