@@ -85,11 +85,12 @@ namespace QUARENEX.Services
                         }
                     }
 
-                    // This only logs. If no recipe matched, userRecipe is still null when it is
-                    // used on the next lines.
+                    // If no recipe matched, this logs and skips the dish, so the spot is still
+                    // reset and committed below.
                     if (userRecipe == null)
                     {
                         Debug.LogWarning(string.Format("no recipe found with ingredient group {0} rarity {1} tool {2} diner level {3} with available RecipePoolGachaCount", ingredientGroup, 1, userTool.Tool.ToolId, UserData.DinerLevel));
+                        continue;
                     }
 
                     userRecipe.GachaCount++;
