@@ -222,6 +222,7 @@ namespace QUARENEX.Services
                 // anyway.
                 if (userAchievement.Achievement.Level != userAchievement.Level)
                 {
+                    userAchievement.SocialAchievementSubmitted = false;
                     switch (userAchievement.AchievementType)
                     {
                         case "DecorationHoliday":
