@@ -115,6 +115,8 @@ namespace QUARENEX.Views
 				else
 				{
 					NpcBubbleText.text = _dialogText;
+					_tweenerText = _dialogText;
+					Invoke("EnableContinue",0.5f);
 				}
 				
 				yield return new WaitForSecondsRealtime(0.5f);
