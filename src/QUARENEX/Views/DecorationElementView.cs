@@ -33,6 +33,9 @@ namespace QUARENEX.Views
         public Image EventIcon;
 
         private bool _equipped;
+        private bool _descriptionLayoutSaved;
+        private Vector2 _descriptionPosition;
+        private Vector2 _descriptionSize;
 
         public UserCustomization UserCustomization { get; set; }
 
@@ -43,13 +46,25 @@ namespace QUARENEX.Views
             UserCustomization = userCustomization;
 
             // Without a bonus the skill icon is hidden and the description moves left and widens
-            // to 340 to fill its space; nothing restores it for a reused row that has a bonus.
+            // to 340 to fill its space; a reused row that has a bonus gets its first layout back.
+            var descriptionRect = DecorationDescriptionText.GetComponent<RectTransform>();
+            if (!_descriptionLayoutSaved)
+            {
+                _descriptionPosition = descriptionRect.anchoredPosition;
+                _descriptionSize = descriptionRect.sizeDelta;
+                _descriptionLayoutSaved = true;
+            }
             if (string.IsNullOrEmpty(UserCustomization.Customization.BonusType))
             {
                 SkillIcon.gameObject.SetActive(false);
-                var descriptionRect = DecorationDescriptionText.GetComponent<RectTransform>();
                 descriptionRect.anchoredPosition = new Vector2(10, -62);
                 descriptionRect.SetWidth(340);
+            }
+            else
+            {
+                SkillIcon.gameObject.SetActive(true);
+                descriptionRect.anchoredPosition = _descriptionPosition;
+                descriptionRect.sizeDelta = _descriptionSize;
             }
 
             if (UserCustomization.Customization.UnlockType == "Event")
