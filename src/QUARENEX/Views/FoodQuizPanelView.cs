@@ -55,6 +55,7 @@ namespace QUARENEX.Views {
 		private bool _inited;
 		private int _npcId;
 		private int _currentChoice;
+		private bool _answering;
 		private int _currentIndex;
 		private List<Business.UserRecipe> _currentFoodQuizRecipeList = new List<Business.UserRecipe>();
 		private List<Business.UserRecipe> _serveRecipeList = new List<Business.UserRecipe>();
@@ -123,6 +124,7 @@ namespace QUARENEX.Views {
 
 		private IEnumerator IntroAnimation() {
 			_currentChoice = 0;
+			_answering = false;
 			_currentIndex = 0;
 			_correctList.Clear();
 
@@ -251,6 +253,10 @@ namespace QUARENEX.Views {
 		}
 
 		private void PlayAnswerAnimation(int choice) {
+			if (_answering) {
+				return;
+			}
+			_answering = true;
 			_currentChoice = choice;
 			StartCoroutine(AnswerAnimation());
 		}
@@ -372,6 +378,7 @@ namespace QUARENEX.Views {
 				_correctList.Add(false);
 			}
 
+			_answering = false;
 			_currentIndex++;
 			// When the last round is done, the session finishes; otherwise the next round's
 			// choices are built.
