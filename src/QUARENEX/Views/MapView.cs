@@ -366,6 +366,9 @@ namespace QUARENEX.Views {
             KitchenPet.gameObject.SetActive(PetSpot.Customization != null);
             UpdateShowCollectGemAnimator();
             CookSpotContainer.SetActive(true);
+            NpcChair.gameObject.SetActive(false);
+            GuestChair1.gameObject.SetActive(true);
+            GuestChair2.gameObject.SetActive(true);
         }
 
         public void Update() {
