@@ -363,11 +363,10 @@ namespace QUARENEX.Views
                     yield return new WaitForSecondsRealtime(1.5f);
                     WaiterAnimator.PlayAnimation("RestaurantTransition", false, null, null);
                     yield return new WaitForSecondsRealtime(2f);
-                    // This filters on Recipe, not on ChefChallengeRecipe as above. An entry with a
-                    // recipe but no challenge recipe would throw inside OrderBy. At most 3 dishes
-                    // are shown.
+                    // This filters on both Recipe and ChefChallengeRecipe, so entries missing
+                    // either are skipped. At most 3 dishes are shown.
                     IEnumerable<UserChefChallengeRecipe> servedRecipes = UserService.UserChefChallengeRecipeList
-                        .Where((UserChefChallengeRecipe x) => x.Recipe != null)
+                        .Where((UserChefChallengeRecipe x) => x.Recipe != null && x.ChefChallengeRecipe != null)
                         .OrderBy((UserChefChallengeRecipe x) => x.ChefChallengeRecipe.CutsceneOrder)
                         .Take(3);
                     foreach (UserChefChallengeRecipe userRecipe in servedRecipes)
