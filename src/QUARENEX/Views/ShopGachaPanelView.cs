@@ -633,7 +633,7 @@ namespace QUARENEX.Views
 		{
 			if (ingredient == _ingredientList[0].Ingredient)
 			{
-				for (int i = 0; i < _ingredient1PatternCount - remainPatternCount; i += 1)
+				for (int i = 0; i < _ingredient1PatternCount - remainPatternCount && i < _ingredient1ProgressList.Count; i += 1)
 				{
 					_ingredient1ProgressList[i].UpdateProgress(true);
 				}
@@ -642,7 +642,7 @@ namespace QUARENEX.Views
 			}
 			else if (ingredient == _ingredientList[1].Ingredient)
 			{
-				for (int i = 0; i < _ingredient2PatternCount - remainPatternCount; i += 1)
+				for (int i = 0; i < _ingredient2PatternCount - remainPatternCount && i < _ingredient2ProgressList.Count; i += 1)
 				{
 					_ingredient2ProgressList[i].UpdateProgress(true);
 				}
@@ -893,6 +893,10 @@ namespace QUARENEX.Views
 				else if(resultInfo.CurrencyType != "Coin")
 				{
 					doubleReward = _doubleShopGachaBonus;
+				}
+				if (index >= _resultList.Count)
+				{
+					_resultList.Add(CreateResultView(ResultGrid.transform));
 				}
 				_resultList[index].Init(resultInfo, doubleReward);
 				index += 1;
