@@ -145,6 +145,8 @@ namespace QUARENEX.Views
                 else
                 {
                     NpcBubbleText.text = _tutorialText;
+                    _tweenerText = _tutorialText;
+                    Invoke("EnableContinue", 0.5f);
                 }
 
                 yield return new WaitForSecondsRealtime(0.5f);
