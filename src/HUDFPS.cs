@@ -143,7 +143,7 @@ public class HUDFPS : DevSingleton<HUDFPS>
 
     public Texture2D FPSImage()
     {
-        Texture2D new_fps_img = new Texture2D(fpsWidth, fpsHeight);
+        Texture2D new_fps_img = new Texture2D(fpsHeight, fpsWidth);
 
         List<Color32> allPixels = new List<Color32>(fpsWidth * fpsHeight);  //建立一个List用以存储图片中每一个像素点的颜色
 
@@ -156,9 +156,9 @@ public class HUDFPS : DevSingleton<HUDFPS>
             noneColors.Add(colorSet.none);
         }
 
-        // Each bar writes fpsHeight consecutive pixels. After the left rotation it becomes a
-        // column rising from the bottom, with history index 0 at the right edge of the default
-        // 50x50 graph.
+        // Each bar writes fpsHeight consecutive pixels, a row of the texture. After the left
+        // rotation, which swaps width and height, it becomes a column rising from the bottom, with
+        // history index 0 at the right edge of the graph.
         for (int i = 0; i < fpsWidth; ++i)
         {
             if (fpsHistory.Count > i)

@@ -29,7 +29,10 @@ public static class Texture2DExtensions
             }
         }
 
-        texture.SetPixels32(targetPixels.ToArray());
+        var pixels = targetPixels.ToArray();
+        if (rotation != Rotation.HalfCircle)
+            texture.Resize(texture.height, texture.width);
+        texture.SetPixels32(pixels);
         texture.Apply();
     }
 }

@@ -29,6 +29,15 @@ namespace UnityEngine
 
 		public void SetPixels32(Color32[] colors) { _pixels = (Color32[])colors.Clone(); }
 
+		// The contents are undefined after a resize, as in the engine; here they are blank.
+		public bool Resize(int width, int height)
+		{
+			w = width;
+			h = height;
+			_pixels = new Color32[width * height];
+			return true;
+		}
+
 		public void Apply() { }
 
 		public void Apply(bool updateMipmaps) { }
