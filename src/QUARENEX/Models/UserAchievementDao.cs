@@ -50,6 +50,7 @@ namespace QUARENEX.Models {
 
         public static void Remove(this QUARENEX.Business.UserAchievement @record) {
             Melsatra.Data.IDataAccessObjectExtensionMethods.Remove(Map(@record));
+            _dbObjectDictionary.Remove(@record.AchievementId);
         }
     }
 }

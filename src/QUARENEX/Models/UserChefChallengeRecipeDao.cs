@@ -47,6 +47,7 @@ namespace QUARENEX.Models {
 
         public static void Remove(this QUARENEX.Business.UserChefChallengeRecipe @record) {
             Melsatra.Data.IDataAccessObjectExtensionMethods.Remove(Map(@record));
+            _dbObjectDictionary.Remove(@record.Slot);
         }
     }
 }

@@ -45,6 +45,7 @@ namespace QUARENEX.Models {
 
         public static void Remove(this QUARENEX.Business.UserCustomization @record) {
             Melsatra.Data.IDataAccessObjectExtensionMethods.Remove(Map(@record));
+            _dbObjectDictionary.Remove(@record.CustomizationId);
         }
     }
 }

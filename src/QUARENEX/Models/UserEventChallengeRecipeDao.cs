@@ -53,6 +53,7 @@ namespace QUARENEX.Models {
 
         public static void Remove(this QUARENEX.Business.UserEventChallengeRecipe @record) {
             Melsatra.Data.IDataAccessObjectExtensionMethods.Remove(Map(@record));
+            _dbObjectDictionary.Remove(@record.UserEventChallengeRecipeId);
         }
     }
 }

@@ -58,6 +58,7 @@ namespace QUARENEX.Models
         
         public static void Remove(this Business.UserEventRecord record) {
             Map(record).Remove();
+            _dbObjectDictionary.Remove(record.EventId);
         }
     }    
 }

@@ -56,6 +56,7 @@ namespace QUARENEX.Models
         
         public static void Remove(this Business.UserFBInviteReward record) {
             Map(record).Remove();
+            _dbObjectDictionary.Remove(record.InviteCount);
         }
     }    
 }

@@ -74,6 +74,7 @@ namespace QUARENEX.Models
         
         public static void Remove(this Business.UserRecipe record) {
             Map(record).Remove();
+            _dbObjectDictionary.Remove(record.RecipeId);
         }
     }    
 }

@@ -57,6 +57,7 @@ namespace QUARENEX.Models
         
         public static void Remove(this Business.UserShopGacha record) {
             Map(record).Remove();
+            _dbObjectDictionary.Remove(record.ShopGachaId);
         }
     }    
 }

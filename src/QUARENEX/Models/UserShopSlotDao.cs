@@ -69,6 +69,7 @@ namespace QUARENEX.Models
         public static void Remove(this Business.UserShopSlot record)
         {
             IDataAccessObjectExtensionMethods.Remove(Map(record));
+            _dbObjectDictionary.Remove(record.UserShopSlotId);
         }
     }
 }

@@ -66,6 +66,7 @@ namespace QUARENEX.Models
         public static void Remove(this Business.UserStarterPack record)
         {
             IDataAccessObjectExtensionMethods.Remove(Map(record));
+            _dbObjectDictionary.Remove(record.UserStarterPackId);
         }
     }
 }

@@ -55,6 +55,7 @@ namespace QUARENEX.Models
         public static void Remove(this Business.UserStoreProduct record)
         {
             IDataAccessObjectExtensionMethods.Remove(Map(record));
+            _dbObjectDictionary.Remove(record.StoreProductId);
         }
     }
 }

@@ -60,6 +60,7 @@ namespace QUARENEX.Models
         public static void Remove(this Business.UserTool record)
         {
             IDataAccessObjectExtensionMethods.Remove(Map(record));
+            _dbObjectDictionary.Remove(record.ToolId);
         }
     }
 }

@@ -57,6 +57,7 @@ namespace QUARENEX.Models
         public static void Remove(this Business.UserToolSpot record)
         {
             IDataAccessObjectExtensionMethods.Remove(Map(record));
+            _dbObjectDictionary.Remove(record.UserToolSpotId);
         }
     }
 }
