@@ -990,13 +990,19 @@ namespace QUARENEX.Views
 				_adsWatched = true;
 
 				SoundManager.Pause();
-				// The reward is granted whatever the played value is.
 				AdsService.PlayAd(ProjectApplicationDetails.CurrentDetails.DefaultAdZoneKey, (played) =>
 				{
 
 					SoundManager.Resume();
 
-					HandleAdsWatched();
+					if (played)
+					{
+						HandleAdsWatched();
+					}
+					else
+					{
+						_adsWatched = false;
+					}
 				});
 			}
 		}

@@ -155,7 +155,14 @@ namespace QUARENEX.Views
 				AdsService.PlayAd(ProjectApplicationDetails.CurrentDetails.DefaultAdZoneKey, (played) =>
 				{
 					SoundManager.Resume();
-					HandleAdsWatched();
+					if (played)
+					{
+						HandleAdsWatched();
+					}
+					else
+					{
+						_adsWatched = false;
+					}
 				});
 			}
 		}
