@@ -101,15 +101,24 @@ namespace Tests.Jobs
 				game.Run("ShopPanelView.OnNormalGachaButtonClick", "wait 2");
 				Assert.Equal(energy - 1, gacha.Energy);
 
-				// Every tile that hides something, in step budget: both ingredients and the bonuses.
+				// Every tile that hides something: a coin tile, both ingredients and both bonuses, five
+				// results for the four result rows that the board starts with. They take one step
+				// more than a board has; a video retry gives more.
 				var tiles = Player.FindAll<ShopGachaTileView>().Where(v => v.gameObject.activeInHierarchy).ToList();
 				var ingredients = tiles.Where(v => v.Ingredient != null).GroupBy(v => v.Ingredient).ToList();
 				var bonuses = tiles.Where(v => v.BonusItem != null).ToList();
+				var coinTile = tiles.First(v => v.BonusCoin > 0);
 				Assert.Equal(2, ingredients.Count);
+				Assert.Equal(2, bonuses.Count);
 				var owned = ingredients.ToDictionary(g => g.Key, g => userService.GetUserIngredient(g.Key.IngredientId).Quantity);
-				int gems = userService.UserData.UserGem, coins = userService.UserData.UserCoin;
-				foreach (var tile in ingredients.SelectMany(g => g).Concat(bonuses))
+				int gems = userService.UserData.UserGem, coins = userService.UserData.UserCoin + coinTile.BonusCoin;
+				var hiding = ingredients.SelectMany(g => g).Concat(bonuses).Prepend(coinTile).ToList();
+				int steps = userService.GetShopGachaStep(gacha);
+				Assert.Equal(steps + 1, hiding.Count);
+				foreach (var tile in hiding.Take(steps))
 					Flip(game, tile);
+				game.Run("wait 2", "ShopGachaPanelView.OnVideoRetryButtonClick");
+				Flip(game, hiding.Last());
 				game.Run("wait 2");
 				foreach (var g in ingredients)
 					Assert.Equal(owned[g.Key] + g.First().IngredientQuantity, userService.GetUserIngredient(g.Key.IngredientId).Quantity);
@@ -125,7 +134,6 @@ namespace Tests.Jobs
 				Assert.Equal(energy - 2, gacha.Energy);
 				tiles = Player.FindAll<ShopGachaTileView>().Where(v => v.gameObject.activeInHierarchy).ToList();
 				var empty = tiles.Where(v => v.Ingredient == null && v.BonusItem == null && v.BonusCoin == 0).ToList();
-				int steps = userService.GetShopGachaStep(gacha);
 				foreach (var tile in empty.Take(steps))
 					Flip(game, tile);
 				game.Run("wait 2");
