@@ -124,8 +124,10 @@ namespace Tests.Jobs
 					return tags.All(t => recipe.TagList.Any(x => x.TagId == t));
 				});
 
+				// A second choice tapped while the answer plays is not taken.
 				int coins = userData.UserCoin;
-				game.Run("FoodQuizPanelView.OnChoice" + right + "ButtonClick", "wait 20", "FoodQuizResultPanelView.OnConfirmButtonClick", "wait 1");
+				game.Run("FoodQuizPanelView.OnChoice" + right + "ButtonClick", "FoodQuizPanelView.OnChoice" + (right % 3 + 1) + "ButtonClick",
+					"wait 20", "FoodQuizResultPanelView.OnConfirmButtonClick", "wait 1");
 				Assert.Equal(coins + 50 + 100, userData.UserCoin);
 				Assert.Equal(1, userService.UserStats.WinFoodQuizCount);
 			}
