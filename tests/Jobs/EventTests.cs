@@ -86,6 +86,15 @@ namespace Tests.Jobs
 				Assert.Equal(coins + 100 + 100 + 300, userData.UserCoin);
 				Assert.Contains("1/3", game.Run("show EventRewardPanelView"));
 				game.Run("EventRewardPanelView.OnCloseButtonClick", "wait 1", "EventPanelView.OnCloseButtonClick", "wait 1");
+
+				// A seat's quests follow its sequence and start it over after its last step: seat
+				// 1's second quest is followed by its first, and then by its second again.
+				var seat = userService.GetUserEventSeat(1);
+				Assert.Equal(12, seat.EventQuestId);
+				userService.CompleteEventQuest(seat);
+				Assert.Equal(11, seat.EventQuestId);
+				userService.CompleteEventQuest(seat);
+				Assert.Equal(12, seat.EventQuestId);
 			}
 		}
 
