@@ -14,9 +14,8 @@ namespace QUARENEX.Services
 		{
 			// An empty toolType means any dish whose tool is unlocked. Otherwise the tool must
 			// match exactly. Returns null when nothing fits the event and the diner level.
-			bool flag = toolType != string.Empty;
 			EventRecipePool result;
-			if (flag)
+			if (toolType != string.Empty)
 			{
 				// Sorting by a random key shuffles the pool, so FirstOrDefault picks a random
 				// entry.
@@ -40,8 +39,7 @@ namespace QUARENEX.Services
 		{
 			get
 			{
-				bool flag = this._EventTagPoolList == null;
-				if (flag)
+				if (this._EventTagPoolList == null)
 				{
 					this._EventTagPoolList = EventTagPoolDao.GetAll().ToList<EventTagPool>();
 				}
@@ -85,9 +83,8 @@ namespace QUARENEX.Services
 			// Seats 1 and 2 share one guest list, and seats 3 and 4 share the other. The new guest
 			// must differ from both this seat's current guest and its partner seat's guest. Other
 			// seats, and the case where no guest is left, give 0.
-			bool flag = userEventSeat.Seat == 1 || userEventSeat.Seat == 2;
 			int result;
-			if (flag)
+			if (userEventSeat.Seat == 1 || userEventSeat.Seat == 2)
 			{
 				UserEventSeat otherEventSeat = this.GetUserEventSeat((userEventSeat.Seat == 1) ? 2 : 1);
 				result = (from x in this._firstGuestList
@@ -97,8 +94,7 @@ namespace QUARENEX.Services
 			}
 			else
 			{
-				bool flag2 = userEventSeat.Seat == 3 || userEventSeat.Seat == 4;
-				if (flag2)
+				if (userEventSeat.Seat == 3 || userEventSeat.Seat == 4)
 				{
 					UserEventSeat otherEventSeat2 = this.GetUserEventSeat((userEventSeat.Seat == 3) ? 4 : 3);
 					result = (from x in this._secondGuestList
@@ -116,8 +112,7 @@ namespace QUARENEX.Services
 
 		public void CheckUpdateAllEventSeat()
 		{
-			bool flag = !this.HasServerEvent();
-			if (!flag)
+			if (this.HasServerEvent())
 			{
 				foreach (UserEventSeat userEventSeat in this.UserEventSeatList)
 				{
@@ -128,21 +123,17 @@ namespace QUARENEX.Services
 
 		public void CheckUpdateEventSeat(UserEventSeat userEventSeat)
 		{
-			bool flag = !this.HasServerEvent();
-			if (!flag)
+			if (this.HasServerEvent())
 			{
-				bool flag2 = userEventSeat.EventSeat.UnlockDinerLevel > this.UserData.DinerLevel;
-				if (!flag2)
+				if (userEventSeat.EventSeat.UnlockDinerLevel <= this.UserData.DinerLevel)
 				{
 					// A seat still in cooldown is left alone. A cooldown with RemainTime 0 falls
 					// through and gets a new quest.
-					bool flag3 = userEventSeat.ActionType == "Cooldown" && userEventSeat.RemainTime > 0;
-					if (!flag3)
+					if (userEventSeat.ActionType != "Cooldown" || userEventSeat.RemainTime <= 0)
 					{
 						// An active quest from the current event is only refreshed. Any other
 						// state, including a quest left over from a past event, gets a new quest.
-						bool flag4 = userEventSeat.ActionType == "Active" && userEventSeat.EventQuest != null && userEventSeat.EventId == this.UserData.ServerEvent.EventId;
-						if (flag4)
+						if (userEventSeat.ActionType == "Active" && userEventSeat.EventQuest != null && userEventSeat.EventId == this.UserData.ServerEvent.EventId)
 						{
 							this.UpdateEventChallengeRecipeList(userEventSeat.Seat, 0);
 						}
@@ -151,8 +142,7 @@ namespace QUARENEX.Services
 							userEventSeat.EventQuest = this.GetNextEventQuest(userEventSeat);
 							// With no quest available, the seat stays as it was and is not saved,
 							// and a warning is logged. The next check tries again.
-							bool flag5 = userEventSeat.EventQuest == null;
-							if (flag5)
+							if (userEventSeat.EventQuest == null)
 							{
 								EventSequence eventSequence = this.GetEventSequence(userEventSeat);
 								Debug.LogWarning(string.Concat(new object[]
@@ -199,8 +189,7 @@ namespace QUARENEX.Services
 			List<UserEventChallengeRecipe> userEventChallengeRecipeList = this.GetUserEventChallengeRecipeList(seat);
 			foreach (UserEventChallengeRecipe userEventChallengeRecipe in userEventChallengeRecipeList)
 			{
-				bool flag = updateEventQuestId > 0;
-				if (flag)
+				if (updateEventQuestId > 0)
 				{
 					userEventChallengeRecipe.EventChallengeRecipe = this.GetEventChallengeRecipe(updateEventQuestId, userEventChallengeRecipe.Slot);
 					userEventChallengeRecipe.EventQuestId = updateEventQuestId;
@@ -209,14 +198,12 @@ namespace QUARENEX.Services
 				{
 					userEventChallengeRecipe.EventChallengeRecipe = this.GetEventChallengeRecipe(userEventChallengeRecipe.EventQuestId, userEventChallengeRecipe.Slot);
 				}
-				bool flag2 = userEventChallengeRecipe.EventChallengeRecipe != null;
-				if (flag2)
+				if (userEventChallengeRecipe.EventChallengeRecipe != null)
 				{
 					// A new quest (id > 0) always rerolls the challenge. A refresh (id 0) only
 					// touches slots that are not yet completed, so finished slots keep the recipe
 					// that was assigned to them.
-					bool flag3 = updateEventQuestId > 0 || updateEventQuestId == 0 && !userEventChallengeRecipe.Completed;
-					if (flag3)
+					if (updateEventQuestId > 0 || updateEventQuestId == 0 && !userEventChallengeRecipe.Completed)
 					{
 						string chefChallengeType = userEventChallengeRecipe.EventChallengeRecipe.ChefChallengeType;
 						switch (chefChallengeType)
@@ -231,13 +218,11 @@ namespace QUARENEX.Services
 						{
 							// On a refresh, a slot that already has a recipe keeps it. Without
 							// this check, every refresh would reroll the dish shown to the player.
-							bool flag4 = userEventChallengeRecipe.Recipe != null && updateEventQuestId == 0;
-							if (flag4)
+							if (userEventChallengeRecipe.Recipe != null && updateEventQuestId == 0)
 							{
 								break;
 							}
-							bool flag5 = userEventChallengeRecipe.EventChallengeRecipe.ToolType != string.Empty;
-							if (flag5)
+							if (userEventChallengeRecipe.EventChallengeRecipe.ToolType != string.Empty)
 							{
 								userEventChallengeRecipe.Recipe = (from x in this.RecipeDict.Values
 								where x.EventId == this.UserData.ServerEventId && x.UnlockDinerLevel <= this.UserData.DinerLevel && x.ToolType == userEventChallengeRecipe.EventChallengeRecipe.ToolType
@@ -256,8 +241,7 @@ namespace QUARENEX.Services
 						}
 						case "EventPoolDish":
 						{
-							bool flag6 = userEventChallengeRecipe.Recipe != null && updateEventQuestId == 0;
-							if (flag6)
+							if (userEventChallengeRecipe.Recipe != null && updateEventQuestId == 0)
 							{
 								break;
 							}
@@ -270,15 +254,13 @@ namespace QUARENEX.Services
 						{
 							// Tag-based challenges treat a TagId above 0 as "already rolled" and
 							// keep it on refresh.
-							bool flag7 = userEventChallengeRecipe.TagId > 0 && updateEventQuestId == 0;
-							if (flag7)
+							if (userEventChallengeRecipe.TagId > 0 && updateEventQuestId == 0)
 							{
 								break;
 							}
 							EventTagPool randomEventTagPool = this.GetRandomEventTagPool(this.UserData.ServerEventId, "Region");
 							userEventChallengeRecipe.TagId = ((randomEventTagPool != null) ? randomEventTagPool.TagId : 0);
-							bool flag8 = userEventChallengeRecipe.EventChallengeRecipe.ToolType == string.Empty;
-							if (flag8)
+							if (userEventChallengeRecipe.EventChallengeRecipe.ToolType == string.Empty)
 							{
 								userEventChallengeRecipe.ToolType = this.GetRandomUnlockedToolType();
 								Debug.LogWarning("EventRegionDish should not implement random tool");
@@ -293,15 +275,13 @@ namespace QUARENEX.Services
 						}
 						case "EventIngredientDish":
 						{
-							bool flag9 = userEventChallengeRecipe.TagId > 0 && updateEventQuestId == 0;
-							if (flag9)
+							if (userEventChallengeRecipe.TagId > 0 && updateEventQuestId == 0)
 							{
 								break;
 							}
 							EventTagPool randomEventTagPool = this.GetRandomEventTagPool(this.UserData.ServerEventId, "Ingredient");
 							userEventChallengeRecipe.TagId = ((randomEventTagPool != null) ? randomEventTagPool.TagId : 0);
-							bool flag10 = userEventChallengeRecipe.EventChallengeRecipe.ToolType == string.Empty;
-							if (flag10)
+							if (userEventChallengeRecipe.EventChallengeRecipe.ToolType == string.Empty)
 							{
 								userEventChallengeRecipe.ToolType = this.GetRandomUnlockedToolType();
 							}
@@ -321,12 +301,10 @@ namespace QUARENEX.Services
 					}
 					// Hint time, Shiny and Completed are reset only for a new quest. A refresh
 					// keeps the progress already made.
-					bool flag11 = updateEventQuestId > 0;
-					if (flag11)
+					if (updateEventQuestId > 0)
 					{
 						UserRecipe userRecipe = this.GetUserRecipe(userEventChallengeRecipe.RecipeId);
-						bool flag12 = userRecipe != null && !userRecipe.ShowHint;
-						if (flag12)
+						if (userRecipe != null && !userRecipe.ShowHint)
 						{
 							userEventChallengeRecipe.ShowHintRemainTime = userRecipe.Recipe.ShowHintTime;
 						}
@@ -481,17 +459,15 @@ namespace QUARENEX.Services
 
 		public UserEventChallengeRecipe CheckAssignEventChallengeRecipe(UserRecipe userRecipe, bool shiny, bool withMagicPowder)
 		{
-			bool flag = !this.HasServerEvent();
 			UserEventChallengeRecipe result;
-			if (flag)
+			if (!this.HasServerEvent())
 			{
 				result = null;
 			}
 			else
 			{
 				// With no next reward left, cooked dishes no longer count toward challenges.
-				bool flag2 = this.UserData.NextEventReward == null;
-				if (flag2)
+				if (this.UserData.NextEventReward == null)
 				{
 					result = null;
 				}
@@ -508,15 +484,13 @@ namespace QUARENEX.Services
 					select x).ToList<UserEventChallengeRecipe>())
 					{
 						string chefChallengeType = userEventChallengeRecipe.EventChallengeRecipe.ChefChallengeType;
-						bool flag3 = chefChallengeType != null;
-						if (flag3)
+						if (chefChallengeType != null)
 						{
 							if (!(chefChallengeType == "EventDish") && !(chefChallengeType == "EventPoolDish"))
 							{
 								if (chefChallengeType == "ShinyDish")
 								{
-									bool flag4 = shiny;
-									if (flag4)
+									if (shiny)
 									{
 										this.AssignEventChallengeRecipe(userEventChallengeRecipe, userRecipe, shiny);
 										return userEventChallengeRecipe;
@@ -527,8 +501,7 @@ namespace QUARENEX.Services
 									// A MagicPowderDish needs both the powder and a rating at
 									// least the challenge's rating. A ShinyDish needs only the
 									// shiny flag.
-									bool flag5 = withMagicPowder && userRecipe.Rating >= userEventChallengeRecipe.EventChallengeRecipe.Rating;
-									if (flag5)
+									if (withMagicPowder && userRecipe.Rating >= userEventChallengeRecipe.EventChallengeRecipe.Rating)
 									{
 										this.AssignEventChallengeRecipe(userEventChallengeRecipe, userRecipe, shiny);
 										return userEventChallengeRecipe;
@@ -538,14 +511,11 @@ namespace QUARENEX.Services
 								{
 									// A TagId of 0 or less means no tag is required. An empty
 									// ToolType means any tool matches.
-									bool flag6 = userEventChallengeRecipe.TagId <= 0 || userRecipe.TagList.Any((Tag x) => x.TagId == userEventChallengeRecipe.TagId);
-									if (flag6)
+									if (userEventChallengeRecipe.TagId <= 0 || userRecipe.TagList.Any((Tag x) => x.TagId == userEventChallengeRecipe.TagId))
 									{
-										bool flag7 = !string.IsNullOrEmpty(userEventChallengeRecipe.ToolType) && userRecipe.Recipe.ToolType != userEventChallengeRecipe.ToolType;
-										if (!flag7)
+										if (string.IsNullOrEmpty(userEventChallengeRecipe.ToolType) || userRecipe.Recipe.ToolType == userEventChallengeRecipe.ToolType)
 										{
-											bool flag8 = userRecipe.Rating >= userEventChallengeRecipe.EventChallengeRecipe.Rating;
-											if (flag8)
+											if (userRecipe.Rating >= userEventChallengeRecipe.EventChallengeRecipe.Rating)
 											{
 												this.AssignEventChallengeRecipe(userEventChallengeRecipe, userRecipe, shiny);
 												return userEventChallengeRecipe;
@@ -556,8 +526,7 @@ namespace QUARENEX.Services
 							}
 							else
 							{
-								bool flag9 = userRecipe.RecipeId == userEventChallengeRecipe.RecipeId && userRecipe.Rating >= userEventChallengeRecipe.EventChallengeRecipe.Rating;
-								if (flag9)
+								if (userRecipe.RecipeId == userEventChallengeRecipe.RecipeId && userRecipe.Rating >= userEventChallengeRecipe.EventChallengeRecipe.Rating)
 								{
 									this.AssignEventChallengeRecipe(userEventChallengeRecipe, userRecipe, shiny);
 									return userEventChallengeRecipe;
@@ -584,13 +553,11 @@ namespace QUARENEX.Services
 		{
 			foreach (UserEventSeat userEventSeat in this.UserEventSeatList)
 			{
-				bool flag = userEventSeat.ActionType != "Active";
-				if (!flag)
+				if (userEventSeat.ActionType == "Active")
 				{
 					// True when any active seat has no pending challenge. That seat's quest is
 					// then ready to complete.
-					bool flag2 = !this.UserEventChallengeRecipeList.Any((UserEventChallengeRecipe x) => x.Seat == userEventSeat.Seat && x.EventChallengeRecipe != null && !x.Completed);
-					if (flag2)
+					if (!this.UserEventChallengeRecipeList.Any((UserEventChallengeRecipe x) => x.Seat == userEventSeat.Seat && x.EventChallengeRecipe != null && !x.Completed))
 					{
 						this.UserData.HasCompletedEventQuest = true;
 						return;
@@ -605,8 +572,7 @@ namespace QUARENEX.Services
 		{
 			get
 			{
-				bool flag = this._FoodQuizConfigList == null;
-				if (flag)
+				if (this._FoodQuizConfigList == null)
 				{
 					this._FoodQuizConfigList = FoodQuizConfigDao.GetAll().ToList<FoodQuizConfig>();
 				}
@@ -618,11 +584,10 @@ namespace QUARENEX.Services
 		{
 			// A quiz needs at least 3 unlocked recipes, which covers one right answer and two
 			// wrong answers per question.
-			bool flag = (from x in this.UserRecipeDict.Values
-			where x.IsUnlocked
-			select x).Count<UserRecipe>() < 3;
 			bool result;
-			if (flag)
+			if ((from x in this.UserRecipeDict.Values
+			where x.IsUnlocked
+			select x).Count<UserRecipe>() < 3)
 			{
 				result = false;
 			}
@@ -645,16 +610,15 @@ namespace QUARENEX.Services
 			select x).FirstOrDefault<FoodQuizConfig>();
 			// Only tag groups with at least RecipeCount unlocked recipes are used. The two quiz
 			// tags are then taken from a random recipe in those groups.
-			List<UserRecipe> list = (from x in (from x in this.UserRecipeDict.Values
+			List<UserRecipe> quizRecipeList = (from x in (from x in this.UserRecipeDict.Values
 			where x.IsUnlocked
 			group x by x.Recipe.TagGroup into g
 			where g.Count<UserRecipe>() >= foodQuizQuestionData.FoodQuizConfig.RecipeCount
 			select g).SelectMany((IGrouping<int, UserRecipe> x) => x)
 			select x).ToList<UserRecipe>();
-			bool flag = list.Count > 0;
-			if (flag)
+			if (quizRecipeList.Count > 0)
 			{
-				foodQuizQuestionData.TagList = (from x in list.OrderBy((UserRecipe x) => SecureRandom.value).First<UserRecipe>().TagList
+				foodQuizQuestionData.TagList = (from x in quizRecipeList.OrderBy((UserRecipe x) => SecureRandom.value).First<UserRecipe>().TagList
 				orderby SecureRandom.value
 				select x).Take(2).ToList<Tag>();
 				int recipeCount = foodQuizQuestionData.FoodQuizConfig.RecipeCount;
@@ -666,40 +630,37 @@ namespace QUARENEX.Services
 				// question can come out short when the unused dishes run out.
 				for (int i = 0; i < recipeCount; i++)
 				{
-					List<UserRecipe> list2 = new List<UserRecipe>();
+					List<UserRecipe> questionRecipeList = new List<UserRecipe>();
 					foreach (UserRecipe userRecipe in from x in this.UserRecipeDict.Values
 					where x.IsUnlocked
 					orderby SecureRandom.value
 					select x)
 					{
-						bool flag2 = this.MatchTagList(userRecipe.Recipe, foodQuizQuestionData.TagList) && !this._correctAnswerList.Contains(userRecipe);
-						if (flag2)
+						if (this.MatchTagList(userRecipe.Recipe, foodQuizQuestionData.TagList) && !this._correctAnswerList.Contains(userRecipe))
 						{
 							this._correctAnswerList.Add(userRecipe);
-							list2.Add(userRecipe);
+							questionRecipeList.Add(userRecipe);
 							break;
 						}
 					}
-					int num = 2;
-					foreach (UserRecipe userRecipe2 in from x in this.UserRecipeDict.Values
+					int remainWrongCount = 2;
+					foreach (UserRecipe wrongUserRecipe in from x in this.UserRecipeDict.Values
 					where x.IsUnlocked
 					orderby SecureRandom.value
 					select x)
 					{
-						bool flag3 = !this.MatchTagList(userRecipe2.Recipe, foodQuizQuestionData.TagList) && !this._wrongAnswerList.Contains(userRecipe2);
-						if (flag3)
+						if (!this.MatchTagList(wrongUserRecipe.Recipe, foodQuizQuestionData.TagList) && !this._wrongAnswerList.Contains(wrongUserRecipe))
 						{
-							this._wrongAnswerList.Add(userRecipe2);
-							list2.Add(userRecipe2);
-							num--;
-							bool flag4 = num == 0;
-							if (flag4)
+							this._wrongAnswerList.Add(wrongUserRecipe);
+							questionRecipeList.Add(wrongUserRecipe);
+							remainWrongCount--;
+							if (remainWrongCount == 0)
 							{
 								break;
 							}
 						}
 					}
-					foodQuizQuestionData.RecipeList.Add(list2);
+					foodQuizQuestionData.RecipeList.Add(questionRecipeList);
 				}
 			}
 			else
@@ -718,8 +679,7 @@ namespace QUARENEX.Services
 			set
 			{
 				// Setting the same value again does nothing.
-				bool flag = this._CurrentLanguage == value;
-				if (!flag)
+				if (this._CurrentLanguage != value)
 				{
 					this._CurrentLanguage = value;
 				}
