@@ -19,10 +19,8 @@ namespace QUARENEX.Managers
 		/// </summary>
 		public void Init()
 		{
-			float volume = PlayerPrefs.GetFloat("music_volume", 1f);
-			float volume2 = PlayerPrefs.GetFloat("sound_volume", 1f);
-			this.MusicVolume = volume;
-			this.SoundVolume = volume2;
+			this.MusicVolume = PlayerPrefs.GetFloat("music_volume", 1f);
+			this.SoundVolume = PlayerPrefs.GetFloat("sound_volume", 1f);
 		}
 
 		public void PlayMusicPlaylist()

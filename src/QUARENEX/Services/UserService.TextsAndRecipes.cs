@@ -546,8 +546,7 @@ namespace QUARENEX.Services
         /// </summary>
         public void ToggleCheatTriggerEventId()
         {
-            var event1 = GetTriggerEvent(_CheatTriggerEventId);
-            int idx = triggerEventList.IndexOf(event1);
+            int idx = triggerEventList.IndexOf(GetTriggerEvent(_CheatTriggerEventId));
             if (idx == triggerEventList.Count - 1)
             {
                 _CheatTriggerEventId = 1;

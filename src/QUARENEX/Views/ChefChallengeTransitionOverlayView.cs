@@ -109,15 +109,15 @@ namespace QUARENEX.Views
                 _kitchenPet = UserService.GetUserCustomizationSpot("KitchenPet");
                 // Maps the map's world-space table into viewport space (0..1) and back out through
                 // the UI camera, so the overlay table sits on screen exactly over the map's table.
-                Vector3 vector3 = Camera.main.WorldToViewportPoint(ViewManager.MapView.KitchenTable.transform.position);
-                Vector3 vector31 = UICamera.ViewportToWorldPoint(vector3);
-                KitchenTable.transform.position = vector31;
-                vector3 = Camera.main.WorldToViewportPoint(ViewManager.MapView.RestaurantTable.transform.position);
-                vector31 = UICamera.ViewportToWorldPoint(vector3);
-                RestaurantTable.transform.position = vector31;
-                RectTransform component = NpcAnimator.GetComponent<RectTransform>();
+                Vector3 viewportPosition = Camera.main.WorldToViewportPoint(ViewManager.MapView.KitchenTable.transform.position);
+                Vector3 worldPosition = UICamera.ViewportToWorldPoint(viewportPosition);
+                KitchenTable.transform.position = worldPosition;
+                viewportPosition = Camera.main.WorldToViewportPoint(ViewManager.MapView.RestaurantTable.transform.position);
+                worldPosition = UICamera.ViewportToWorldPoint(viewportPosition);
+                RestaurantTable.transform.position = worldPosition;
+                RectTransform npcRect = NpcAnimator.GetComponent<RectTransform>();
                 // Relative shift of 70 down, applied once only, guarded by _inited.
-                component.anchoredPosition = new Vector2(component.anchoredPosition.x, component.anchoredPosition.y - 70f);
+                npcRect.anchoredPosition = new Vector2(npcRect.anchoredPosition.x, npcRect.anchoredPosition.y - 70f);
                 // Keyed by GameObject name; two spots with the same name make ToDictionary throw.
                 // The scene code looks up KitchenRightSpot, KitchenLeftSpot, RestaurantSitSpot,
                 // KitchenPlayerWaveSpot, KitchenWaiterSpot and RestaurantWaiterSpot, and a missing

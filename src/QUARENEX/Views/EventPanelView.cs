@@ -285,9 +285,9 @@ namespace QUARENEX.Views
             // The button appears only when the number of completed challenges equals the number of
             // challenge slots holding a recipe. A seat with no recipes therefore gives 0 == 0 and
             // shows the button.
-            var tot1 = UserService.UserEventChallengeRecipeList.Where(x => x.Seat == _currentEventSeat.Seat).Count(x => x.Completed);
-            var cou2 = UserService.UserEventChallengeRecipeList.Where(x => x.Seat == _currentEventSeat.Seat).Count(x => x.EventChallengeRecipe != null);
-            CompleteButton.gameObject.SetActive(tot1 == cou2);
+            var completedCount = UserService.UserEventChallengeRecipeList.Where(x => x.Seat == _currentEventSeat.Seat).Count(x => x.Completed);
+            var challengeCount = UserService.UserEventChallengeRecipeList.Where(x => x.Seat == _currentEventSeat.Seat).Count(x => x.EventChallengeRecipe != null);
+            CompleteButton.gameObject.SetActive(completedCount == challengeCount);
         }
 
         public override void Close()

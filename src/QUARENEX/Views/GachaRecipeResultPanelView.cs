@@ -77,11 +77,11 @@ namespace QUARENEX.Views
             // Plain dishes, with no chef or event challenge, are served for the player here,
             // before any animation runs. So the Serve button only moves on, and skipping or
             // closing early cannot lose the serve.
-            foreach (var gachaRecipeData2 in this._gachaRecipeDataList)
+            foreach (var gachaRecipeData in this._gachaRecipeDataList)
             {
-                if ((gachaRecipeData2.UserChefChallengeRecipe == null) && (gachaRecipeData2.UserEventChallengeRecipe == null))
+                if ((gachaRecipeData.UserChefChallengeRecipe == null) && (gachaRecipeData.UserEventChallengeRecipe == null))
                 {
-                    UserService.ServeUserRecipe(gachaRecipeData2.UserRecipe, gachaRecipeData2.IsShiny);
+                    UserService.ServeUserRecipe(gachaRecipeData.UserRecipe, gachaRecipeData.IsShiny);
                 }
             }
             this.CheckUpdateNextRecipe();
@@ -101,11 +101,11 @@ namespace QUARENEX.Views
                 if (this._gachaRecipeData.UserChefChallengeRecipe != null)
                 {
                     this.TopBanner.sprite = ViewManager.UIAtlas.GetSprite("cook_banner_top_challenge");
-                    int num = this._gachaRecipeData.ChefChallengeRecipeProgress;
+                    int completedCount = this._gachaRecipeData.ChefChallengeRecipeProgress;
                     // The denominator counts every user chef challenge recipe that has a
                     // ChefChallengeRecipe set, not only the dishes in this batch.
-                    int num2 = Enumerable.Count<UserChefChallengeRecipe>(UserService.UserChefChallengeRecipeList, x => x.ChefChallengeRecipe != null);
-                    this.ChefChallengeProgressText.text = num.ToString() + "/" + num2.ToString();
+                    int challengeCount = Enumerable.Count<UserChefChallengeRecipe>(UserService.UserChefChallengeRecipeList, x => x.ChefChallengeRecipe != null);
+                    this.ChefChallengeProgressText.text = completedCount.ToString() + "/" + challengeCount.ToString();
                 }
                 else if (this._gachaRecipeData.UserEventChallengeRecipe != null)
                 {
@@ -177,9 +177,9 @@ namespace QUARENEX.Views
                         {
                             if (effectType == "RefundIngredient")
                             {
-                                string uIText = UserService.GetUIText("MagicPowderRefundIngredientText");
-                                uIText = uIText.Replace("[INGREDIENT_NAME]", UserService.GetOtherText("IngredientName", this._gachaRecipeData.RefundIngredientId));
-                                this.MagicPowderEffectText.text = uIText;
+                                string refundText = UserService.GetUIText("MagicPowderRefundIngredientText");
+                                refundText = refundText.Replace("[INGREDIENT_NAME]", UserService.GetOtherText("IngredientName", this._gachaRecipeData.RefundIngredientId));
+                                this.MagicPowderEffectText.text = refundText;
                             }
                             else if (effectType == "ShinyDish")
                             {
@@ -188,10 +188,10 @@ namespace QUARENEX.Views
                         }
                         else
                         {
-                            string text2 = UserService.GetUIText("MagicPowderAddFVText");
+                            string addFVText = UserService.GetUIText("MagicPowderAddFVText");
                             // Amount is a fraction, so 0.15 shows as 15.
-                            text2 = text2.Replace("[AMOUNT]", (this._gachaRecipeData.MagicPowderEffect.Amount * 100f).ToString());
-                            this.MagicPowderEffectText.text = text2;
+                            addFVText = addFVText.Replace("[AMOUNT]", (this._gachaRecipeData.MagicPowderEffect.Amount * 100f).ToString());
+                            this.MagicPowderEffectText.text = addFVText;
                         }
                     }
                 }

@@ -45,16 +45,14 @@ namespace QUARENEX.Views
                 this._inited = true;
                 // The storeType argument is not used for filtering. Rows always come from the
                 // "Store" and "StoreBundle" types, sorted by Order.
-                var temp = UserService.StoreProductList.Where(x => x.StoreType == "Store").OrderBy(x => x.Order);
-                this._elementList = temp.Select(x => this.CreateElementView(x)).ToList();
-                var temp2 = UserService.StoreProductList.Where(x => x.StoreType == "StoreBundle").OrderBy(x => x.Order);
-                this._bundleElementList = temp2.Select(x => this.CreateBundleElementView(x)).ToList();
+                this._elementList = UserService.StoreProductList.Where(x => x.StoreType == "Store").OrderBy(x => x.Order).Select(x => this.CreateElementView(x)).ToList();
+                this._bundleElementList = UserService.StoreProductList.Where(x => x.StoreType == "StoreBundle").OrderBy(x => x.Order).Select(x => this.CreateBundleElementView(x)).ToList();
             }
             this.StoreTitleText.text = UserService.GetUIText("StoreProductPanelText1");
             // Resets the scroll content to the top, which assumes the first VerticalLayoutGroup in
             // the children is the scroll content.
-            var RT = base.GetComponentInChildren<VerticalLayoutGroup>().GetComponent<RectTransform>();
-            RT.anchoredPosition = new Vector2(RT.anchoredPosition.x, 0f);
+            var contentRect = base.GetComponentInChildren<VerticalLayoutGroup>().GetComponent<RectTransform>();
+            contentRect.anchoredPosition = new Vector2(contentRect.anchoredPosition.x, 0f);
             // Reopening the panel re-applies the device filter, so the show-all button is restored
             // as well.
             this.ShowAllButton.gameObject.SetActive(true);
