@@ -69,8 +69,8 @@ public class HUDFPS : DevSingleton<HUDFPS>
         // OnGUI uses only GUI calls, so the layout pass is skipped.
         useGUILayout = false;
 
-        this.ImageStyle.fixedWidth = (int)fpsWidth;
-        this.ImageStyle.fixedHeight = (int)fpsHeight;
+        this.ImageStyle.fixedWidth = fpsWidth;
+        this.ImageStyle.fixedHeight = fpsHeight;
         this.ImageStyle.fontSize = 10;
         this.ImageStyle.padding.top = 5;
         this.ImageStyle.padding.bottom = 5;

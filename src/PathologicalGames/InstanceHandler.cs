@@ -21,7 +21,7 @@ namespace PathologicalGames
 			if (InstantiateDelegates != null)
 				return InstantiateDelegates(prefab, pos, rot);
 			else 
-				return (GameObject)UnityEngine.Object.Instantiate(prefab, pos, rot);
+				return UnityEngine.Object.Instantiate(prefab, pos, rot);
 		}
 
 		internal static void DestroyInstance(GameObject instance)

@@ -60,7 +60,7 @@ namespace QUARENEX.Business
 			{				
 				// The casts to object force a reference comparison, so an overloaded == on
 				// Achievement is never used. Assigning the same instance raises nothing.
-				if ((object)_Achievement == (object)value)
+				if (_Achievement == value)
 				{
 					return;
 				}				

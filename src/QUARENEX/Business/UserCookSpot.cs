@@ -82,7 +82,7 @@ namespace QUARENEX.Business
 			{				
 				// This is a reference check, so replacing the Tool with an equal but different
 				// instance still notifies.
-				if ((object)_Tool == (object)value)
+				if (_Tool == value)
 				{
 					return;
 				}				

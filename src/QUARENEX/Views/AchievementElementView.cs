@@ -78,7 +78,7 @@ namespace QUARENEX.Views
                 ProgressText.text = UserAchievement.Amount.ShortenNumberText() + "/" + UserAchievement.Achievement.Amount.ShortenNumberText();
                 // A target amount of zero makes this division undefined; the branch above catches
                 // it whenever Amount is not negative.
-                Progress.fillAmount = (float)UserAchievement.Amount / (float)UserAchievement.Achievement.Amount;
+                Progress.fillAmount = UserAchievement.Amount / (float)UserAchievement.Achievement.Amount;
             }
         }
 

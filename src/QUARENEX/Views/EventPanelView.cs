@@ -186,7 +186,7 @@ namespace QUARENEX.Views
         {
             // Clamps to a full bar once points exceed the requirement. If _requireEventPoint is
             // still 0 and points are also 0, the division gives NaN.
-            EventProgress.fillAmount = _userData.UserEventPoint > _requireEventPoint ? 1.0f : (float)_userData.UserEventPoint / (float)_requireEventPoint;
+            EventProgress.fillAmount = _userData.UserEventPoint > _requireEventPoint ? 1.0f : _userData.UserEventPoint / (float)_requireEventPoint;
             EventProgressText.text = $"{_userData.UserEventPoint}/{_requireEventPoint}";
         }
 
@@ -550,7 +550,7 @@ namespace QUARENEX.Views
             {
                 // Partial fill toward the next tier. Example: temp 40, earn 30, requirement 100
                 // gives a ratio of 0.7.
-                var ratio = (float)(temp + earnEventPoint) / (float)_userData.NextEventReward.RequireEventPoint;
+                var ratio = (temp + earnEventPoint) / (float)_userData.NextEventReward.RequireEventPoint;
                 EventProgress.DOFillAmount(ratio, 0.4f);
                 DOTween.To(() => temp, x =>
                 {

@@ -62,7 +62,7 @@ namespace QUARENEX.Views
             AddDisposable(
                 PropertyWeakSubscription.Subscribe(
                     UserFBInviteReward,
-                    (Expression<System.Func<int>>)(() => UserFBInviteReward.InviteState),
+                    () => UserFBInviteReward.InviteState,
                     OnInviteStateChanged
                 )
             );

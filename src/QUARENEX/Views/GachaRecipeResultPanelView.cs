@@ -140,7 +140,7 @@ namespace QUARENEX.Views
                     this.GemProgressContainer.SetActive(false);
                     this.FVProgressText.text = this._gachaRecipeData.FromNumerator.ToString() + "/" + this._gachaRecipeData.FromDenominator.ToString();
                     // FromDenominator must be non-zero, or the fill becomes NaN or infinite.
-                    this.FVProgress.fillAmount = ((float)this._gachaRecipeData.FromNumerator) / ((float)this._gachaRecipeData.FromDenominator);
+                    this.FVProgress.fillAmount = this._gachaRecipeData.FromNumerator / ((float)this._gachaRecipeData.FromDenominator);
                 }
                 else if (userRecipe.NextRecipeRating == null)
                 {
@@ -149,7 +149,7 @@ namespace QUARENEX.Views
                     this.FVProgressContainer.SetActive(false);
                     this.GemProgressContainer.SetActive(true);
                     this.GemProgressText.text = this._gachaRecipeData.FromNumerator.ToString() + "/" + this._gachaRecipeData.FromDenominator.ToString();
-                    this.GemProgress.fillAmount = ((float)this._gachaRecipeData.FromNumerator) / ((float)this._gachaRecipeData.FromDenominator);
+                    this.GemProgress.fillAmount = this._gachaRecipeData.FromNumerator / ((float)this._gachaRecipeData.FromDenominator);
                 }
                 else
                 {
@@ -158,7 +158,7 @@ namespace QUARENEX.Views
                     this.FVProgressContainer.SetActive(true);
                     this.GemProgressContainer.SetActive(false);
                     this.FVProgressText.text = this._gachaRecipeData.FromNumerator.ToString() + "/" + this._gachaRecipeData.FromDenominator.ToString();
-                    this.FVProgress.fillAmount = ((float)this._gachaRecipeData.FromNumerator) / ((float)this._gachaRecipeData.FromDenominator);
+                    this.FVProgress.fillAmount = this._gachaRecipeData.FromNumerator / ((float)this._gachaRecipeData.FromDenominator);
                 }
                 // Runs after the branches above, so the new-recipe title always wins over the
                 // rating titles.
@@ -223,14 +223,14 @@ namespace QUARENEX.Views
                 this.FVProgressContainer.SetActive(false);
                 this.GemProgressContainer.SetActive(true);
                 this.GemProgressText.text = this._gachaRecipeData.ToNumerator.ToString() + "/" + this._gachaRecipeData.ToDenominator.ToString();
-                this.GemProgress.fillAmount = ((float)this._gachaRecipeData.ToNumerator) / ((float)this._gachaRecipeData.ToDenominator);
+                this.GemProgress.fillAmount = this._gachaRecipeData.ToNumerator / ((float)this._gachaRecipeData.ToDenominator);
             }
             else
             {
                 this.FVProgressContainer.SetActive(true);
                 this.GemProgressContainer.SetActive(false);
                 this.FVProgressText.text = this._gachaRecipeData.ToNumerator.ToString() + "/" + this._gachaRecipeData.ToDenominator.ToString();
-                this.FVProgress.fillAmount = ((float)this._gachaRecipeData.ToNumerator) / ((float)this._gachaRecipeData.ToDenominator);
+                this.FVProgress.fillAmount = this._gachaRecipeData.ToNumerator / ((float)this._gachaRecipeData.ToDenominator);
             }
         }
 
@@ -376,7 +376,7 @@ namespace QUARENEX.Views
                 // also used as seconds. With 80/100 and a gain of 50, 20/50 gives 0.4 s to fill
                 // the bar and 0.6 s for the next level, 1 s in total. It assumes ToFV is greater
                 // than FromFV.
-                float beforeLevelUpPeriod = ((float)(this._gachaRecipeData.FromDenominator - this._gachaRecipeData.FromNumerator)) / ((float)(this._gachaRecipeData.ToFV - this._gachaRecipeData.FromFV));
+                float beforeLevelUpPeriod = (this._gachaRecipeData.FromDenominator - this._gachaRecipeData.FromNumerator) / ((float)(this._gachaRecipeData.ToFV - this._gachaRecipeData.FromFV));
                 float afterLevelUpPeriod = 1f - beforeLevelUpPeriod;
                 // The fill ends 0.01 s before the counter. The counter's OnComplete then empties
                 // the bar for the next level without the fill tween overwriting it.
@@ -406,7 +406,7 @@ namespace QUARENEX.Views
                         // uses the time left over from the first pass.
                         temp = 0;
                         this.FVProgress.fillAmount = 0f;
-                        this._currentTweener = this.FVProgress.DOFillAmount(((float)this._gachaRecipeData.ToNumerator) / ((float)this._gachaRecipeData.ToDenominator), afterLevelUpPeriod).SetEase( Ease.Linear);
+                        this._currentTweener = this.FVProgress.DOFillAmount(this._gachaRecipeData.ToNumerator / ((float)this._gachaRecipeData.ToDenominator), afterLevelUpPeriod).SetEase( Ease.Linear);
                         this._currentTweener2 = DOTween.To(() => temp, delegate (int x)
                         {
                             this.FVProgressText.text = x.ToString() + "/" + this._gachaRecipeData.ToDenominator.ToString();
@@ -470,7 +470,7 @@ namespace QUARENEX.Views
                 }
                 else
                 {
-                    this._currentTweener = this.GemProgress.DOFillAmount(((float)this._gachaRecipeData.ToNumerator) / ((float)userRecipe.Recipe.RequireGemStep), 0.2f).SetEase( Ease.Linear);
+                    this._currentTweener = this.GemProgress.DOFillAmount(this._gachaRecipeData.ToNumerator / ((float)userRecipe.Recipe.RequireGemStep), 0.2f).SetEase( Ease.Linear);
                     this._currentTweener2 = DOTween.To(() => temp, delegate (int x)
                     {
                         this.GemProgressText.text = x.ToString() + "/" + userRecipe.Recipe.RequireGemStep.ToString();
@@ -484,7 +484,7 @@ namespace QUARENEX.Views
             else
             {
                 int temp = this._gachaRecipeData.FromNumerator;
-                this._currentTweener = this.FVProgress.DOFillAmount(((float)this._gachaRecipeData.ToNumerator) / ((float)this._gachaRecipeData.ToDenominator), 0.5f).SetEase( Ease.Linear);
+                this._currentTweener = this.FVProgress.DOFillAmount(this._gachaRecipeData.ToNumerator / ((float)this._gachaRecipeData.ToDenominator), 0.5f).SetEase( Ease.Linear);
                 this._currentTweener2 = DOTween.To(() => temp, delegate (int x)
                 {
                     this.FVProgressText.text = x.ToString() + "/" + this._gachaRecipeData.ToDenominator.ToString();

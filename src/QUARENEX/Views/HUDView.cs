@@ -278,7 +278,7 @@ namespace QUARENEX.Views
 
         public HUDBuffElementView CreateBuffElementView(UserBuff userBuff)
         {
-            GameObject popover = Instantiate(BuffElementPrefab, BuffElementGrid.transform) as GameObject;
+            GameObject popover = Instantiate(BuffElementPrefab, BuffElementGrid.transform);
             var view = popover.GetComponent<HUDBuffElementView>();
             view.Init(userBuff);
 
@@ -287,7 +287,7 @@ namespace QUARENEX.Views
 
         public CookSpotPopoverView CreateCookSpotPopoverView(UserCookSpot userCookSpot)
         {
-            GameObject popover = Instantiate(CookSpotPopoverPrefab, CookSpotPopoverGrid.transform) as GameObject;
+            GameObject popover = Instantiate(CookSpotPopoverPrefab, CookSpotPopoverGrid.transform);
             var view = popover.GetComponent<CookSpotPopoverView>();
             view.Init(userCookSpot);
 

@@ -45,7 +45,7 @@ namespace QUARENEX.Views
 			AddDisposable(
 				PropertyWeakSubscription.Subscribe(
 					UserIngredient,
-					(Expression<System.Func<int>>)(() => UserIngredient.Quantity),
+					() => UserIngredient.Quantity,
 					OnQuantityChanged
 				)
 			);

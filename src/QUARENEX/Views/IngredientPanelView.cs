@@ -72,7 +72,7 @@ namespace QUARENEX.Views
 			AddDisposable(
 				PropertyWeakSubscription.Subscribe(
 					_userData,
-					(Expression<System.Func<int>>)(() => _userData.InventoryLevel),
+					() => _userData.InventoryLevel,
 					OnInventoryLevelChanged
 				)
 			);

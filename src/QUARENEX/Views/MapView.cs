@@ -92,7 +92,7 @@ namespace QUARENEX.Views {
         public void InitCustomization() {
             foreach (var userCustomizationSpot in UserService.UserCustomizationSpotList) {
                 AddDisposable(PropertyWeakSubscription.Subscribe(userCustomizationSpot,
-                    () => userCustomizationSpot.CustomizationId, OnCustomizationIdChanged, (object)userCustomizationSpot));
+                    () => userCustomizationSpot.CustomizationId, OnCustomizationIdChanged, userCustomizationSpot));
                 AssignCustomization(userCustomizationSpot);
             }
         }

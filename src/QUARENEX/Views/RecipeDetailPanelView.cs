@@ -148,12 +148,12 @@ namespace QUARENEX.Views
                 // Progress is shown within the current rating band. With FV 150, current 100 and
                 // next 300 it reads "50/200" and fills 0.25.
                 FVProgressText.text = (_userRecipe.FV - _userRecipe.CurrentRecipeRating.RequireFV).ToString () + "/" + (_userRecipe.NextRecipeRating.RequireFV - _userRecipe.CurrentRecipeRating.RequireFV).ToString ();
-                FVProgress.fillAmount = (float)(_userRecipe.FV - _userRecipe.CurrentRecipeRating.RequireFV) / (float)(_userRecipe.NextRecipeRating.RequireFV - _userRecipe.CurrentRecipeRating.RequireFV);
+                FVProgress.fillAmount = (_userRecipe.FV - _userRecipe.CurrentRecipeRating.RequireFV) / (float)(_userRecipe.NextRecipeRating.RequireFV - _userRecipe.CurrentRecipeRating.RequireFV);
             } else {
                 FVProgressContainer.SetActive (false);
                 GemProgressContainer.SetActive (true);
                 GemProgressText.text = _userRecipe.GemStep.ToString () + "/" + _userRecipe.Recipe.RequireGemStep.ToString ();
-                GemProgress.fillAmount = (float)(_userRecipe.GemStep) / (float)(_userRecipe.Recipe.RequireGemStep);
+                GemProgress.fillAmount = _userRecipe.GemStep / (float)(_userRecipe.Recipe.RequireGemStep);
             }
         }
 

@@ -78,7 +78,7 @@ namespace QUARENEX.Views
                     EventDinerLevelText.text = string.Format(UserService.GetUIText("LevelText2"), UserRecipe.Recipe.UnlockDinerLevel);
                     // Grey cover while the player's diner level is below the unlock level, plain
                     // white once it is reached; alpha stays 120 either way.
-                    EventBlockCover.color = UserService.UserData.DinerLevel < UserRecipe.Recipe.UnlockDinerLevel ? (Color32)new Color32(180, 180, 180, 120) : new Color32(255, 255, 255, 120);
+                    EventBlockCover.color = UserService.UserData.DinerLevel < UserRecipe.Recipe.UnlockDinerLevel ? new Color32(180, 180, 180, 120) : new Color32(255, 255, 255, 120);
                     EventDinerLevelText.gameObject.SetActive(UserService.UserData.DinerLevel < UserRecipe.Recipe.UnlockDinerLevel);
                 }
             }

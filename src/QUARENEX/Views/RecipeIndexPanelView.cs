@@ -64,7 +64,7 @@ namespace QUARENEX.Views
 
         public RecipeIndexElementView CreateElementView(string toolType)
         {
-            GameObject go = Instantiate(ElementPrefab, ElementGrid.transform) as GameObject;
+            GameObject go = Instantiate(ElementPrefab, ElementGrid.transform);
             RecipeIndexElementView itemElementView = go.GetComponent<RecipeIndexElementView>();
             itemElementView.Init(toolType);
             return itemElementView;
@@ -72,7 +72,7 @@ namespace QUARENEX.Views
 
         public RecipeIndexEventElementView CreateEventElementView(int eventId)
         {
-            GameObject go = Instantiate(EventElementPrefab, EventElementGrid.transform) as GameObject;
+            GameObject go = Instantiate(EventElementPrefab, EventElementGrid.transform);
             RecipeIndexEventElementView itemElementView = go.GetComponent<RecipeIndexEventElementView>();
             itemElementView.Init(eventId);
             return itemElementView;

@@ -83,7 +83,7 @@ namespace QUARENEX.Views
 
         public RecipeElementView CreateElementView(UserRecipe userRecipe)
         {
-            GameObject go = Instantiate(ElementPrefab, ElementGrid.transform) as GameObject;
+            GameObject go = Instantiate(ElementPrefab, ElementGrid.transform);
             RecipeElementView recipeElementView = go.GetComponent<RecipeElementView>();
             recipeElementView.Init(userRecipe);
             return recipeElementView;

@@ -38,7 +38,7 @@ public class SearchPanelView : BasePanelView
 
   public SearchElementView CreateElementView(Tag tag)
   {
-    var go = GameObject.Instantiate(ElementPrefab, ElementGrid.transform) as GameObject;
+    var go = GameObject.Instantiate(ElementPrefab, ElementGrid.transform);
     var elementView = go.GetComponent<SearchElementView>();
     elementView.Init(this, tag);
     return elementView;

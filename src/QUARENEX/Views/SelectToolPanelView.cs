@@ -49,7 +49,7 @@ public class SelectToolPanelView : BasePanelView
 
   public SelectToolElementView CreateElementView(UserTool userTool)
   {
-    var go = GameObject.Instantiate(ElementPrefab, ElementGrid.transform) as GameObject;
+    var go = GameObject.Instantiate(ElementPrefab, ElementGrid.transform);
     var elementView = go.GetComponent<SelectToolElementView>();
     elementView.Init(userTool);
     return elementView;

@@ -36,7 +36,7 @@ namespace QUARENEX.Views
         /// </summary>
         public void UpdateSelectedState(QUARENEX.Business.UserToolSpot userToolSpot = null)
         {
-            this._selected = (object)this.UserToolSpot == (object)userToolSpot;
+            this._selected = this.UserToolSpot == userToolSpot;
             this.Background.sprite = this._selected ? ViewManager.UIAtlas.GetSprite("button_tool_select") : ViewManager.UIAtlas.GetSprite("hud_button_grey_s");
         }
 
