@@ -67,14 +67,14 @@ namespace QUARENEX.Services
             UpdateAchievementAmount("DecorationChinese", GetOwnedDecorationCount("Chinese"));
             UpdateAchievementAmount("DecorationJapan", GetOwnedDecorationCount("Japan"));
             UpdateAchievementAmount("DecorationUK", GetOwnedDecorationCount("UK"));
-            UpdateAchievementAmount("EventDishPastry", GetUnlockedEventDishCount(1));
-            UpdateAchievementAmount("EventDishSpooky", GetUnlockedEventDishCount(2));
-            UpdateAchievementAmount("EventDishAutumn", GetUnlockedEventDishCount(3));
-            UpdateAchievementAmount("EventDishFrosty", GetUnlockedEventDishCount(4));
-            UpdateAchievementAmount("EventDishShinyPastry", GetUnlockedEventDishShinyCount(1));
-            UpdateAchievementAmount("EventDishShinySpooky", GetUnlockedEventDishShinyCount(2));
-            UpdateAchievementAmount("EventDishShinyAutumn", GetUnlockedEventDishShinyCount(3));
-            UpdateAchievementAmount("EventDishShinyFrosty", GetUnlockedEventDishShinyCount(4));
+            UpdateAchievementAmount("EventDishPastry", GetUnlockedEventDishCount(EventId.Pastry));
+            UpdateAchievementAmount("EventDishSpooky", GetUnlockedEventDishCount(EventId.Spooky));
+            UpdateAchievementAmount("EventDishAutumn", GetUnlockedEventDishCount(EventId.Autumn));
+            UpdateAchievementAmount("EventDishFrosty", GetUnlockedEventDishCount(EventId.Frosty));
+            UpdateAchievementAmount("EventDishShinyPastry", GetUnlockedEventDishShinyCount(EventId.Pastry));
+            UpdateAchievementAmount("EventDishShinySpooky", GetUnlockedEventDishShinyCount(EventId.Spooky));
+            UpdateAchievementAmount("EventDishShinyAutumn", GetUnlockedEventDishShinyCount(EventId.Autumn));
+            UpdateAchievementAmount("EventDishShinyFrosty", GetUnlockedEventDishShinyCount(EventId.Frosty));
         }
 
         /// <summary>

@@ -307,48 +307,48 @@ namespace QUARENEX.Services
                     {
                         switch (userRecipe.Recipe.EventId)
                         {
-                            case 1: // pastry
+                            case Business.EventId.Pastry:
                                 if (result.IsNew)
                                 {
-                                    UpdateAchievementAmount("EventDishPastry", GetUnlockedEventDishCount(1));
+                                    UpdateAchievementAmount("EventDishPastry", GetUnlockedEventDishCount(Business.EventId.Pastry));
                                 }
 
                                 if (result.IsShiny)
                                 {
-                                    UpdateAchievementAmount("EventDishShinyPastry", GetUnlockedEventDishShinyCount(1));
+                                    UpdateAchievementAmount("EventDishShinyPastry", GetUnlockedEventDishShinyCount(Business.EventId.Pastry));
                                 }
                                 break;
-                            case 2: // spooky
+                            case Business.EventId.Spooky:
                                 if (result.IsNew)
                                 {
-                                    UpdateAchievementAmount("EventDishSpooky", GetUnlockedEventDishCount(2));
+                                    UpdateAchievementAmount("EventDishSpooky", GetUnlockedEventDishCount(Business.EventId.Spooky));
                                 }
 
                                 if (result.IsShiny)
                                 {
-                                    UpdateAchievementAmount("EventDishShinySpooky", GetUnlockedEventDishShinyCount(2));
+                                    UpdateAchievementAmount("EventDishShinySpooky", GetUnlockedEventDishShinyCount(Business.EventId.Spooky));
                                 }
                                 break;
-                            case 3: // autumn
+                            case Business.EventId.Autumn:
                                 if (result.IsNew)
                                 {
-                                    UpdateAchievementAmount("EventDishAutumn", GetUnlockedEventDishCount(3));
+                                    UpdateAchievementAmount("EventDishAutumn", GetUnlockedEventDishCount(Business.EventId.Autumn));
                                 }
 
                                 if (result.IsShiny)
                                 {
-                                    UpdateAchievementAmount("EventDishShinyAutumn", GetUnlockedEventDishShinyCount(3));
+                                    UpdateAchievementAmount("EventDishShinyAutumn", GetUnlockedEventDishShinyCount(Business.EventId.Autumn));
                                 }
                                 break;
-                            case 4: // frosty
+                            case Business.EventId.Frosty:
                                 if (result.IsNew)
                                 {
-                                    UpdateAchievementAmount("EventDishFrosty", GetUnlockedEventDishCount(4));
+                                    UpdateAchievementAmount("EventDishFrosty", GetUnlockedEventDishCount(Business.EventId.Frosty));
                                 }
 
                                 if (result.IsShiny)
                                 {
-                                    UpdateAchievementAmount("EventDishShinyFrosty", GetUnlockedEventDishShinyCount(4));
+                                    UpdateAchievementAmount("EventDishShinyFrosty", GetUnlockedEventDishShinyCount(Business.EventId.Frosty));
                                 }
                                 break;
                         }
@@ -633,7 +633,7 @@ namespace QUARENEX.Services
                     userInviteReward = new Business.UserFBInviteReward
                     {
                         InviteCount = inviteReward.InviteCount,
-                        InviteState = 0
+                        InviteState = Business.FBInviteState.None
                     };
 
                     Models.UserFBInviteRewardDao.Create(userInviteReward);
@@ -649,10 +649,10 @@ namespace QUARENEX.Services
         /// </summary>
         public void ClaimFBInviteReward(Business.UserFBInviteReward userFBInviteReward)
         {
-            if (userFBInviteReward.InviteState == 1)
+            if (userFBInviteReward.InviteState == Business.FBInviteState.CanClaim)
             {
                 EarnRewardGroup(userFBInviteReward.FBInviteReward.RewardGroup, false);
-                userFBInviteReward.InviteState = 2;
+                userFBInviteReward.InviteState = Business.FBInviteState.Claimed;
                 Models.UserFBInviteRewardDao.Save(userFBInviteReward);
 
                 // The claim is saved before it is tracked and before the has-reward flag is
@@ -660,9 +660,9 @@ namespace QUARENEX.Services
                 TrackStats("fbinvite_claim_{0}", UserData.DinerLevel.ToString(), userFBInviteReward.InviteCount.ToString(), string.Empty);
 
                 var nextUserFBInviteReward = GetUserFBInviteReward(userFBInviteReward.InviteCount + 1);
-                if (nextUserFBInviteReward != null && nextUserFBInviteReward.InviteState == 1)
+                if (nextUserFBInviteReward != null && nextUserFBInviteReward.InviteState == Business.FBInviteState.CanClaim)
                 {
-                    nextUserFBInviteReward.InviteState = 1;
+                    nextUserFBInviteReward.InviteState = Business.FBInviteState.CanClaim;
                 }
 
                 UpdateHasFBReward();
@@ -677,9 +677,9 @@ namespace QUARENEX.Services
         {
             foreach (var userInviteReward in UserFBInviteRewardDict.Values.Where(x => x.InviteCount <= acceptedInviteCount))
             {
-                if (userInviteReward.InviteState == 0)
+                if (userInviteReward.InviteState == Business.FBInviteState.None)
                 {
-                    userInviteReward.InviteState = 1;
+                    userInviteReward.InviteState = Business.FBInviteState.CanClaim;
                     Models.UserFBInviteRewardDao.Save(userInviteReward);
 
                     TrackStats("fbinvite_accept_{0}", UserData.DinerLevel.ToString(), userInviteReward.InviteCount.ToString(), string.Empty);
@@ -694,7 +694,7 @@ namespace QUARENEX.Services
         /// </summary>
         public void UpdateHasFBReward()
         {
-            UserData.HasFBReward = UserFBInviteRewardDict.Values.Any(x => x.InviteState == 1);
+            UserData.HasFBReward = UserFBInviteRewardDict.Values.Any(x => x.InviteState == Business.FBInviteState.CanClaim);
         }
 
         [Models.Preload]

@@ -727,7 +727,7 @@ namespace QUARENEX.Views
         {
             // The count is taken before adding 5, so the reward check gets the old count plus 5.
             // Example: 3 done becomes 8.
-            var currentDoneInviteCount = UserService.UserFBInviteRewardDict.Values.Count((x) => x.InviteState != 0);
+            var currentDoneInviteCount = UserService.UserFBInviteRewardDict.Values.Count((x) => x.InviteState != FBInviteState.None);
 
             UserService.UpdateFBInviteAcceptCount(5);
 
