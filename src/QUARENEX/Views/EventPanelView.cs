@@ -517,7 +517,7 @@ namespace QUARENEX.Views
 
             // Captures the point total before CompleteEventQuest runs further down, so the ticker
             // tweens count up from the old value rather than jumping to the new one.
-            var temp = _userData.UserEventPoint;
+            var previousEventPoint = _userData.UserEventPoint;
             EffectEventPoint.transform.position = EarnEffectPointIcon.transform.position;
             EffectEventPoint.transform.localScale = Vector3.one * 1.2f;
             EffectEventPoint.DOFade(1.0f, 0.1f);
@@ -534,13 +534,13 @@ namespace QUARENEX.Views
             var earnEventPoint = UserService.GetEarnEventPoint(_currentEventSeat);
 
             // Compares the point total captured before the quest was completed plus this quest's
-            // earnings against the next tier's requirement. Example: temp 80, earn 30, requirement
+            // earnings against the next tier's requirement. Example: previousEventPoint 80, earn 30, requirement
             // 100 gives 110, which is at least 100, so the bar is driven to full and the counter
             // stops at 100 rather than showing 110.
-            if (temp + earnEventPoint >= _userData.NextEventReward.RequireEventPoint)
+            if (previousEventPoint + earnEventPoint >= _userData.NextEventReward.RequireEventPoint)
             {
                 EventProgress.DOFillAmount(1.0f, 0.4f);
-                DOTween.To(() => temp, x =>
+                DOTween.To(() => previousEventPoint, x =>
                 {
                     EventProgressText.text = x + "/" + _userData.NextEventReward.RequireEventPoint;
                     SoundManager.Play("SFX_exp_ticker");
@@ -548,15 +548,15 @@ namespace QUARENEX.Views
             }
             else
             {
-                // Partial fill toward the next tier. Example: temp 40, earn 30, requirement 100
+                // Partial fill toward the next tier. Example: previousEventPoint 40, earn 30, requirement 100
                 // gives a ratio of 0.7.
-                var ratio = (temp + earnEventPoint) / (float)_userData.NextEventReward.RequireEventPoint;
+                var ratio = (previousEventPoint + earnEventPoint) / (float)_userData.NextEventReward.RequireEventPoint;
                 EventProgress.DOFillAmount(ratio, 0.4f);
-                DOTween.To(() => temp, x =>
+                DOTween.To(() => previousEventPoint, x =>
                 {
                     EventProgressText.text = x + "/" + _userData.NextEventReward.RequireEventPoint;
                     SoundManager.Play("SFX_exp_ticker");
-                }, temp + earnEventPoint, 0.4f).SetEase(Ease.Linear);
+                }, previousEventPoint + earnEventPoint, 0.4f).SetEase(Ease.Linear);
             }
 
             yield return new WaitForSecondsRealtime(0.4f);

@@ -371,7 +371,7 @@ namespace QUARENEX.Views
             UserRecipe userRecipe = this._gachaRecipeData.UserRecipe;
             if (this._gachaRecipeData.FromRating != this._gachaRecipeData.ToRating)
             {
-                int temp = this._gachaRecipeData.FromNumerator;
+                int numerator = this._gachaRecipeData.FromNumerator;
                 // This is the share of the gained FV needed to fill the current level, and it is
                 // also used as seconds. With 80/100 and a gain of 50, 20/50 gives 0.4 s to fill
                 // the bar and 0.6 s for the next level, 1 s in total. It assumes ToFV is greater
@@ -385,7 +385,7 @@ namespace QUARENEX.Views
                 // denominator, with no second pass.
                 if (this._gachaRecipeData.ToRating == 5)
                 {
-                    this._currentTweener2 = DOTween.To(() => temp, delegate (int x)
+                    this._currentTweener2 = DOTween.To(() => numerator, delegate (int x)
                     {
                         this.FVProgressText.text = x.ToString() + "/" + this._gachaRecipeData.ToDenominator.ToString();
                         SoundManager.Play("SFX_exp_ticker");
@@ -396,7 +396,7 @@ namespace QUARENEX.Views
                 }
                 else
                 {
-                    this._currentTweener2 = DOTween.To(() => temp, delegate (int x)
+                    this._currentTweener2 = DOTween.To(() => numerator, delegate (int x)
                     {
                         this.FVProgressText.text = x.ToString() + "/" + this._gachaRecipeData.FromDenominator.ToString();
                         SoundManager.Play("SFX_exp_ticker");
@@ -404,10 +404,10 @@ namespace QUARENEX.Views
                     {
                         // The second pass counts from 0 in the new level up to ToNumerator and
                         // uses the time left over from the first pass.
-                        temp = 0;
+                        numerator = 0;
                         this.FVProgress.fillAmount = 0f;
                         this._currentTweener = this.FVProgress.DOFillAmount(this._gachaRecipeData.ToNumerator / ((float)this._gachaRecipeData.ToDenominator), afterLevelUpPeriod).SetEase( Ease.Linear);
-                        this._currentTweener2 = DOTween.To(() => temp, delegate (int x)
+                        this._currentTweener2 = DOTween.To(() => numerator, delegate (int x)
                         {
                             this.FVProgressText.text = x.ToString() + "/" + this._gachaRecipeData.ToDenominator.ToString();
                         }, this._gachaRecipeData.ToNumerator, afterLevelUpPeriod).SetEase( Ease.Linear).OnComplete(delegate
@@ -441,13 +441,13 @@ namespace QUARENEX.Views
             }
             else if (userRecipe.NextRecipeRating == null)
             {
-                int temp = this._gachaRecipeData.FromNumerator;
+                int numerator = this._gachaRecipeData.FromNumerator;
                 // A ToNumerator of 0 means the gem steps wrapped around, so a gem was earned. The
                 // bar fills to full, and the gem icon pops and floats up by 40.
                 if (this._gachaRecipeData.ToNumerator == 0)
                 {
                     this._currentTweener = this.GemProgress.DOFillAmount(1f, 0.2f).SetEase( Ease.Linear);
-                    this._currentTweener2 = DOTween.To(() => temp, delegate (int x)
+                    this._currentTweener2 = DOTween.To(() => numerator, delegate (int x)
                     {
                         this.GemProgressText.text = x.ToString() + "/" + userRecipe.Recipe.RequireGemStep.ToString();
                         SoundManager.Play("SFX_exp_ticker");
@@ -471,7 +471,7 @@ namespace QUARENEX.Views
                 else
                 {
                     this._currentTweener = this.GemProgress.DOFillAmount(this._gachaRecipeData.ToNumerator / ((float)userRecipe.Recipe.RequireGemStep), 0.2f).SetEase( Ease.Linear);
-                    this._currentTweener2 = DOTween.To(() => temp, delegate (int x)
+                    this._currentTweener2 = DOTween.To(() => numerator, delegate (int x)
                     {
                         this.GemProgressText.text = x.ToString() + "/" + userRecipe.Recipe.RequireGemStep.ToString();
                         SoundManager.Play("SFX_exp_ticker");
@@ -483,9 +483,9 @@ namespace QUARENEX.Views
             }
             else
             {
-                int temp = this._gachaRecipeData.FromNumerator;
+                int numerator = this._gachaRecipeData.FromNumerator;
                 this._currentTweener = this.FVProgress.DOFillAmount(this._gachaRecipeData.ToNumerator / ((float)this._gachaRecipeData.ToDenominator), 0.5f).SetEase( Ease.Linear);
-                this._currentTweener2 = DOTween.To(() => temp, delegate (int x)
+                this._currentTweener2 = DOTween.To(() => numerator, delegate (int x)
                 {
                     this.FVProgressText.text = x.ToString() + "/" + this._gachaRecipeData.ToDenominator.ToString();
                     SoundManager.Play("SFX_exp_ticker");
