@@ -186,21 +186,21 @@ public abstract class BaseAnimator : MonoBehaviour
         // one starts, and the callback rules above apply to the sequence as a whole.
         for (int i = 0; i < animations.Length; i++)
         {
-            var temp = animations[i];
+            var animationName = animations[i];
 
             if (i == 0)
             {
-                var firstAnimation = AnimationState.SetAnimation(DEFAULT_TRACK, temp, false);
+                var firstAnimation = AnimationState.SetAnimation(DEFAULT_TRACK, animationName, false);
                 firstAnimation.TrackEnd = float.MaxValue;
             }
             else if (i < animations.Length - 1)
             {
-                var nextAnimation = AnimationState.AddAnimation(DEFAULT_TRACK, temp, false, 0.0f);
+                var nextAnimation = AnimationState.AddAnimation(DEFAULT_TRACK, animationName, false, 0.0f);
                 nextAnimation.TrackEnd = float.MaxValue;
             }
             else
             {
-                AnimationState.AddAnimation(DEFAULT_TRACK, temp, i == animations.Length - 1 && loopInLastAnimation, 0.0f);
+                AnimationState.AddAnimation(DEFAULT_TRACK, animationName, i == animations.Length - 1 && loopInLastAnimation, 0.0f);
             }
         }
     }

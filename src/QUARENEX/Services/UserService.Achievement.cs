@@ -515,60 +515,60 @@ namespace QUARENEX.Services
             {
                 if (GetTag(eventTagPool.TagId).TagType == "Region")
                 {
-                    foreach (var temp in EventChallengeRecipeList.Where(x => x.ChefChallengeType == "EventRegionDish"))
+                    foreach (var eventChallengeRecipe in EventChallengeRecipeList.Where(x => x.ChefChallengeType == "EventRegionDish"))
                     {
-                        var eventQuest = GetEventQuest(temp.EventQuestId);
-                        if (!string.IsNullOrEmpty(temp.ToolType) && GetTool(temp.ToolType, 0).UnlockDinerLevel > eventQuest.UnlockDinerLevel)
+                        var eventQuest = GetEventQuest(eventChallengeRecipe.EventQuestId);
+                        if (!string.IsNullOrEmpty(eventChallengeRecipe.ToolType) && GetTool(eventChallengeRecipe.ToolType, 0).UnlockDinerLevel > eventQuest.UnlockDinerLevel)
                         {
                             Debug.LogWarning("EventQuestId " + eventQuest.EventQuestId + "Tool UnlockDinerLevel > EventQuest UnlockDinerLevel");
                         }
                         // A region slot without a tool type is logged as a content error.
-                        if (temp.ToolType == string.Empty)
+                        if (eventChallengeRecipe.ToolType == string.Empty)
                         {
-                            Debug.LogWarning("EventQuestId " + eventQuest.EventQuestId + " Slot " + temp.Slot + " " + GetOtherText("TagName", eventTagPool.TagId) + " EventRegionDish no ToolType");
+                            Debug.LogWarning("EventQuestId " + eventQuest.EventQuestId + " Slot " + eventChallengeRecipe.Slot + " " + GetOtherText("TagName", eventTagPool.TagId) + " EventRegionDish no ToolType");
                         }
-                        if (!UserRecipeDict.Values.Any(x => x.Recipe.ToolType == temp.ToolType
+                        if (!UserRecipeDict.Values.Any(x => x.Recipe.ToolType == eventChallengeRecipe.ToolType
                                                             && x.TagList.Any(y => y.TagId == eventTagPool.TagId)
                                                             && x.Recipe.UnlockDinerLevel <= eventQuest.UnlockDinerLevel)
                             && eventTagPool.UnlockDinerLevel <= eventQuest.UnlockDinerLevel)
                         {
-                            Debug.LogWarning("EventQuestId " + eventQuest.EventQuestId + " Slot " + temp.Slot + " " + GetOtherText("TagName", eventTagPool.TagId) + " EventRegionDish no recipe found");
+                            Debug.LogWarning("EventQuestId " + eventQuest.EventQuestId + " Slot " + eventChallengeRecipe.Slot + " " + GetOtherText("TagName", eventTagPool.TagId) + " EventRegionDish no recipe found");
                         }
                     }
                 }
                 else
                 {
-                    foreach (var temp in EventChallengeRecipeList.Where(x => x.ChefChallengeType == "EventIngredientDish"))
+                    foreach (var eventChallengeRecipe in EventChallengeRecipeList.Where(x => x.ChefChallengeType == "EventIngredientDish"))
                     {
-                        var eventQuest = GetEventQuest(temp.EventQuestId);
+                        var eventQuest = GetEventQuest(eventChallengeRecipe.EventQuestId);
                         if (eventQuest == null)
                         {
-                            Debug.LogWarning("EventQuestId " + temp.EventQuestId + " not found!");
+                            Debug.LogWarning("EventQuestId " + eventChallengeRecipe.EventQuestId + " not found!");
                             continue;
                         }
-                        if (!string.IsNullOrEmpty(temp.ToolType) && GetTool(temp.ToolType, 0).UnlockDinerLevel > eventQuest.UnlockDinerLevel)
+                        if (!string.IsNullOrEmpty(eventChallengeRecipe.ToolType) && GetTool(eventChallengeRecipe.ToolType, 0).UnlockDinerLevel > eventQuest.UnlockDinerLevel)
                         {
                             Debug.LogWarning("EventQuestId " + eventQuest.EventQuestId + "Tool UnlockDinerLevel > EventQuest UnlockDinerLevel");
                         }
                         // An ingredient slot without a tool type accepts a recipe of any tool that
                         // carries the tag.
-                        if (temp.ToolType == string.Empty)
+                        if (eventChallengeRecipe.ToolType == string.Empty)
                         {
                             if (!UserRecipeDict.Values.Any(x => 
                                                                x.TagList.Any(y => y.TagId == eventTagPool.TagId)
                                                                && x.Recipe.UnlockDinerLevel <= eventQuest.UnlockDinerLevel)
                                 && eventTagPool.UnlockDinerLevel <= eventQuest.UnlockDinerLevel)
                             {
-                                Debug.LogWarning("EventQuestId " + eventQuest.EventQuestId + " Slot " + temp.Slot + " " + GetOtherText("TagName", eventTagPool.TagId) + " EventIngredientDish no recipe found");
+                                Debug.LogWarning("EventQuestId " + eventQuest.EventQuestId + " Slot " + eventChallengeRecipe.Slot + " " + GetOtherText("TagName", eventTagPool.TagId) + " EventIngredientDish no recipe found");
                             }
 
                         }
-                        else if (!UserRecipeDict.Values.Any(x => x.Recipe.ToolType == temp.ToolType
+                        else if (!UserRecipeDict.Values.Any(x => x.Recipe.ToolType == eventChallengeRecipe.ToolType
                                                                  && x.TagList.Any(y => y.TagId == eventTagPool.TagId)
                                                                  && x.Recipe.UnlockDinerLevel <= eventQuest.UnlockDinerLevel)
                             && eventTagPool.UnlockDinerLevel <= eventQuest.UnlockDinerLevel)
                         {
-                            Debug.LogWarning("EventQuestId " + eventQuest.EventQuestId + " Slot " + temp.Slot + " " + GetOtherText("TagName", eventTagPool.TagId) + " EventIngredientDish  no recipe found");
+                            Debug.LogWarning("EventQuestId " + eventQuest.EventQuestId + " Slot " + eventChallengeRecipe.Slot + " " + GetOtherText("TagName", eventTagPool.TagId) + " EventIngredientDish  no recipe found");
                         }
                     }
                 }
