@@ -115,6 +115,7 @@ namespace Host
 			{ "ShopGachaPanelView.RetryContainer", new[] { "OnVideoRetryButtonClick", "OnGemRetryButtonClick", "OnCloseRetryButtonClick" } },
 			{ "ShopGachaPanelView.ResultContainer", new[] { "OnRestartButtonClick", "OnConfirmResultButtonClick" } },
 			{ "MapView.CookSpotContainer", Numbered("CookSpot", 4) },
+			{ "EventPanelView.EventGuideContainer", new[] { "OnEventGuideRewardButtonClick", "OnCloseEventGuideButtonClick" } },
 		};
 
 		/// <summary>
@@ -149,8 +150,12 @@ namespace Host
 			Melsatra.SocialPlatformService.FacebookService.SaveFolder = Path.Combine(Application.persistentDataPath, "facebook");
 			// The views that ViewManager shows itself start hidden, as the scene holds them.
 			Player.StartsInactive = type => typeof(BaseUIView).IsAssignableFrom(type) && !typeof(BaseElementView).IsAssignableFrom(type);
-			// No art here: the recipe atlas holds only the dummy picture that the game shows for a recipe whose picture is missing.
-			Player.ResourceItems = path => path == "Atlases/recipe" ? new[] { "recipe_dummy" } : null;
+			// No art here: the recipe atlas holds a blank picture under each recipe icon that the game data names, and
+			// the dummy that the game shows for a recipe whose picture is missing.
+			string[] recipeIcons;
+			using (var gameData = new SQLite.SQLiteConnection(Path.Combine(Application.streamingAssetsPath, "app.gamedata"), SQLite.SQLiteOpenFlags.ReadOnly))
+				recipeIcons = gameData.QueryScalars<string>("SELECT icon FROM recipe").Append("recipe_dummy").ToArray();
+			Player.ResourceItems = path => path == "Atlases/recipe" ? recipeIcons : null;
 			// An element's first child is its prefab's content wrapper, which the element shows and hides as it scrolls.
 			Player.FirstChild = type => typeof(BaseElementView).IsAssignableFrom(type) ? "Content" : null;
 			Player.ListItems = field => SceneLists.TryGetValue(field.DeclaringType.Name + "." + field.Name, out var items) ? items : null;

@@ -44,8 +44,9 @@ namespace Tests.Jobs
 			}
 		}
 
-		// J25 and J26: with an event scheduled, the event panel opens on the seats' quests; the
-		// dishes cooked for them fill their slots; a completed quest pays its points and coins, and reaching the first reward level opens the
+		// J25 and J26: with an event scheduled, the event panel opens on the seats' quests, the
+		// first time with the event's guide; the dishes cooked for them fill their slots; a
+		// completed quest pays its points and coins, and reaching the first reward level opens the
 		// reward panel and pays that level's reward. A completed quest has no skip.
 		[Fact]
 		public void J25_J26_EventQuestsPayPointsAndTheRewardLevels()
@@ -59,7 +60,14 @@ namespace Tests.Jobs
 				var userService = VisitorTests.CookAndReachLevel2(new[] { 101, 201 }, new[] { 101, 301 }, new[] { 201, 301 });
 				var userData = userService.UserData;
 				Assert.Equal(1, userData.ServerEventId);
+				// The first panel opened shows the event guide with the event's dishes.
+				userService.UserTutorialDict["EventGuidePanel"].ActionType = "None";
 				var panel = game.Run("HUDView.OnEventButtonClick", "wait 3", "show EventPanelView");
+				var eventPanel = (EventPanelView)GameHost.FindView("EventPanelView");
+				Assert.True(eventPanel.EventGuideContent.activeInHierarchy);
+				Assert.All(eventPanel.EventGuideRecipeIconList, icon => Assert.NotNull(icon.sprite));
+				Assert.True(userService.IsTutorialFinished("EventGuidePanel"));
+				game.Run("EventPanelView.OnCloseEventGuideButtonClick");
 				Assert.Contains("EventTitleText: Pastry Festival", panel);
 				Assert.Contains("EventProgressText: 0/20", panel);
 				Assert.Equal(11, userService.UserEventSeatList.First(x => x.Seat == 1).EventQuestId);
