@@ -325,10 +325,12 @@ namespace QUARENEX.Services
                             {
                                 foreach (var userCookSpot in UserCookSpotList)
                                 {
-                                    // Every cook spot gets the extra time, including idle spots
-                                    // and spots whose RemainTime is 0.
-                                    userCookSpot.RemainTime += (int)amount;
-                                    UserCookSpotDao.Save(userCookSpot);
+                                    // Only the spots that are cooking get the extra time.
+                                    if (userCookSpot.RemainTime > 0)
+                                    {
+                                        userCookSpot.RemainTime += (int)amount;
+                                        UserCookSpotDao.Save(userCookSpot);
+                                    }
                                 }
                             }
                         }
