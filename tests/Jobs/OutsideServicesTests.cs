@@ -54,12 +54,22 @@ namespace Tests.Jobs
 				// The sound, lowered while the ad played, is back.
 				Assert.Equal(1f, SC.Resolve<QUARENEX.Managers.SoundManager>().MusicVolume);
 
-				// Claire's show (trigger event 2) asks for a video; either outcome is a reward.
+				// Claire's show (trigger event 2) asks for a video; either outcome is a reward. While no
+				// ad can be had, Yes opens the no-ads panel and counts no video watched.
 				int gem = userService.UserData.UserGem, powder = userService.UserData.UserMagicPowder;
+				// Setup: the videos above are not counted, so the achievement is short of its target.
+				var watchVideo = userService.UserAchievementList.First(x => x.AchievementType == "WatchVideo");
+				watchVideo.Amount = 0;
+				var ads = SC.Resolve<Melsatra.AdsService.IAdsService>();
+				SC.RegisterSingleton<Melsatra.AdsService.IAdsService>(null);
 				game.Run("EarnPanelView.OnCloseButtonClick", "ShopPanelView.OnCloseButtonClick", "wait 1", "HUDView.OnOptionButtonClick", "wait 1",
 					"OptionPanelView.OnToggleTriggerEventIdButtonClick", "OptionPanelView.OnTriggerEventButtonClick", "wait 5",
-					"TriggerEventPanelView.OnYesButtonClick", "wait 12", "TriggerEventPanelView.OnConfirmButtonClick", "wait 2", "TriggerEventResultPanelView.OnCollectButtonClick", "wait 3");
+					"TriggerEventPanelView.OnYesButtonClick", "NoAdsPanelView.OnConfirmButtonClick", "wait 1");
+				Assert.Equal(0, watchVideo.Amount);
+				SC.RegisterSingleton(ads);
+				game.Run("TriggerEventPanelView.OnYesButtonClick", "wait 12", "TriggerEventPanelView.OnConfirmButtonClick", "wait 2", "TriggerEventResultPanelView.OnCollectButtonClick", "wait 3");
 				Assert.True(userService.UserData.UserGem == gem + 5 || userService.UserData.UserMagicPowder == powder + 1);
+				Assert.Equal(1, watchVideo.Amount);
 			}
 		}
 

@@ -732,10 +732,6 @@ namespace QUARENEX.Views
             {
                 UserService.UpdateAchievementAmount("CharityEvent", 1);
             }
-            if (_triggerEvent.InputType == "Video")
-            {
-                UserService.UpdateAchievementAmount("WatchVideo", 1);
-            }
             switch (_triggerEvent.InputType)
             {
                 case "Coin":
@@ -792,6 +788,7 @@ namespace QUARENEX.Views
 
         void HandleAdsWatched()
         {
+            UserService.UpdateAchievementAmount("WatchVideo", 1);
             _currentSceneType = "TransitionYes";
             ViewManager.GameOverlayView.ShowBlackOutOverlay(UpdateNextSceneAnimation);
         }
