@@ -155,7 +155,7 @@ namespace Tests.Jobs
 		}
 
 		// J35: an upload to the device cloud, and on a new install the restore prompt brings the
-		// save back, with the sound on.
+		// save back, with the sound on. A failed upload is not taken as made.
 		[Fact]
 		public void J35_ACloudSaveIsRestoredOnANewInstall()
 		{
@@ -168,6 +168,14 @@ namespace Tests.Jobs
 				// This build hides the settings' cloud-save button, so the panel is opened as that
 				// button opens it.
 				Assert.Throws<InvalidOperationException>(() => game.Run("SettingPanelView.OnCloudSaveButtonClick"));
+				// While the cloud drive cannot take the save, the upload fails and keeps no upload date.
+				string cloudFile = Path.Combine(game.Folder, "icloud", "cloud.json");
+				Directory.CreateDirectory(cloudFile);
+				((SettingPanelView)GameHost.FindView("SettingPanelView")).OnCloudSaveButtonClick();
+				Assert.Contains("ResultText: Cloud save failed!", game.Run("CloudActionPanelView.OnUploadButtonClick", "show CloudActionPanelView"));
+				Assert.False(UnityEngine.PlayerPrefs.HasKey("last_cloud_save_date"));
+				Directory.Delete(cloudFile);
+				game.Run("CloudActionPanelView.OnConfirmButtonClick");
 				((SettingPanelView)GameHost.FindView("SettingPanelView")).OnCloudSaveButtonClick();
 				Assert.Contains("ResultText: Cloud save success!", game.Run("CloudActionPanelView.OnUploadButtonClick", "show CloudActionPanelView"));
 				game.Run("CloudActionPanelView.OnConfirmButtonClick", "quit");

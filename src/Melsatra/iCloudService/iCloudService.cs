@@ -27,9 +27,21 @@ namespace Melsatra.iCloudService
 			callback(true);
 		}
 
+		/// <summary>
+		/// Answers false when the drive cannot take the save.
+		/// </summary>
 		public void AddDataToCloud(iCloudStoreData data, Action<bool> callback)
 		{
-			File.WriteAllText(CloudPath, data.GetiCloudData());
+			try
+			{
+				File.WriteAllText(CloudPath, data.GetiCloudData());
+			}
+			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+			{
+				Debug.Log("icloud: not saved, " + e.Message);
+				callback(false);
+				return;
+			}
 			Debug.Log("icloud: saved");
 			callback(true);
 		}

@@ -109,9 +109,9 @@ namespace QUARENEX.Services
             }
             _cloudService.AddDataToCloud(data, new Action<bool>((result) =>
             {
-                if (save)
+                if (save && result)
                 {
-                    // The local save date is written whatever the upload result was.
+                    // The local save date is written only for an upload that succeeded.
                     PlayerPrefs.SetString("last_cloud_save_date", currentTimeString);
                 }
                 if (callback != null)
