@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK wrapper: log-in succeeds as a local player, the save is kept in
-// a file in SaveFolder and read back, and no invite is ever accepted.
+// a file in SaveFolder and read back (a save that cannot be read fails the fetch), and no invite
+// is ever accepted.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,8 +82,19 @@ namespace Melsatra.SocialPlatformService
 				callback(true, 0, null);
 				return;
 			}
+			string save;
+			try
+			{
+				save = File.ReadAllText(SavePath);
+			}
+			catch (IOException e)
+			{
+				Debug.Log("facebook: save not read, " + e.Message);
+				callback(false, 0, null);
+				return;
+			}
 			long updatedTime = new DateTimeOffset(File.GetLastWriteTimeUtc(SavePath)).ToUnixTimeSeconds();
-			using (var document = JsonDocument.Parse(File.ReadAllText(SavePath)))
+			using (var document = JsonDocument.Parse(save))
 			{
 				callback(true, updatedTime, (Dictionary<string, object>)ToObject(document.RootElement));
 			}

@@ -108,7 +108,7 @@ namespace Tests.Jobs
 
 		// J34: connect to Facebook, save on a pause; log out from the settings, connect again and
 		// save over the Facebook save; claim an invite reward; on a new install connect again and
-		// restore the Facebook save.
+		// restore the Facebook save, which a connect whose fetch failed left alone.
 		[Fact]
 		public void J34_AFacebookSaveIsMadeSavedOverAndRestoredOnANewInstall()
 		{
@@ -145,7 +145,15 @@ namespace Tests.Jobs
 
 				Reinstall(game);
 				game.Start(enableCheat: true);
-				game.Run("CreatePlayerPanelView.OnSkipAllTutorialButtonClick", "wait 1", "HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnSettingButtonClick",
+				// A connect whose fetch fails (the save held where it cannot be read) keeps the next
+				// pause from saving the fresh game over that save.
+				using (new FileStream(Path.Combine(game.Folder, "facebook", "local_player.json"), FileMode.Open, FileAccess.Read, FileShare.None))
+					game.Run("CreatePlayerPanelView.OnSkipAllTutorialButtonClick", "wait 1", "HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnSettingButtonClick",
+						"SettingPanelView.OnFacebookConnectButtonClick", "FBConnectPanelView.OnConnectButtonClick", "wait 1", "FBConnectPanelView.OnConfirmButtonClick");
+				game.Run("SettingPanelView.OnCloseButtonClick", "pause");
+				SC.Resolve<QUARENEXFacebookService>().GetData((success, data) => save = data);
+				Assert.Equal(coin, save.Coin);
+				game.Run("OptionPanelView.OnSettingButtonClick", "SettingPanelView.OnFacebookConnectButtonClick",
 					"SettingPanelView.OnFacebookConnectButtonClick", "FBConnectPanelView.OnConnectButtonClick", "wait 1", "FBConnectPanelView.OnConfirmButtonClick");
 				Assert.Contains("FBCoinText: " + coin, game.Run("show FBSavePanelView"));
 				game.Run("FBSavePanelView.OnRestoreButtonClick", "FBRestorePanelView.OnRestoreButtonClick", "wait 5");

@@ -65,9 +65,8 @@ namespace QUARENEX.Views
                         
                         ViewManager.LoadingTextView.Close();
                         
-                        // Set true when data exists or the fetch failed, but the failure branch
-                        // below then sets it false, so only successful fetches with data keep it
-                        // true.
+                        // Set true when data exists or the fetch failed, so that a save which
+                        // could not be read is not overwritten by this game.
                         FacebookService.HasSaveToRestore = data != null || !serverSuccess;
                         
                         Debug.Log("--- facebook server success: " + serverSuccess + ", data not null: " + (data != null));
@@ -84,8 +83,6 @@ namespace QUARENEX.Views
                         {
                             ConnectContainer.SetActive(false);
                             ConnectFailContainer.SetActive(true);
-                            
-                            FacebookService.HasSaveToRestore = false;
                             
                             _fbSaveDataInfo = null;
                         }
