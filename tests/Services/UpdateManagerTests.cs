@@ -17,6 +17,10 @@ namespace Tests.Services
 			{
 				game.StartPastTutorials();
 				var userService = SC.Resolve<UserService>();
+				// The game time counts the time played, which the pause saves.
+				float gameTime = GameTime.CurrentGameTime;
+				game.Run("wait 10", "pause");
+				Assert.Equal(gameTime + 10, userService.UserData.GameTime, 0.5f);
 				var cookSpot = KitchenTests.Cook(userService, 1);
 				int cookTime = cookSpot.RemainTime;
 				// Away for longer than the cook takes (the pause's sign-out time moved back): the

@@ -61,6 +61,11 @@ namespace QUARENEX.Managers
 			Melsatra.GameTime.TimeScale = 1;
 		}
 
+		private void Update()
+		{
+			Melsatra.GameTime.Time = Time.time;
+		}
+
 		/// <summary>
 		/// Game time is calculated only after server time has arrived, whether it was fetched
 		/// successfully or fell back to device time. Pause and resume events are ignored until
