@@ -28,9 +28,8 @@ public class FadeInAnimation : UIAnimation
 
         if (Banner != null)
         {
-            // Banner pops from 0.9 to 0.97 and then to 1 on X only; Y and Z stay at 0.9 after the
-            // animation.
-            Banner.transform.localScale = Vector3.one * 0.9f;
+            // Banner pops from 0.9 to 0.97 and then to 1 on X only; Y and Z stay at 1.
+            Banner.transform.localScale = new Vector3(0.9f, 1f, 1f);
             Banner.transform.DOScaleX(0.97f, 0.2f).SetEase(Ease.OutBack, 5).SetUpdate(true);
             yield return new WaitForSecondsRealtime(0.2f);
 

@@ -20,16 +20,19 @@ namespace Tests.Jobs
 			return output.Split('\n').Count(l => l == text);
 		}
 
-		// J36: music and sound switch off and are kept; a language switch refreshes the texts in
-		// that language (the shipped data holds the English words in every language column); the
-		// support mail opens the mail client.
+		// J36: the option panel opens with its banner at full size; music and sound switch off and
+		// are kept; a language switch refreshes the texts in that language (the shipped data holds
+		// the English words in every language column); the support mail opens the mail client.
 		[Fact]
 		public void J36_MusicSoundAndLanguageSwitchAndAreKept()
 		{
 			using (var game = new HostRun())
 			{
 				game.StartPastTutorials();
-				game.Run("HUDView.OnOptionButtonClick", "wait 1", "OptionPanelView.OnSettingButtonClick", "SettingPanelView.OnMusicButtonClick", "SettingPanelView.OnSoundButtonClick");
+				game.Run("HUDView.OnOptionButtonClick", "wait 1");
+				// The opened panel's banner pops back to its full size.
+				Assert.Equal(Vector3.one, ((FadeInAnimation)((OptionPanelView)GameHost.FindView("OptionPanelView")).TransitionInAnimation).Banner.transform.localScale);
+				game.Run("OptionPanelView.OnSettingButtonClick", "SettingPanelView.OnMusicButtonClick", "SettingPanelView.OnSoundButtonClick");
 				Assert.Contains("MusicText: Music: Off\nSoundText: Sound: Off", game.Run("show SettingPanelView"));
 				Assert.Equal(0f, PlayerPrefs.GetFloat("music_volume"));
 				Assert.Equal(0f, PlayerPrefs.GetFloat("sound_volume"));
