@@ -85,6 +85,12 @@ namespace Tests.Jobs
 				int coins = userData.UserCoin;
 				game.Run("EventPanelView.OnCompleteButtonClick", "wait 8");
 				Assert.Equal(10, userData.UserEventPoint);
+				// The complete effect does not go on playing on the cards of the quests still to do.
+				int effects = 0;
+				foreach (var card in UnityEngine.Player.FindAll<EventChallengeElementView>())
+					(card.CompleteEffect.SkeletonAnimation?.AnimationState ?? card.CompleteEffect.SkeletonGraphic.AnimationState).Complete += entry => effects += entry.animation.Name == "TransitionIn" ? 1 : 0;
+				game.Run("wait 2");
+				Assert.Equal(0, effects);
 				Assert.Equal(coins + 100, userData.UserCoin);
 
 				string seat2 = Nth<EventSeatElementView>(x => x.UserEventSeat.Seat == 2);

@@ -48,15 +48,15 @@ namespace QUARENEX.Views
 
     public void Init(UserEventChallengeRecipe userEventChallengeRecipe)
     {
-      // The complete effect skeleton is loaded only once per view; later Init calls only rebind
-      // data, so pooled or reused cards keep the loaded animation.
+      // The complete effect skeleton is loaded only once per view, and its effect is reset on
+      // every Init, so pooled or reused cards do not keep playing it.
       if (!_inited)
       {
         _inited = true;
 
         CompleteEffect.Init ("Animations/SkeletonData/UI/complete_effect_SkeletonData");
-        CompleteEffect.PlayAnimation ("None");
       }
+      CompleteEffect.PlayAnimation ("None");
 
       // The recipe must be assigned before Resubscribe, which reads it to decide visibility and
       // subscriptions.
