@@ -91,6 +91,12 @@ namespace Tests.Jobs
 					(card.CompleteEffect.SkeletonAnimation?.AnimationState ?? card.CompleteEffect.SkeletonGraphic.AnimationState).Complete += entry => effects += entry.animation.Name == "TransitionIn" ? 1 : 0;
 				game.Run("wait 2");
 				Assert.Equal(0, effects);
+				// A goal whose quest names no tool holds the tool picked for it, and its detail says so.
+				var anyTool = userService.UserEventChallengeRecipeList.First(x => x.Seat == 1 && x.Slot == 3);
+				Assert.Equal("", anyTool.EventChallengeRecipe.ToolType);
+				game.Run(Nth<EventChallengeElementView>(x => x.UserEventChallengeRecipe == anyTool) + ".OnRecipeButtonClick");
+				Assert.Contains("dish with the " + anyTool.ToolType, game.Run("show ChefChallengeRecipeDetailPanelView"));
+				game.Run("ChefChallengeRecipeDetailPanelView.OnCloseButtonClick");
 				Assert.Equal(coins + 100, userData.UserCoin);
 
 				string seat2 = Nth<EventSeatElementView>(x => x.UserEventSeat.Seat == 2);

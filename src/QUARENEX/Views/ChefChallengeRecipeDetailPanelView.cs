@@ -181,7 +181,7 @@ namespace QUARENEX.Views
 						TopRatingText.text = userEventChallengeRecipe.EventChallengeRecipe.Rating.ToString();
 					}
 					var tag = UserService.GetTag(userEventChallengeRecipe.TagId);
-					var tool = UserService.GetTool(userEventChallengeRecipe.EventChallengeRecipe.ToolType, 1);
+					var tool = UserService.GetTool(userEventChallengeRecipe.ToolType, 1);
 					if (tag != null && tool != null)
 					{
 						TwoTagContainer.SetActive(true);
@@ -190,7 +190,7 @@ namespace QUARENEX.Views
 						DescriptionText.text = string.Format(UserService.GetUIText("ChallengeDishTwoTagText"), 
 						                                     userEventChallengeRecipe.EventChallengeRecipe.Rating,
 						                                     UserService.GetOtherText("TagName", tag.TagId),
-						                                     UserService.GetUIText(userEventChallengeRecipe.EventChallengeRecipe.ToolType + "Text"));
+						                                     UserService.GetUIText(userEventChallengeRecipe.ToolType + "Text"));
 					}
 					else
 					{
@@ -207,7 +207,7 @@ namespace QUARENEX.Views
 							OneTagIcon.sprite = ViewManager.UIAtlas.GetSprite(tool.Icon);
 							DescriptionText.text = string.Format(UserService.GetUIText("ChallengeDishOneTagText"), 
 							                                     userEventChallengeRecipe.EventChallengeRecipe.Rating,
-							                                     UserService.GetUIText(userEventChallengeRecipe.EventChallengeRecipe.ToolType + "Text"));
+							                                     UserService.GetUIText(userEventChallengeRecipe.ToolType + "Text"));
 						}
 					}
 					break;
