@@ -282,8 +282,8 @@ namespace Tests.Jobs
 			}
 		}
 
-		// J13: a tool above the player's level says at which level it can be bought; at that level
-		// it is bought for its price; an event's tool is not for sale.
+		// J13: a tool above the player's level says at which level it can be bought or comes; at
+		// that level it is bought for its price; an event's tool is not for sale.
 		[Fact]
 		public void J13_AToolIsBoughtForItsPriceOnceThePlayerReachesItsLevel()
 		{
@@ -293,6 +293,13 @@ namespace Tests.Jobs
 				var userService = SC.Resolve<UserService>();
 				var tool = userService.UserToolDict[102];
 				game.Run("HUDView.OnUpgradeButtonClick", "wait 1");
+				// The Stock Pot, which no price unlocks, comes with its level.
+				var stockPot = userService.UserToolDict[201];
+				game.Run(Nth<ToolButtonElementView>(v => v.UserToolSpot.ToolType == "Pot") + ".OnToolButtonClick");
+				game.Run(Nth<ToolElementView>(v => v.UserTool == stockPot) + ".OnToolButtonClick");
+				Assert.Contains("LockedText: Reach level 2", game.Run("show BuyToolPanelView"));
+				Assert.Throws<InvalidOperationException>(() => game.Run("BuyToolPanelView.OnBuyButtonClick"));
+				game.Run("BuyToolPanelView.OnCloseButtonClick", Nth<ToolButtonElementView>(v => v.UserToolSpot.ToolType == "Pan") + ".OnToolButtonClick");
 				game.Run(Nth<ToolElementView>(v => v.UserTool == tool) + ".OnToolButtonClick");
 				Assert.Contains("LockedText: Reach level " + tool.Tool.UnlockDinerLevel, game.Run("show BuyToolPanelView"));
 				Assert.Throws<InvalidOperationException>(() => game.Run("BuyToolPanelView.OnBuyButtonClick"));

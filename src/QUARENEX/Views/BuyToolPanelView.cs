@@ -86,6 +86,15 @@ namespace QUARENEX.Views
 					LockedText.text = UserService.GetUIText("FBInviteLockedText");
 
 					break;
+
+				// A tool with no unlock type comes with its diner level.
+				default:
+					BuyButton.gameObject.SetActive(false);
+
+					LockedContainer.SetActive(true);
+					LockedText.text = string.Format(UserService.GetUIText("ReachLevelText"), UserTool.Tool.UnlockDinerLevel);
+
+					break;
 			}
 			
 			ViewManager.UpdateBuyCurrencyText(BuyCurrencyAmountText, UserTool.Tool.UnlockType);
