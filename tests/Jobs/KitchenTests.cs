@@ -144,6 +144,28 @@ namespace Tests.Jobs
 				game.Run("GachaRecipeResultPanelView.OnServeButtonClick", "wait 3");
 				Assert.Equal(coins + userService.GetRecipeServeCoin(recipe.RecipeId, false), userService.UserData.UserCoin);
 				Assert.Throws<InvalidOperationException>(() => game.Run("show GachaRecipeResultPanelView"));
+
+				// A batch shows each dish's own step: the Copper Pan on two rare ingredients gives
+				// three dishes, the first two of a pan recipe at 4 stars (50/100), and the first shows
+				// its FV up to 90/100 though the second takes the recipe to 5 stars. Setup: the pan,
+				// the recipe's stars, three dishes known (past the new player's first dishes), and
+				// every other dish out of the cook's pool.
+				var copperPan = userService.UserToolDict[102];
+				userService.UnlockUserTool(copperPan, true);
+				userService.AssignUserTool(copperPan);
+				recipe = userService.UserRecipeDict[1005];
+				recipe.IsUnlocked = userService.UserRecipeDict[1001].IsUnlocked = userService.UserRecipeDict[1002].IsUnlocked = true;
+				recipe.Rating = 4;
+				recipe.FV = 200;
+				userService.UpdateRecipeRating(recipe);
+				foreach (var userRecipe in userService.UserRecipeDict.Values)
+					userRecipe.RecipePoolGachaCount = userRecipe == recipe ? 0 : 2;
+				userService.StartUserCookSpot(spot, userService.GetUserToolSpot("Pan"), userService.GetIngredient(202), userService.GetIngredient(302), false, false);
+				string first = game.Run("wait 31", "CookSpotView[0].OnCookSpotClicked", "wait 3", "GachaRecipeResultPanelView.OnSkipAnimationButtonClick", "show GachaRecipeResultPanelView");
+				Assert.Equal(5, recipe.Rating);
+				Assert.Contains("TitleText: FV up!", first);
+				Assert.Contains("FVGainText: +40 FV", first);
+				Assert.Contains("FVProgressText: 90/100", first);
 			}
 		}
 

@@ -130,8 +130,7 @@ namespace QUARENEX.Views
                 // later.
                 ViewManager.UpdateStarList(this._gachaRecipeData.FromRating, this.RatingStarList, false);
                 // The first and third branches do the same thing. The middle branch covers a dish
-                // that did not change rating and has no next rating, so it fills gems instead of
-                // FV.
+                // that earned a gem step, so it fills gems instead of FV.
                 if (this._gachaRecipeData.FromRating != this._gachaRecipeData.ToRating)
                 {
                     this.ChallengeTitleText.text = this.TitleText.text = UserService.GetUIText("GachaRecipeResultPanelText2");
@@ -142,7 +141,7 @@ namespace QUARENEX.Views
                     // FromDenominator must be non-zero, or the fill becomes NaN or infinite.
                     this.FVProgress.fillAmount = this._gachaRecipeData.FromNumerator / ((float)this._gachaRecipeData.FromDenominator);
                 }
-                else if (userRecipe.NextRecipeRating == null)
+                else if (this._gachaRecipeData.EarnGemStep)
                 {
                     this.ChallengeTitleText.text = this.TitleText.text = UserService.GetUIText("GachaRecipeResultPanelText3");
                     this.FVGainText.text = string.Empty;
@@ -425,21 +424,21 @@ namespace QUARENEX.Views
                     this._currentTweener2 = this.EffectIcon.transform.DOScale(1f, 0.2f);
                 });
                 yield return new WaitForSeconds(0.4f);
-                // Rating is 1-based and is used to index the star list, so it must lie between 1
+                // ToRating is 1-based and is used to index the star list, so it must lie between 1
                 // and the list size. The star icon flies to that star and then the stars switch to
                 // ToRating.
-                this._currentTweener = this.EffectIcon.transform.DOMove(this.RatingStarList[userRecipe.Rating - 1].transform.position, 0.8f, false).SetEase( Ease.OutQuad).OnComplete(delegate
+                this._currentTweener = this.EffectIcon.transform.DOMove(this.RatingStarList[this._gachaRecipeData.ToRating - 1].transform.position, 0.8f, false).SetEase( Ease.OutQuad).OnComplete(delegate
                 {
                     this.EffectIcon.color = new Color(1f, 1f, 1f, 0f);
                     ViewManager.UpdateStarList(this._gachaRecipeData.ToRating, this.RatingStarList, false);
-                    this._currentTweener = this.RatingStarList[userRecipe.Rating - 1].transform.DOScale(1.5f, 0.15f).OnComplete(delegate
+                    this._currentTweener = this.RatingStarList[this._gachaRecipeData.ToRating - 1].transform.DOScale(1.5f, 0.15f).OnComplete(delegate
                     {
-                        this._currentTweener = this.RatingStarList[userRecipe.Rating - 1].transform.DOScale(1f, 0.15f);
+                        this._currentTweener = this.RatingStarList[this._gachaRecipeData.ToRating - 1].transform.DOScale(1f, 0.15f);
                     });
                 });
                 yield return new WaitForSeconds(0.5f);
             }
-            else if (userRecipe.NextRecipeRating == null)
+            else if (this._gachaRecipeData.EarnGemStep)
             {
                 int numerator = this._gachaRecipeData.FromNumerator;
                 // A ToNumerator of 0 means the gem steps wrapped around, so a gem was earned. The
