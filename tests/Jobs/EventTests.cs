@@ -88,7 +88,7 @@ namespace Tests.Jobs
 				// The complete effect does not go on playing on the cards of the quests still to do.
 				int effects = 0;
 				foreach (var card in UnityEngine.Player.FindAll<EventChallengeElementView>())
-					(card.CompleteEffect.SkeletonAnimation?.AnimationState ?? card.CompleteEffect.SkeletonGraphic.AnimationState).Complete += entry => effects += entry.animation.Name == "TransitionIn" ? 1 : 0;
+					card.CompleteEffect.SkeletonAnimation.AnimationState.Complete += entry => effects += entry.animation.Name == "TransitionIn" ? 1 : 0;
 				game.Run("wait 2");
 				Assert.Equal(0, effects);
 				// A goal whose quest names no tool holds the tool picked for it, and its detail says so.

@@ -82,8 +82,8 @@ namespace Tests.Jobs
 				// Mia's slower cooking (event 6's Yes1, 30 s) holds up the dish that cooks, not a
 				// finished dish, an idle spot or a locked one.
 				var spots = userService.UserCookSpotList.OrderBy(x => x.Spot).ToList();
-				foreach (var spot in spots.Take(2))
-					userService.StartUserCookSpot(spot, userService.GetUserToolSpot("Pan"), userService.GetUserIngredient(101).Ingredient, userService.GetUserIngredient(201).Ingredient, false, false);
+				KitchenTests.Cook(userService, 1);
+				KitchenTests.Cook(userService, 2);
 				userService.RushUserCookSpot(spots[0]);
 				int remain = spots[1].RemainTime;
 				userService.ApplyTriggerEventOption(userService.GetTriggerEventOption("Yes1", 6));
