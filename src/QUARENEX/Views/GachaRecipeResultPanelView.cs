@@ -125,7 +125,6 @@ namespace QUARENEX.Views
                 ViewManager.UpdateRecipeIconPosition(this.RecipeIcon, null);
                 this.ShinyDishText.gameObject.SetActive(this._gachaRecipeData.IsShiny);
                 this.ShinyFrame.SetActive(this._gachaRecipeData.IsShiny);
-                UserRecipe userRecipe = this._gachaRecipeData.UserRecipe;
                 // Stars start at FromRating. The reveal, or the skip, raises them to ToRating
                 // later.
                 ViewManager.UpdateStarList(this._gachaRecipeData.FromRating, this.RatingStarList, false);
