@@ -153,6 +153,7 @@ namespace Tests.Jobs
 				game.Run("SettingPanelView.OnCloseButtonClick", "pause");
 				SC.Resolve<QUARENEXFacebookService>().GetData((success, data) => save = data);
 				Assert.Equal(coin, save.Coin);
+				// The failed connect left the player logged in: the button logs out, then connects again.
 				game.Run("OptionPanelView.OnSettingButtonClick", "SettingPanelView.OnFacebookConnectButtonClick",
 					"SettingPanelView.OnFacebookConnectButtonClick", "FBConnectPanelView.OnConnectButtonClick", "wait 1", "FBConnectPanelView.OnConfirmButtonClick");
 				Assert.Contains("FBCoinText: " + coin, game.Run("show FBSavePanelView"));
