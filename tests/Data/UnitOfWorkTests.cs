@@ -76,6 +76,24 @@ namespace Tests.Data
 			Assert.Throws<InvalidOperationException>(() => row.Save());
 		}
 
+		// A write that throws rolls the whole commit back, and what was queued waits for the next.
+		[Fact]
+		public void AFailedCommitKeepsItsQueue()
+		{
+			var tool = new QUARENEX.Models.DB.UserTool { ToolId = 3, Level = 1 };
+			tool.Create();
+			tool.Level = 2;
+			tool.Save();
+			// user_recipe has no table yet, so its delete throws.
+			new QUARENEX.Models.DB.UserRecipe { RecipeId = 1 }.Remove();
+			Assert.Throws<SQLiteException>(() => _unitOfWork.Commit());
+
+			_connection.CreateTable<QUARENEX.Models.DB.UserRecipe>();
+			_unitOfWork.Commit();
+			using (var reader = new SQLiteConnection(_file))
+				Assert.Equal(2, reader.Table<QUARENEX.Models.DB.UserTool>().Single().Level);
+		}
+
 		[Fact]
 		public void NothingIsWrittenWithoutAConnectionAndTheQueueWaits()
 		{

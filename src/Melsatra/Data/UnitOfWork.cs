@@ -122,19 +122,20 @@ namespace Melsatra.Data
 				// can be committed later.
 				if (Inserted.Count > 0 || Updated.Count > 0 || Deleted.Count > 0) {					
 					if (Connection != null) {
-						// Inserts run before updates and updates before deletes. Each set is
-						// cleared only after it has been walked, inside the transaction.
+						// Inserts run before updates and updates before deletes. The sets are
+						// cleared only once the transaction has gone through, so a write that
+						// throws rolls back with every set still queued.
 						Connection.RunInTransaction (()=>{	
 							foreach (IDataAccessObject dao in Inserted)
 								Insert (dao);
-							Inserted.Clear ();
 							foreach (IDataAccessObject dao in Updated)
 								Update (dao);
-							Updated.Clear ();
 							foreach (IDataAccessObject dao in Deleted)
 								Delete (dao);
-							Deleted.Clear ();
 						});
+						Inserted.Clear ();
+						Updated.Clear ();
+						Deleted.Clear ();
 					}
 				}
 			}
