@@ -560,6 +560,14 @@ namespace Tests.Jobs
 				Assert.False(Shown<TriggerEventPanelView>());
 				game.Run("wait " + (pet.RemainPetWaitTime + 2));
 				Assert.Equal(0, pet.RemainPetWaitTime);
+				// With no pet event for its level, a tap opens nothing, leaves no blocker and the pet ready.
+				var petEvent = userService.TriggerEventDict.Values.Single(x => x.TriggerEventType == "Pet");
+				int endDinerLevel = petEvent.EndDinerLevel;
+				petEvent.EndDinerLevel = 4;
+				game.Run("tap KitchenPet", "wait 4");
+				Assert.False(Shown<TriggerEventPanelView>());
+				Assert.False(Player.FindAll<GameOverlayView>().Single().TransitionOverlay.activeSelf);
+				petEvent.EndDinerLevel = endDinerLevel;
 				game.Run("tap KitchenPet", "wait 4");
 				Assert.True(Shown<TriggerEventPanelView>());
 			}

@@ -530,13 +530,18 @@ namespace QUARENEX.Views {
 
         private void ShowPetTriggerEvent() {
             var triggerEvent = UserService.GetRandomTriggerEvent("Pet");
-            // With no pet event available, nothing opens after the animation.
+            // With no pet event available, nothing opens after the animation: the blocker goes and
+            // the pet is ready again.
             if (triggerEvent != null) {
                 var triggerEventSceneList = UserService.GetTriggerEventSceneList(triggerEvent.TriggerEventId);
                 ViewManager.GameOverlayView.ShowSwitchSceneOverlay(() => {
                     ViewManager.TriggerEventPanelView.Show(true);
                     ViewManager.TriggerEventPanelView.Init(triggerEvent);
                 }, triggerEventSceneList.First(x=>x.SceneType == "Intro").MapType);
+            }
+            else {
+                ViewManager.GameOverlayView.HideOverlay();
+                OnRemainPetWaitTimeChanged();
             }
         }
     }
