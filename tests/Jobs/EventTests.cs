@@ -180,7 +180,7 @@ namespace Tests.Jobs
 		}
 
 		// J27: once the starter packs have run out, a start with an event running offers the
-		// event's packs; a purchase ends unpaid, so the pack stays unbought.
+		// event's packs; a purchase ends unpaid, so the pack stays unbought, until one is paid.
 		[Fact]
 		public void J27_TheEventPackIsOfferedAfterTheStarterPacks()
 		{
@@ -203,6 +203,12 @@ namespace Tests.Jobs
 				game.Run(pack + ".OnBuyButtonClick", "wait 1");
 				Assert.Contains("The purchase did not go through.", game.Run("show AlertPanelView"));
 				Assert.True(userService.EventPackConfigList.Where(x => x.EventId == 1).All(x => userService.GetUserStoreProduct(x.StoreProductId).PurchaseCount == 0));
+
+				// Paid, its gems, coins and buff are shown in the reward grid.
+				game.Run("AlertPanelView.OnCloseButtonClick", pack + ".OnBuyButtonClick");
+				CompletePurchase("quarenex_event_pack_657");
+				Assert.Contains("RewardType3: Buff", game.Run("wait 1", "show EarnPanelView"));
+				Assert.True(UnityEngine.Player.FindAll<EarnPanelView>().Single().RewardGrid.activeSelf);
 			}
 		}
 	}

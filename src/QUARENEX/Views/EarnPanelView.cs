@@ -109,7 +109,8 @@ namespace QUARENEX.Views
 
             // A single buff or customization goes to the Other panel through UpdateReward. Any
             // other list fills up to three grid slots, and extra rewards beyond three are not
-            // shown.
+            // shown. In a list of several, a buff, customization or tool takes its slot by type and
+            // amount, as the store's rows list it, since its own case would hide the grid.
             if (rewardList.Count == 1 && rewardList[0].RewardType == "Buff")
             {
                 UpdateReward(0, rewardList[0]);
@@ -130,6 +131,11 @@ namespace QUARENEX.Views
                     if (i >= rewardList.Count)
                     {
                         RewardObjectList[i].SetActive(false);
+                        continue;
+                    }
+                    if (rewardList.Count > 1 && (rewardList[i].RewardType == "Buff" || rewardList[i].RewardType == "Customization" || rewardList[i].RewardType == "Tool"))
+                    {
+                        UpdateReward(i, rewardList[i].RewardType, rewardList[i].RewardAmount);
                         continue;
                     }
                     UpdateReward(i, rewardList[i]);
