@@ -42,6 +42,10 @@ public abstract class BaseAnimator : MonoBehaviour
 
     private Action<string> _eventCallBack{ get; set; }
 
+    // The entry whose End and Complete call the callbacks above: the last entry that a play
+    // method set, so an entry that it replaced or that comes before it in a sequence calls none.
+    private TrackEntry _callbackEntry{ get; set; }
+
     public virtual void Init(string skeletonDataPath = "")
     {
         SkeletonAnimation = GetComponent<SkeletonAnimation>();
@@ -108,7 +112,7 @@ public abstract class BaseAnimator : MonoBehaviour
 
     public void OnAnimationEnd(TrackEntry trackEntry)
     {
-        if (_endCallback != null)
+        if (_endCallback != null && trackEntry == _callbackEntry)
         {
             _endCallback();
         }
@@ -116,7 +120,7 @@ public abstract class BaseAnimator : MonoBehaviour
 
     public void OnAnimationComplete(TrackEntry trackEntry)
     {
-        if (_completeCallback != null)
+        if (_completeCallback != null && trackEntry == _callbackEntry)
         {
             _completeCallback();
         }
@@ -144,6 +148,7 @@ public abstract class BaseAnimator : MonoBehaviour
     public virtual void PlayAnimation(string animation, bool loop = true, Action completeCallback = null, Action startCallback = null)
     {
         _startCallback = startCallback;
+        _callbackEntry = null;
 
         // A looping entry fires Complete at the end of every loop, so its callback goes on End,
         // which fires once when the entry is replaced or cleared.
@@ -159,6 +164,7 @@ public abstract class BaseAnimator : MonoBehaviour
         }
 
         var animationState = AnimationState.SetAnimation(DEFAULT_TRACK, animation, loop);
+        _callbackEntry = animationState;
         if (!loop)
         {
             // Non-looping entries hold their last frame and stay on the track until something else
@@ -170,6 +176,7 @@ public abstract class BaseAnimator : MonoBehaviour
     public virtual void PlayAnimation(string[] animations, bool loopInLastAnimation, Action completeCallback = null, Action startCallback = null)
     {
         _startCallback = startCallback;
+        _callbackEntry = null;
 
         if (loopInLastAnimation)
         {
@@ -183,15 +190,17 @@ public abstract class BaseAnimator : MonoBehaviour
         }
         
         // Only the last entry can loop; the entries before it hold their last frame until the next
-        // one starts, and the callback rules above apply to the sequence as a whole.
+        // one starts, and the callback rules above apply to the sequence as a whole, through its
+        // last entry.
         for (int i = 0; i < animations.Length; i++)
         {
             var animationName = animations[i];
 
             if (i == 0)
             {
-                var firstAnimation = AnimationState.SetAnimation(DEFAULT_TRACK, animationName, false);
+                var firstAnimation = AnimationState.SetAnimation(DEFAULT_TRACK, animationName, animations.Length == 1 && loopInLastAnimation);
                 firstAnimation.TrackEnd = float.MaxValue;
+                _callbackEntry = firstAnimation;
             }
             else if (i < animations.Length - 1)
             {
@@ -200,7 +209,7 @@ public abstract class BaseAnimator : MonoBehaviour
             }
             else
             {
-                AnimationState.AddAnimation(DEFAULT_TRACK, animationName, i == animations.Length - 1 && loopInLastAnimation, 0.0f);
+                _callbackEntry = AnimationState.AddAnimation(DEFAULT_TRACK, animationName, i == animations.Length - 1 && loopInLastAnimation, 0.0f);
             }
         }
     }
