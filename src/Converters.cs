@@ -70,9 +70,9 @@ public static class Converters {
 
     public static string TimerText(int value) {
         TimeSpan ts = TimeSpan.FromSeconds(Convert.ToDouble(value));
-        // Hours, not TotalHours, so one day or more loses its days.
-        if (ts.Hours > 0) {
-            return String.Format("{0:0}:{1:00}:{2:00}", ts.Hours, ts.Minutes, ts.Seconds);
+        // TotalHours, so one day or more counts its days as hours.
+        if (ts.TotalHours >= 1) {
+            return String.Format("{0:0}:{1:00}:{2:00}", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
         }
         else {
             return String.Format("{0:00}:{1:00}", ts.Minutes, ts.Seconds);
